@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Developer panel that steps through every EffectTypes value and fires the chosen effect from the
+/// active training robot at the enemy robot.
+/// </summary>
+public class CardEffectsManager : MonoBehaviour {
+    public UIInput inputField;
+    public UILabel effectNameLabel;
+
+    int currentEffectID;
+    int effectsListIndex;
+    List<EffectTypes> effectsList;
+
+    BattleManager _bmInstance;
+    /// <summary>
+    /// Found lazily on first use, since a BattleManager found in Start might not exist yet when
+    /// this object starts.
+    /// </summary>
+    BattleManager BattleManagerInstance {
+        get {
+            if (_bmInstance == null)
+                _bmInstance = (BattleManager)FindObjectOfType(typeof(BattleManager));
+            return _bmInstance;
+        }
+    }
+
+    void Start() {
+        EffectTypes[] effectsList_temp = (EffectTypes[]) Enum.GetValues(typeof(EffectTypes));
+        effectsList = effectsList_temp.ToList<EffectTypes>();
+
+        // effectsListIndex is zero here, so the panel opens on the first declared enum value.
+        currentEffectID = (int)effectsList[effectsListIndex];
+
+        UpdateInputField();
+    }
+
+    public void PreviousEffect() {
+        effectsListIndex--;
+        // Wraps below zero to the last entry; with three effects, stepping back from index 0 lands
+        // on index 2.
+        effectsListIndex = effectsListIndex < 0 ? effectsList.Count - 1 : effectsListIndex;
+        currentEffectID = (int)effectsList[effectsListIndex];
+
+        UpdateInputField();
+    }
+
+    public void NextEffect() {
+        effectsListIndex++;
+        // Wraps past the end to zero; with three effects, index 3 becomes 0.
+        effectsListIndex = effectsListIndex % effectsList.Count;
+        currentEffectID = (int)effectsList[effectsListIndex];
+
+        UpdateInputField();
+    }
+
+    public void LoadEffectID() {
+        int val = 0;
+        if (Int32.TryParse(inputField.value, out val)) {
+            // Only IDs that are declared enum values pass, so an arbitrary number never reaches
+            // UseCurrentEffect.
+            if (effectsList.Contains((EffectTypes)val)) {
+                currentEffectID = val;
+                effectsListIndex = effectsList.IndexOf((EffectTypes)currentEffectID);
+                UseCurrentEffect();
+                UpdateInputField();
+            }
+            else {
+                inputField.label.text = val + " = NULL";
+                effectNameLabel.text = "None";
+            }
+        }
+    }
+
+    void UpdateInputField() {
+        inputField.value = currentEffectID.ToString();
+        effectNameLabel.text = ((EffectTypes)currentEffectID).ToString();
+    }
+
+    /// <summary>
+    /// The hundreds band of the ID picks the card type and attack type: 1-99 shooter skill, 101-199
+    /// opponent skill, 201-299 melee skill, 301-399 and 501-599 matrix, 401-499 item.
+    /// </summary>
+    void UseCurrentEffect() {
+        EffectTypes effectType = (EffectTypes)currentEffectID;
+        CardProperties cardProperties = new CardProperties();
+        cardProperties.Effect = effectType;
+        if (currentEffectID >= 1 && currentEffectID <= 99) {
+            cardProperties.Type = CardTypes.SKILL;
+            cardProperties.AttackType = AttackTypes.SHOOTER;
+        }
+        else if (currentEffectID >= 101 && currentEffectID <= 199) {
+            cardProperties.Type = CardTypes.SKILL;
+            cardProperties.AttackType = AttackTypes.OPPONENT;
+        }
+        else if (currentEffectID >= 201 && currentEffectID <= 299) {
+            cardProperties.Type = CardTypes.SKILL;
+            cardProperties.AttackType = AttackTypes.MELEE;
+        }
+        else if (currentEffectID >= 301 && currentEffectID <= 399) {
+            cardProperties.Type = CardTypes.MATRIX;
+        }
+        else if (currentEffectID >= 401 && currentEffectID <= 499) {
+            cardProperties.Type = CardTypes.ITEM;
+        }
+        else if (currentEffectID >= 501 && currentEffectID <= 599) {
+            cardProperties.Type = CardTypes.MATRIX;
+        }
+        // ID 0 is never executed; IDs outside every band keep the default type of a new
+        // CardProperties and take the item path.
+        if ((int)effectType != 0) {
+            if (cardProperties.Type == CardTypes.SKILL) {
+                // The target slot is random, so repeating one skill can hit a different part each
+                // time.
+                SlotTypes target = Utilities.GetRandomEnum<SlotTypes>(1);
+                BattleManagerInstance.CurrentMovement = new MovementContainer() { Type = MovementContainer.MovementTypes.ATTACK, SenderRobot = TrainingManager.Instance.Robots[TrainingManager.Instance.ActiveRobot].GetComponent<Robot>() };
+                BattleManagerInstance.CurrentMovement.Attack = new AttackContainer() { Name = cardProperties.Name, EffectType = cardProperties.Effect, Receiver = TrainingManager.Instance.enemyRobot, TargetSlot = target };
+                CardRulesManager.ExecuteCardRule(BattleManagerInstance, BattleManagerInstance.CurrentMovement);
+            }
+            else {
+                BattleManagerInstance.CurrentMovement = new MovementContainer() { Type = MovementContainer.MovementTypes.ITEM };
+                BattleManagerInstance.CurrentMovement.Item = new ItemContainer() { Name = cardProperties.Name, EffectType = cardProperties.Effect, Receiver = TrainingManager.Instance.enemyRobot };
+                BattleManagerInstance.CurrentMovement.SenderRobot = TrainingManager.Instance.Robots[TrainingManager.Instance.ActiveRobot].GetComponent<Robot>();
+                CardRulesManager.ExecuteCardRule(BattleManagerInstance, BattleManagerInstance.CurrentMovement);
+            }
+        }
+        else {
+            inputField.label.text = currentEffectID + " = NULL";
+            effectNameLabel.text = "None";
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using System.Net.Sockets;
+using MHLab.PATCH.Utilities;
+
+public class ServerCalcResult
+{
+	public bool ServerIsFirst { get; set; }
+	public RoundResult ServerPlayerResult { get; set; }
+	public RoundResult ClientPlayerResult { get; set; }
+
+	public ServerCalcResult()
+	{ }
+
+	public ServerCalcResult(string data)
+	{
+		// Text layout is "first@server@client"; a RoundResult whose text contained '@' would shift
+		// the fields read here.
+		var vecPData = data.Split('@');
+		ServerIsFirst = bool.Parse(vecPData[0]);
+
+		ServerPlayerResult = new RoundResult(vecPData[1]);
+		ClientPlayerResult = new RoundResult(vecPData[2]);
+	}
+
+	/// <summary>
+	/// Produces exactly the layout the string constructor parses back.
+	/// </summary>
+	public override string ToString()
+	{
+		var strData = ServerIsFirst + "@";
+		strData += ServerPlayerResult + "@";
+		strData += ClientPlayerResult;
+
+		return strData;
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+
+public class SessionTimeoutSceneManager : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+    /// <summary>
+    /// Application.Quit only ends standalone builds; the editor and some platforms ignore it.
+    /// </summary>
+    public void Quit_Pressed()
+    {
+        Application.Quit();
+    }
+
+    public void Login_Pressed()
+    {
+        LoadLevelManager.LoadScene(showLoadingScreen: true, scene: "login");
+    }
+}
