@@ -106,11 +106,16 @@ namespace UnityEngine
             var jo = JObject.Parse(File.ReadAllText(f));
             var name = (string)jo["$type"];
             jo.Remove("$type");
-            var t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(x => x.Name == name && typeof(ScriptableObject).IsAssignableFrom(x));
+            var t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).First(x => x.Name == name && typeof(ScriptableObject).IsAssignableFrom(x));
             var so = ScriptableObject.CreateInstance(t);
             json.Populate(jo.CreateReader(), so);
             so.name = Path.GetFileName(path);
             return cache[path] = so;
+        }
+
+        static Type[] Types(System.Reflection.Assembly a)
+        {
+            try { return a.GetTypes(); } catch { return Type.EmptyTypes; }
         }
     }
 

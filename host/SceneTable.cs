@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The host's scene table: each scene's name, build index, root scripts (by type name, so that a build of
+/// only some of the game's files still runs) and the array sizes, extra objects and tags its code needs.
+/// </summary>
+public static class SceneTable
+{
+    public static List<SceneInfo> Scenes() => new List<SceneInfo>
+    {
+        Row("splash", 0, "SplashSceneManager"),
+        Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews"),
+        Row("register", 2, ""),
+        Row("char_selection", 3, "CharSelectionManager"),
+        Row("hub", 4, "HubSceneManager HubSceneTutorial UserMenuManager"),
+        Row("hub_stores", 5, "HubStoresManager"),
+        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
+        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
+        Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
+        Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
+        Row("collection", 10, "CollectionSceneManager"),
+        Row("forge", 11, "ForgeSceneManager"),
+        Row("inventory", 12, "InventorySceneManager"),
+        Row("deck_store", 13, "DeckStoreManager"),
+        Row("robot_store", 14, "RobotStoreSceneManager"),
+        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
+        Row("open_pack", 16, "OpenPackSceneManager"),
+        Row("credits", 19, "CreditsManager"),
+    };
+
+    static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
+        string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
+    {
+        Name = name,
+        BuildIndex = index,
+        Scripts = scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null).ToArray(),
+        ArraySizes = sizes,
+        Objects = objects,
+        Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
+    };
+
+    static Type Script(string name)
+    {
+        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
+        return t;
+    }
+}
