@@ -84,7 +84,7 @@ public class Card : MonoBehaviour
 
         // A rune of NONE clears the sprite and hides the frame; otherwise the sprite and its hint
         // key come from the rune.
-        if (cardProperties.RuneMain == RuneNames.NONE)
+        if (cardProperties.RuneMain == Runes.None)
         {
             runeMain_frame.sprite = null;
             runeMain_frame.gameObject.SetActive(false);
@@ -94,7 +94,7 @@ public class Card : MonoBehaviour
             runeMain_frame.sprite = RunesList.Instance.GetRuneSprite(cardProperties.RuneMain);
             runeMain_frame.gameObject.GetComponent<Hint>().SetKey(cardProperties.RuneMain);
         }
-        if (cardProperties.RuneSecondary == RuneNames.NONE)
+        if (cardProperties.RuneSecondary == Runes.None)
         {
             runeSecondary_frame.sprite = null;
             runeSecondary_frame.gameObject.SetActive(false);

@@ -170,7 +170,7 @@ public class CardDetailsManager : MonoBehaviour
             Icon.gameObject.SetActive(false);
             Type.gameObject.SetActive(false);
 
-            if (item.RuneMain != RuneID.None)
+            if (item.RuneMain != Runes.None)
             {
                 Rune1.gameObject.SetActive(true);
                 Rune1.gameObject.GetComponent<Hint>().SetKey(item.RuneMain);
@@ -179,7 +179,7 @@ public class CardDetailsManager : MonoBehaviour
             {
                 Rune1.gameObject.SetActive(false);
             }
-            if (item.RuneSecondary != RuneID.None)
+            if (item.RuneSecondary != Runes.None)
             {
                 Rune2.gameObject.SetActive(true);
                 Rune2.gameObject.GetComponent<Hint>().SetKey(item.RuneSecondary);

@@ -94,11 +94,11 @@ public class CastleSceneManager : MonoBehaviour
 			dc.Enemies[ 0 ].GetComponent<UI2DSprite>().sprite2D = PrefabsInstantiator.Instance.GetRobotAvatar( miss.EnemyTeam.Robot1 );
 			// An absent second or third robot clears its avatar, so a previous mission's enemy is
 			// not left on screen.
-			if( miss.EnemyTeam.Robot2 != RobotType.None )
+			if( miss.EnemyTeam.Robot2 != 0 )
 				dc.Enemies[ 1 ].GetComponent<UI2DSprite>().sprite2D = PrefabsInstantiator.Instance.GetRobotAvatar( miss.EnemyTeam.Robot2 );
 			else
 				dc.Enemies[ 1 ].GetComponent<UI2DSprite>().sprite2D = null;
-			if( miss.EnemyTeam.Robot3 != RobotType.None )
+			if( miss.EnemyTeam.Robot3 != 0 )
 				dc.Enemies[ 2 ].GetComponent<UI2DSprite>().sprite2D = PrefabsInstantiator.Instance.GetRobotAvatar( miss.EnemyTeam.Robot3 );
 			else
 				dc.Enemies[ 2 ].GetComponent<UI2DSprite>().sprite2D = null;

@@ -62,7 +62,7 @@ public class FilterManager : MonoBehaviour
 
     public void OnItemSelected(InventoryItem item)
     {
-        if (item.state == InventoryItem.InventoryItemState.SELECTED)
+        if (item.state == InventoryItem.States.IN_SCROLLVIEW)
         {
             // The selected item's group leader is mapped to its position in groupedItems, then to
             // its button slot. If that leader is outside the visible window, this is -1.

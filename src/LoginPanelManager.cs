@@ -81,7 +81,7 @@ public class LoginPanelManager : MonoBehaviour
                 SessionManager.Logged = true;
 
                 // A player with no robot class yet must pick one before reaching the hub.
-                if (UserProfile.LocalPlayer.Class == RobotClass.NONE)
+                if (UserProfile.LocalPlayer.Class == PlayerClasses.NONE)
                     LoadLevelManager.LoadScene(true, "char_selection", 0.5f);
                 else 
                     LoadLevelManager.LoadScene(true, "hub", 0.5f);
