@@ -1441,7 +1441,7 @@ public class BattleManager : MonoBehaviour
     /// <summary>
     /// Does the system effect.
     /// </summary>
-    public void DoSystemEffect(Robot targetRobot, EffectTypes effectType, AttackTypes attackType, float delay)
+    public void DoSystemEffect(Robot targetRobot, EffectTypes effectType, AttackTypes attackType, float delay = 0)
     {
         StartCoroutine(SystemEffect_Routine(targetRobot, effectType, attackType, delay));
     }

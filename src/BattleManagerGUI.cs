@@ -182,7 +182,7 @@ public class BattleManagerGUI : MonoBehaviour {
     /// </summary>
     private void HandleOnMovementStateChange(BattleTeamManager.MovementStates state)
     {
-        bool isActive = (state == BattleTeamManager.MovementStates.CHOSE_ATTACK) && !BattleManagerInstance.localTeam.currentRobot.IsDead;
+        bool isActive = (state == BattleTeamManager.MovementStates.WAITING) && !BattleManagerInstance.localTeam.currentRobot.IsDead;
         userMenuManager.SetUserMenusActive(isActive);
 
         if(isActive)
@@ -424,7 +424,7 @@ public class BattleManagerGUI : MonoBehaviour {
     /// Picks the lifebar by the robot's side. When not tweening, it stops any running tween before
     /// setting the value, so the tween can't overwrite the jump.
     /// </summary>
-    public void UpdateRobotLifebar(Robot robot, bool useTween)
+    public void UpdateRobotLifebar(Robot robot, bool useTween = true)
     {
         if (!robot.Configuration.IsEnemy)
         {

@@ -101,7 +101,7 @@ public class CameraEffects : MonoBehaviour
         gameObject.transform.position = originalPosition;
     }
 
-    public void DoCloseEffect(Vector2 targetPosition, bool withShake)
+    public void DoCloseEffect(Vector2 targetPosition, bool withShake = false)
     {
         // The zoom target is clamped to the boundary so the camera cannot show outside the level;
         // z stays at the original depth.

@@ -66,7 +66,7 @@ public class Card : MonoBehaviour
 		}
     }
 
-    public void SetCardDetails_LocalDatabase(CardProperties itemProperties, bool animate)
+    public void SetCardDetails_LocalDatabase(CardProperties itemProperties, bool animate = true)
     {
         CardProperties cardProperties = itemProperties;
 
