@@ -177,7 +177,7 @@ public class BattleManagerGUI : MonoBehaviour {
    }
 
     /// <summary>
-    /// Menus open only on CHOSE_ATTACK with a living local robot. Any other state, or a dead robot,
+    /// Menus open only on WAITING with a living local robot. Any other state, or a dead robot,
     /// hides them. Each time they open, a new pre-round runs.
     /// </summary>
     private void HandleOnMovementStateChange(BattleTeamManager.MovementStates state)
