@@ -98,6 +98,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
+        public int sortingOrder { get; set; }
         public Material sharedMaterial { get => material; set => material = value; }
     }
     public class SpriteRenderer : Renderer

@@ -40,6 +40,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyDown(KeyCode key) => false;
         public static float GetAxis(string axis) => 0;
+        public static Vector3 mousePosition => Vector3.zero;
     }
 
     public static class Screen
