@@ -177,12 +177,12 @@ public class BattleManagerGUI : MonoBehaviour {
    }
 
     /// <summary>
-    /// Menus open only on CHOSE_ATTACK with a living local robot. Any other state, or a dead robot,
+    /// Menus open only on WAITING with a living local robot. Any other state, or a dead robot,
     /// hides them. Each time they open, a new pre-round runs.
     /// </summary>
     private void HandleOnMovementStateChange(BattleTeamManager.MovementStates state)
     {
-        bool isActive = (state == BattleTeamManager.MovementStates.CHOSE_ATTACK) && !BattleManagerInstance.localTeam.currentRobot.IsDead;
+        bool isActive = (state == BattleTeamManager.MovementStates.WAITING) && !BattleManagerInstance.localTeam.currentRobot.IsDead;
         userMenuManager.SetUserMenusActive(isActive);
 
         if(isActive)
@@ -424,7 +424,7 @@ public class BattleManagerGUI : MonoBehaviour {
     /// Picks the lifebar by the robot's side. When not tweening, it stops any running tween before
     /// setting the value, so the tween can't overwrite the jump.
     /// </summary>
-    public void UpdateRobotLifebar(Robot robot, bool useTween)
+    public void UpdateRobotLifebar(Robot robot, bool useTween = true)
     {
         if (!robot.Configuration.IsEnemy)
         {
