@@ -6,9 +6,16 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class AudioClip : Object { }
-    public class Sprite : Object { }
+    public class Sprite : Object
+    {
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
+    }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
+    public class Texture2D : Texture
+    {
+        public int width => 64;
+        public int height => 64;
+    }
     public class MovieTexture : Texture { }
     public class AnimationCurve { }
     public class Shader : Object
