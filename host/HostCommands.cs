@@ -57,7 +57,7 @@ public static class HostCommands
         {
             var n = c.GetType().Name;
             if (n != "UILabel" && n != "TextMesh" && n != "TextMeshPro" || c is Behaviour b && !b.enabled) continue;
-            var text = c.GetType().GetProperty("text")?.GetValue(c) as string;
+            var text = (c.GetType().GetProperty("text")?.GetValue(c) ?? c.GetType().GetField("text")?.GetValue(c)) as string;
             if (string.IsNullOrEmpty(text)) continue;
             var path = c.name;
             for (var t = c.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;

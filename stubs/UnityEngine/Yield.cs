@@ -36,7 +36,7 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient();
         readonly Task<byte[]> task;
-        public WWW(string url) { task = http.GetByteArrayAsync(url); }
+        public WWW(string url) { task = Task.Run(() => http.GetByteArrayAsync(url)); }
         public override bool keepWaiting => !task.IsCompleted;
         public Texture2D texture => new Texture2D();
     }
