@@ -79,7 +79,7 @@ public static class HostCommands
         object r;
         try { r = m.Invoke(target, values); }
         catch (TargetInvocationException x) { Console.Error.WriteLine(x.InnerException); return; }
-        if (r is IEnumerator e) ((MonoBehaviour)target).StartCoroutine(e);
+        if (r is IEnumerator e) (target as MonoBehaviour)?.StartCoroutine(e);
         else if (r != null) output.WriteLine("= " + r);
     }
 

@@ -15,7 +15,7 @@ public static class SceneTable
         Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews"),
         Row("register", 2, ""),
         Row("char_selection", 3, "CharSelectionManager"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial UserMenuManager"),
+        Row("hub", 4, "HubSceneManager HubSceneTutorial"),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),

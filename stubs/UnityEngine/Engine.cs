@@ -71,8 +71,12 @@ namespace UnityEngine
                 made.Add(g);
             }
             deferFill = false;
-            foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
-            foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+            try
+            {
+                foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
+                foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+            }
+            catch (Exception x) { Log(x); }
             building = false;
             foreach (var g in made) Refresh(g);
         }
@@ -304,7 +308,7 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(t))
                 return t.IsAbstract ? null : Resources.Find(t.Name) is Object so && t.IsInstanceOfType(so) ? so : ScriptableObject.CreateInstance(t);
             if (typeof(Object).IsAssignableFrom(t))
-                return t.IsAbstract ? null : Named((Object)Activator.CreateInstance(t, true), name);
+                return t.IsAbstract ? null : Named((Object)New(t), name);
             if (Plain(t) && depth < MaxDepth && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var x = Activator.CreateInstance(t);
@@ -315,6 +319,10 @@ namespace UnityEngine
         }
 
         static Object Named(Object o, string n) { o.name = n; return o; }
+
+        /// <summary>A new instance, by its parameterless constructor where it has one (as Unity makes assets).</summary>
+        internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 
         // ---- Instantiate ----
         internal static Object Copy(Object o)

@@ -128,7 +128,11 @@ namespace UnityEngine
             if (worldPositionStays) position = w;
             Engine.Refresh(go);
         }
-        public Transform GetChild(int i) => kids[i];
+        public Transform GetChild(int i)
+        {
+            while (go.placeholder && kids.Count <= i) Engine.Blank("Child" + kids.Count, this);
+            return kids[i];
+        }
         public Transform Find(string path)
         {
             var t = this;

@@ -84,7 +84,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t, true);
+        public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Engine.New(t);
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 }
