@@ -13,21 +13,25 @@ public class Server
 {
     // The game's ServerErrorCode values, then this stand-in's own refusals.
     const int NoError = 0, NotEnoughFragments = 1, ResultsNotSent = 2, LoginFailed = 3, NotLoggedIn = 4, Refused = 5;
-    // The game's SlotTypes values: not equipped, the body slots (head, chest, left arm, right arm,
-    // legs), and the slot that the forge's type index 0..5 picks.
-    const int NotEquipped = -1;
+    // The game's SlotTypes: the body slots HEAD, CHEST, ARM_LEFT, ARM_RIGHT, LEGS (for skills and
+    // devices), the slot of each other card type, and the slot that the forge's type index gives.
     static readonly int[] BodySlots = { 1, 2, 3, 4, 5 }, ForgeSlots = { 1, 2, 4, 5, 9, 7 };
+    static readonly Dictionary<string, int> TypeSlots = new() { ["RING"] = 9, ["WEAPON"] = 7, ["ITEM"] = 10, ["ORB"] = 0 };
     static readonly string[] BodyKeys = { "HeadCard", "ChestCard", "LeftArmCard", "RightArmCard", "LegsCard" };
     static readonly string[] CardKeys = BodyKeys.Concat(new[] { "LeftHandCard", "RightHandCard", "LeftShoulderCard", "RightShoulderCard" }).ToArray();
-    // The game's Rarities in order; fragments that a forge costs and a destroy gives, by rarity.
+    static readonly string[] PartKeys = { "eng", "atk", "def", "ratk", "rdef", "mob" };
+    // The game's Rarities (Common is 1); the fragments that a forge costs by the forge's rarity index 0..3.
     static readonly string[] Rarities = { "None", "Common", "Rare", "VeryRare", "Legendary" };
-    static readonly int[] ForgeCost = { 0, 10, 20, 40, 80 }, DestroyGain = { 0, 2, 5, 10, 20 };
-    // An orb's card type id is its card's type id plus this.
-    const int OrbOffset = 600;
+    static readonly int[] ForgeCost = { 480, 960, 1920, 3840 };
+    // The game's PackTypes 1..4, named as the booster files; the card type that each Drop_ share draws.
+    static readonly string[] PackNames = { "", "Skill", "Robot", "Odin", "Weapon" };
+    static readonly Dictionary<string, string> DropTypes = new() { ["Drop_Skills"] = "SKILL", ["Drop_Parts"] = "DEVICE", ["Drop_Items"] = "ITEM", ["Drop_Weapons"] = "WEAPON", ["Drop_Rings"] = "RING" };
+    const int OrbOffset = 600, CardsInPack = 5, MissionsPerDifficulty = 3;
 
     readonly HttpListener listener = new();
     readonly Dictionary<string, Account> accounts = new(), sessions = new();
-    readonly JArray cardTypes, robotTypes, news;
+    readonly JArray cardTypes, news;
+    readonly Dictionary<string, JObject> boosters = new();
     readonly Random random = new();
     Account waiting;
 
@@ -54,7 +58,7 @@ public class Server
     {
         string data = Path.Combine(AppContext.BaseDirectory, "GameData");
         cardTypes = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(data, "CardsDatabase.json")))["content"];
-        robotTypes = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(data, "RobotsDatabase.json")))["content"];
+        foreach (string pack in PackNames.Skip(1)) boosters[pack] = JObject.Parse(File.ReadAllText(Path.Combine(data, "Boosters", pack + ".json")));
         news = JArray.Parse(File.ReadAllText(Path.Combine(data, "news.json")));
         if (seedFile != null)
         {
@@ -163,64 +167,53 @@ public class Server
         return (NoError, token);
     }
 
+    /// <summary>Turns an orb into the card it stands for, paying fragments by rarity.</summary>
     (int, JToken) Forge(JObject p, string orbId, int typeIndex, int rarityIndex)
     {
         JToken orb = p["Cards"].FirstOrDefault(c => (string)c["Id"] == orbId);
-        JToken made = orb == null ? null : CardType((int)orb["CardId"] - OrbOffset);
-        int rarity = rarityIndex + 1;
-        if (made == null || !Is(CardType((int)orb["CardId"]), "Type", "ORB") || typeIndex is < 0 or > 5 || rarity is < 1 or > 4) return (Refused, null);
-        if ((int)p["Fragments"] < ForgeCost[rarity]) return (NotEnoughFragments, null);
-        p["Fragments"] = (int)p["Fragments"] - ForgeCost[rarity];
+        if (orb == null || !Is(CardType((int)orb["CardId"]), "ORB") || CardType((int)orb["CardId"] - OrbOffset) == null || typeIndex is < 0 or > 5 || rarityIndex is < 0 or > 3) return (Refused, null);
+        if ((int)p["Fragments"] < ForgeCost[rarityIndex]) return (NotEnoughFragments, null);
+        p["Fragments"] = (int)p["Fragments"] - ForgeCost[rarityIndex];
         orb.Remove();
-        JObject card = NewCard(made, ForgeSlots[typeIndex], rarity);
+        int made = (int)orb["CardId"] - OrbOffset;
+        JObject card = NewCard(made, Is(CardType(made), "SKILL") ? ForgeSlots[typeIndex] : -1, rarityIndex + 1);
         ((JArray)p["Cards"]).Add(card);
         return (NoError, card["Id"]);
     }
 
+    /// <summary>Turns a card that no robot or backpack holds into its orb and a quarter of a forge's fragments.</summary>
     (int, JToken) Destroy(JObject p, string cardId)
     {
         JToken card = p["Cards"].FirstOrDefault(c => (string)c["Id"] == cardId);
-        JToken orbType = card == null ? null : CardType((int)card["CardId"] + OrbOffset);
         bool equipped = p["Robots"].Any(r => CardKeys.Any(k => (string)r[k] == cardId)) || Enumerable.Range(1, 6).Any(i => (string)p["BackPackItem" + i] == cardId);
-        if (orbType == null || equipped) return (Refused, null);
+        if (card == null || equipped || Is(CardType((int)card["CardId"]), "ORB") || !Is(CardType((int)card["CardId"] + OrbOffset), "ORB")) return (Refused, null);
         card.Remove();
-        int rarity = (int)card["Rarity"], gain = DestroyGain[Math.Clamp(rarity, 0, 4)];
-        JObject orb = NewCard(orbType, NotEquipped, rarity);
+        int rarity = Math.Clamp((int)card["Rarity"], 1, 4), gain = ForgeCost[rarity - 1] / 4;
+        JObject orb = NewCard((int)card["CardId"] + OrbOffset, -1, rarity);
         ((JArray)p["Cards"]).Add(orb);
         p["Fragments"] = (int)p["Fragments"] + gain;
         return (NoError, gain + ";" + orb["Id"]);
     }
 
-    /// <summary>Removes the pack and adds its cards; the value lists their type ids joined by '~'.</summary>
+    /// <summary>Removes the pack and adds its cards, each drawn from a category by the booster's Drop_ shares; the value lists their type ids joined by '~'.</summary>
     (int, JToken) OpenPack(JObject p, string packId)
     {
         JToken pack = p["Packs"].FirstOrDefault(k => (string)k["Id"] == packId);
         if (pack == null) return (Refused, null);
         pack.Remove();
+        JObject booster = boosters[PackNames[Math.Clamp((int)pack["Type"], 1, 4)]];
+        List<(string type, int share)> shares = DropTypes.Where(d => booster[d.Key] != null).Select(d => (d.Value, (int)booster[d.Key])).ToList();
         List<string> opened = new();
-        foreach (JToken type in PackContent((int)pack["Type"]))
+        for (int n = 0; n < CardsInPack; n++)
         {
-            ((JArray)p["Cards"]).Add(NewCard(type, Is(type, "Type", "SKILL") ? BodySlots[random.Next(5)] : NotEquipped));
-            opened.Add((string)type["Id"]);
+            int roll = random.Next(shares.Sum(d => d.share));
+            string kind = shares.First(d => (roll -= d.share) < 0).type;
+            JToken[] choice = cardTypes.Where(c => Is(c, kind)).ToArray();
+            JObject card = NewCard((int)choice[random.Next(choice.Length)]["Id"]);
+            ((JArray)p["Cards"]).Add(card);
+            opened.Add((string)card["CardId"]);
         }
         return (NoError, string.Join("~", opened));
-    }
-
-    /// <summary>The game's PackTypes: 1 skill, 2 robot, 3 Odin, 4 weapon.</summary>
-    IEnumerable<JToken> PackContent(int packType)
-    {
-        string[] kinds = packType switch
-        {
-            1 => new[] { "SKILL", "SKILL", "SKILL", "SKILL", "SKILL" },
-            2 => new[] { "DEVICE", "SKILL", "SKILL", "ITEM", "ITEM" },
-            3 => new[] { "ORB", "ORB", "RING", "SKILL", "ITEM" },
-            _ => new[] { "WEAPON", "WEAPON", "WEAPON", "RING", "ITEM" }
-        };
-        foreach (string kind in kinds)
-        {
-            JToken[] choice = Collectible(kind).ToArray();
-            if (choice.Length > 0) yield return choice[random.Next(choice.Length)];
-        }
     }
 
     /// <summary>Null while waiting for an opponent; once paired, the opponent's data.</summary>
@@ -259,6 +252,19 @@ public class Server
         me.Moves.Clear();
     }
 
+    /// <summary>
+    /// Mission i is the i-th of the game's Missions.json, three a difficulty: winning it opens the next
+    /// mission, and winning a difficulty's last one opens the next difficulty.
+    /// </summary>
+    void MissionWon(JObject p, int mission)
+    {
+        if (mission < 1 || mission > 3 * MissionsPerDifficulty) return;
+        int difficulty = (mission - 1) / MissionsPerDifficulty, place = (mission - 1) % MissionsPerDifficulty + 1;
+        string key = "ActiveCastleMission" + new[] { "Easy", "Normal", "Hard" }[difficulty];
+        p[key] = Math.Max((int)p[key], place + 1);
+        if (place == MissionsPerDifficulty) p["CastleLevel"] = Math.Max((int)p["CastleLevel"], Math.Min(3, difficulty + 2));
+    }
+
     /// <summary>Adds money and experience (a title up each full bar); an arena result also counts for the active team and ends the match.</summary>
     (int, JToken) Reward(Account me, int money, double experience, string teamResult)
     {
@@ -284,42 +290,45 @@ public class Server
     }
 
     /// <summary>
-    /// A new player: no class yet, tutorial step 0, three robots each with a valid set of cards
-    /// (four skills and a device matching its runes), one team of them, some fragments and a pack of
-    /// each type.
+    /// A new player (the game's data notes): no class yet, tutorial step 0, robots 1-3 each with the
+    /// same valid set (four rune-free skills and a device), one team of them, spare cards for the
+    /// inventory and the forge, items in the backpack, fragments and a pack of each type.
     /// </summary>
     JObject NewProfile(string login)
     {
+        const string parts = "eng:3,atk:3,def:3,ratk:3,rdef:3,mob:3";
         JArray cards = new(), robots = new();
-        foreach (JToken robotType in robotTypes.OrderBy(r => (int)r["RobotId"]).Take(3))
+        foreach (int robotId in new[] { 1, 2, 3 })
         {
-            JObject robot = new() { ["Id"] = robotType["RobotId"] };
-            List<JToken> skills = Collectible("SKILL").Where(c => Fits(c, robotType)).ToList();
-            JToken device = Collectible("DEVICE").First(c => Fits(c, robotType));
+            JObject robot = new() { ["Id"] = robotId };
+            int[] set = { 483, 482, 484, 485, 1500 };
             for (int i = 0; i < 5; i++)
             {
-                JObject card = i == 4 ? NewCard(device, BodySlots[i]) : NewCard(skills[(cards.Count + i) % skills.Count], BodySlots[i]);
+                JObject card = NewCard(set[i], BodySlots[i], 0, parts);
                 cards.Add(card);
                 robot[BodyKeys[i]] = card["Id"];
             }
             foreach (string key in CardKeys.Skip(5)) robot[key] = "";
             robots.Add(robot);
         }
-        foreach (string kind in new[] { "WEAPON", "RING", "ITEM", "ORB" })
-        {
-            JToken type = Collectible(kind).FirstOrDefault();
-            if (type != null) cards.Add(NewCard(type, NotEquipped));
-        }
+        foreach ((int type, int slot) in new[] { (329, 1), (375, 2), (319, 4), (366, 3), (311, 5), (1524, 2), (1, -1), (50, -1), (908, -1), (112, -1) })
+            cards.Add(NewCard(type, slot, 0, parts));
         JObject profile = new()
         {
             ["Login"] = login, ["Genre"] = true, ["Class"] = -1, ["Email"] = "", ["NormalizedXP"] = 0.0, ["Title"] = 0,
             ["Money"] = 500, ["RealMoney"] = 0, ["TutorialStep"] = 0, ["ActiveTeam"] = "Team 1", ["VictoriesInArena"] = 0,
-            ["Fragments"] = 20, ["CastleLevel"] = 1, ["ActiveCastleMissionEasy"] = 1, ["ActiveCastleMissionNormal"] = 1, ["ActiveCastleMissionHard"] = 1,
+            ["Fragments"] = 1000, ["CastleLevel"] = 1, ["ActiveCastleMissionEasy"] = 1, ["ActiveCastleMissionNormal"] = 1, ["ActiveCastleMissionHard"] = 1,
             ["Packs"] = new JArray(Enumerable.Range(1, 4).Select(t => new JObject { ["Id"] = Guid.NewGuid().ToString("N"), ["Type"] = t })),
-            ["Teams"] = new JArray(new JObject { ["Name"] = "Team 1", ["Robot1"] = robots[0]["Id"], ["Robot2"] = robots[1]["Id"], ["Robot3"] = robots[2]["Id"], ["Battles"] = 0, ["Looses"] = 0, ["Wins"] = 0 }),
+            ["Teams"] = new JArray(new JObject { ["Name"] = "Team 1", ["Robot1"] = 1, ["Robot2"] = 2, ["Robot3"] = 3, ["Battles"] = 0, ["Looses"] = 0, ["Wins"] = 0 }),
             ["Cards"] = cards, ["Robots"] = robots
         };
-        for (int i = 1; i <= 6; i++) profile["BackPackItem" + i] = null;
+        int[] backpack = { 111, 100, 107 };
+        for (int i = 1; i <= 6; i++)
+        {
+            JObject item = i <= backpack.Length ? NewCard(backpack[i - 1]) : null;
+            if (item != null) cards.Add(item);
+            profile["BackPackItem" + i] = item?["Id"];
+        }
         string[] missions = { "Win a battle in the arena", "Win a castle mission", "Open a pack" };
         for (int i = 1; i <= 3; i++)
         {
@@ -331,23 +340,25 @@ public class Server
         return profile;
     }
 
-    JObject NewCard(JToken type, int slot, int rarity = -1) => new()
+    /// <summary>
+    /// A card instance of that type: skills and devices on a body slot (random unless given) with the
+    /// six part properties (random 0-6 unless given), other types on their own slot without any; the
+    /// type's rarity unless given.
+    /// </summary>
+    JObject NewCard(int typeId, int slot = -1, int rarity = 0, string parts = null)
     {
-        ["Id"] = Guid.NewGuid().ToString("N"), ["CardId"] = type["Id"], ["Slot"] = slot,
-        ["Rarity"] = rarity >= 0 ? rarity : Math.Max(0, Array.IndexOf(Rarities, (string)type["Rarity"])), ["PartProperties"] = null
-    };
+        JToken type = CardType(typeId);
+        bool part = Is(type, "SKILL") || Is(type, "DEVICE");
+        return new()
+        {
+            ["Id"] = Guid.NewGuid().ToString("N"), ["CardId"] = typeId,
+            ["Slot"] = slot >= 0 ? slot : part ? BodySlots[random.Next(5)] : TypeSlots[(string)type["Type"]],
+            ["Rarity"] = rarity > 0 ? rarity : Array.IndexOf(Rarities, (string)type["Rarity"]),
+            ["PartProperties"] = !part ? null : parts ?? string.Join(",", PartKeys.Select(k => k + ":" + random.Next(7)))
+        };
+    }
 
     JToken CardType(int id) => cardTypes.FirstOrDefault(c => (int)c["Id"] == id);
 
-    IEnumerable<JToken> Collectible(string kind) => cardTypes.Where(c => Is(c, "Type", kind) && (bool?)c["Collectible"] != false);
-
-    static bool Is(JToken card, string field, string name) => card != null && (string)card[field] == name;
-
-    /// <summary>The inventory's rune rule: a card with no rune, a Guardian or Mystery rune, or a rune of the robot.</summary>
-    static bool Fits(JToken card, JToken robot)
-    {
-        string[] robotRunes = { (string)robot["Rune_Main"], (string)robot["Rune_Secondary"], (string)robot["Rune_Third"] };
-        string main = (string)card["RuneMain"], second = (string)card["RuneSecondary"];
-        return main == "None" || new[] { main, second }.Any(r => r == "Guardian" || r == "Mystery" || robotRunes.Contains(r));
-    }
+    static bool Is(JToken cardType, string kind) => cardType != null && (string)cardType["Type"] == kind;
 }
