@@ -149,7 +149,7 @@ public class Server
                 return (OpponentGone(me) ? Refused : ResultsNotSent, null);
             case "WinMatch": return Reward(me, 100, 0.25, "Wins");
             case "LooseMatch": return Reward(me, 20, 0.1, "Looses");
-            case "WinMission": return Reward(me, 60, 0.15, null);
+            case "WinMission": MissionWon(p, (int)a["Mission"]); return Reward(me, 60, 0.15, null);
             case "LooseMission": return Reward(me, 10, 0.05, null);
         }
         return (Refused, null);
