@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RoboidRunners.Commons;
 using UnityEngine.SceneManagement;
 using I2.Loc;
 

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using I2.Loc;
-using MHLab.PATCH.Utilities;
 using System.Collections.Generic;
 using System;
-using CodeControl;
 
 /// <summary>
 /// Drives the matchmaking screen: two coroutines run side by side, one cycling arenas until an

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MHLab.PATCH.Utilities;
 
 /// <summary>
 /// While hovered, spawns a copy of HintPrefab and localizes it through I2 with Key as the term.

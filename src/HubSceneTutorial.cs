@@ -1,4 +1,3 @@
-using MHLab.PATCH.Extensions;
 using System.Collections;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MHLab.PATCH;
 
 /// <summary>
 /// SpriteRenderer button using Unity's OnMouse events instead of NGUI messages. These events fire

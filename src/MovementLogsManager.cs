@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using MazeBotCommon.Database;
 
 /// <summary>
 /// Keeps the local and remote move logs of a battle, shows the card a move played and owns the

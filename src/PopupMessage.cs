@@ -1,5 +1,4 @@
 using System;
-using MHLab.PATCH.Utilities;
 using UnityEngine;
 using System.Collections;
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MazeBotCommon.Database;
 
 public class RobotButton : MonoBehaviour
 {

@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MHLab.PATCH.Database.Common;
 using System;
-using MazeBotCommon.Pattern88;
-using MHLab.PATCH.Serializer;
-using MazeBotMessages;
-using MazeBotCommon.Database;
 
 public class ServerEmulator : MonoBehaviour
 {

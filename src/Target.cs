@@ -1,6 +1,5 @@
 using UnityEngine;
 using I2.Loc;
-using MazeBotCommon.Database;
 
 /// <summary>
 /// Screen marker for one part of a robot that can be attacked; it follows the part and asks for

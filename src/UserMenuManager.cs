@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ArabicSupport;
 
 /// <summary>
 /// Battle command menu: one submenu (attack, items, change) is open at a time, and change and items
