@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -54,12 +55,12 @@ public static class Utilities
     }
 
     /// <summary>
-    /// A random value of T from the start-th of its values on, e.g. start 1 skips the first.
+    /// A random value of T from the start-th of its distinct non-negative values on, e.g. start 1 skips the first.
     /// </summary>
     public static T GetRandomEnum<T>(int start = 0)
     {
-        Array values = Enum.GetValues(typeof(T));
-        return (T)values.GetValue(UnityEngine.Random.Range(start, values.Length));
+        T[] values = Enum.GetValues(typeof(T)).Cast<T>().Where(v => Convert.ToInt32(v) >= 0).Distinct().ToArray();
+        return values[UnityEngine.Random.Range(start, values.Length)];
     }
 
     /// <summary>

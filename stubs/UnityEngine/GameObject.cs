@@ -77,7 +77,7 @@ namespace UnityEngine
                 var mi = Engine.Method(c.GetType(), m, v == null ? 0 : 1);
                 if (mi == null) continue;
                 found = true;
-                Engine.Invoke(c, mi, v);
+                if (Engine.Invoke(c, mi, v) is IEnumerator e) c.StartCoroutine(e);
             }
             if (!found && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
         }
