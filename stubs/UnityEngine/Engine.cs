@@ -20,6 +20,7 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
+        public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size)
     }
 
     /// <summary>The frame loop on the game clock, the scene loader and the object registry.</summary>
@@ -276,21 +277,23 @@ namespace UnityEngine
             foreach (var f in Fields(o.GetType(), false))
                 if (f.GetValue(o) == null)
                 {
-                    var v = Make(f.FieldType, f.Name, g, depth, Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s);
+                    var names = Names(s, o.GetType().Name + "." + f.Name) ?? Names(s, f.DeclaringType.Name + "." + f.Name);
+                    var v = Make(f.FieldType, f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
                     if (v != null) f.SetValue(o, v);
                 }
         }
 
         static int? Size(SceneInfo s, string key) => s?.ArraySizes != null && s.ArraySizes.TryGetValue(key, out var n) ? n : (int?)null;
+        static string[] Names(SceneInfo s, string key) => s?.ItemNames != null && s.ItemNames.TryGetValue(key, out var n) ? n : null;
 
-        static object Make(Type t, string name, GameObject g, int depth, int size, SceneInfo s)
+        static object Make(Type t, string name, GameObject g, int depth, int size, SceneInfo s, string[] names = null)
         {
             if (t == typeof(string)) return "";
             var et = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
             if (et != null)
             {
                 var a = Array.CreateInstance(et, size);
-                for (int i = 0; i < size; i++) a.SetValue(Make(et, name + i, g, depth, 0, s), i);
+                for (int i = 0; i < size; i++) a.SetValue(Make(et, names?[i] ?? name + i, g, depth, 0, s), i);
                 if (t.IsArray) return a;
                 var l = (IList)Activator.CreateInstance(t);
                 foreach (var x in a) l.Add(x);
