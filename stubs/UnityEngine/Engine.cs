@@ -271,14 +271,24 @@ namespace UnityEngine
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
 
+        internal static int filling;   // > 0 while placeholders are being filled
+
         internal static void Fill(object o, GameObject g, int depth, SceneInfo s = null)
         {
             s ??= Scene(ActiveScene);
+            filling++;
+            try { FillFields(o, g, depth, s); } finally { filling--; }
+        }
+
+        static void FillFields(object o, GameObject g, int depth, SceneInfo s)
+        {
             foreach (var f in Fields(o.GetType(), false))
                 if (f.GetValue(o) == null)
                 {
                     var names = Names(s, o.GetType().Name + "." + f.Name) ?? Names(s, f.DeclaringType.Name + "." + f.Name);
-                    var v = Make(f.FieldType, f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
+                    // a component the owner's own object already holds (a tweener's slider) is that one
+                    object v = f.FieldType != typeof(Transform) && typeof(Component).IsAssignableFrom(f.FieldType) ? g.comps.FirstOrDefault(c => c != o && f.FieldType.IsInstanceOfType(c)) : null;
+                    v ??= Make(f.FieldType, f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
                     if (v != null) f.SetValue(o, v);
                 }
         }

@@ -43,6 +43,12 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(t, true);
             c.go = this;
             comps.Add(c);
+            // a component the code asks of a deep placeholder: the object's content is filled as if it were near the top
+            if (placeholder && Engine.filling == 0 && depth > 1 && !Engine.deferFill)
+            {
+                depth = 1;
+                foreach (var k in comps.ToList()) Engine.Fill(k, this, depth);
+            }
             if (placeholder && !Engine.deferFill) Engine.Fill(c, this, depth);
             if (c is Behaviour b) Engine.Refresh(b);
             return c;
