@@ -20,7 +20,10 @@ public static class SceneTable
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
-        Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
+        Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
+            + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
+            + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
+            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: Sceneries),
         Row("collection", 10, "CollectionSceneManager"),
         Row("forge", 11, "ForgeSceneManager"),
         Row("inventory", 12, "InventorySceneManager"),
@@ -31,8 +34,21 @@ public static class SceneTable
         Row("credits", 19, "CreditsManager"),
     };
 
+    /// <summary>The battle: BattleManagerGUI is added to BattleManager's object, where BattleManager asks for it. Arrays the battle code indexes: robot and effect prefabs, the menu's buttons, the status icons.</summary>
+    static readonly Dictionary<string, int> Battle = new Dictionary<string, int>
+    {
+        ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12,
+        ["BattleManagerGUI.attackButtons"] = 5, ["BattleManagerGUI.itemButtons"] = 6,
+    };
+
+    /// <summary>ScenaryManager finds each scenery object by its name.</summary>
+    static readonly Dictionary<string, string[]> Sceneries = new Dictionary<string, string[]>
+    {
+        ["ScenaryManager.scenariesList"] = Enum.GetNames(typeof(ScenaryNames)),
+    };
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
-        string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
+        string[] objects = null, Dictionary<string, string> tags = null, Dictionary<string, string[]> names = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
@@ -40,6 +56,7 @@ public static class SceneTable
         ArraySizes = sizes,
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
+        ItemNames = names,
     };
 
     static Type Script(string name)
