@@ -20,7 +20,7 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
-        public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size)
+        public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size), or the path of that field's placeholder
     }
 
     /// <summary>The frame loop on the game clock, the scene loader and the object registry.</summary>
@@ -252,6 +252,12 @@ namespace UnityEngine
         // ---- scene content: placeholders ----
         internal static bool CanMake(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component);
 
+        internal static GameObject Blank(string name, Transform parent, bool path)
+        {
+            if (path && name.Contains('/')) return parent.Find(name).gameObject;   // "status/broken": blank parents on the way
+            return Blank(name, parent);
+        }
+
         internal static GameObject Blank(string name, Transform parent)
         {
             var g = new GameObject(name, parent != null && parent.go.asset) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
@@ -288,7 +294,7 @@ namespace UnityEngine
                     var names = Names(s, o.GetType().Name + "." + f.Name) ?? Names(s, f.DeclaringType.Name + "." + f.Name);
                     // a component the owner's own object already holds (a tweener's slider) is that one
                     object v = f.FieldType != typeof(Transform) && typeof(Component).IsAssignableFrom(f.FieldType) ? g.comps.FirstOrDefault(c => c != o && f.FieldType.IsInstanceOfType(c)) : null;
-                    v ??= Make(f.FieldType, f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
+                    v ??= Make(f.FieldType, names != null && names.Length == 1 && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType) ? names[0] : f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
                     if (v != null) f.SetValue(o, v);
                 }
         }
@@ -314,10 +320,10 @@ namespace UnityEngine
                 var r = roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
                 if (r != null) return r;
                 if (depth >= MaxDepth || !(t == typeof(Transform) || CanMake(t))) return null;
-                var k = Blank(name, g.transform);
+                var k = Blank(name, g.transform, true);
                 return k.GetComponent(t);
             }
-            if (t == typeof(GameObject)) return depth < MaxDepth ? Blank(name, g.transform) : null;
+            if (t == typeof(GameObject)) return depth < MaxDepth ? Blank(name, g.transform, true) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(t))
                 return t.IsAbstract ? null : Resources.Find(t.Name) is Object so && t.IsInstanceOfType(so) ? so : ScriptableObject.CreateInstance(t);
             if (typeof(Object).IsAssignableFrom(t))
