@@ -23,7 +23,7 @@ public static class SceneTable
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: Sceneries),
+            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
         Row("collection", 10, "CollectionSceneManager"),
         Row("forge", 11, "ForgeSceneManager"),
         Row("inventory", 12, "InventorySceneManager"),
@@ -41,10 +41,11 @@ public static class SceneTable
         ["BattleManagerGUI.attackButtons"] = 5, ["BattleManagerGUI.itemButtons"] = 6,
     };
 
-    /// <summary>ScenaryManager finds each scenery object by its name.</summary>
-    static readonly Dictionary<string, string[]> Sceneries = new Dictionary<string, string[]>
+    /// <summary>ScenaryManager finds each scenery object by its name; an attack button's status icons share a parent that it hides.</summary>
+    static readonly Dictionary<string, string[]> BattleNames = new Dictionary<string, string[]>
     {
         ["ScenaryManager.scenariesList"] = Enum.GetNames(typeof(ScenaryNames)),
+        ["AttackButton.broken"] = new[] { "status/broken" }, ["AttackButton.emptyBattery"] = new[] { "status/emptyBattery" },
     };
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
