@@ -20,6 +20,7 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
+        public Dictionary<Type, Action<Component>> Dress;   // what a placeholder holding that script also gets (its prefab's other parts)
         public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size), or the path of that field's placeholder
     }
 
