@@ -23,7 +23,7 @@ public static class SceneTable
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
+            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("collection", 10, "CollectionSceneManager"),
         Row("forge", 11, "ForgeSceneManager"),
         Row("inventory", 12, "InventorySceneManager"),
@@ -48,8 +48,23 @@ public static class SceneTable
         ["AttackButton.broken"] = new[] { "status/broken" }, ["AttackButton.emptyBattery"] = new[] { "status/emptyBattery" },
     };
 
+    /// <summary>Parts of the battle's prefabs: a shooter's projectile hits when its trigger touches the target robot's collider.</summary>
+    static readonly Dictionary<string, Action<Component>> Colliders = new Dictionary<string, Action<Component>>
+    {
+        ["BattleParticleEffect"] = c =>
+        {
+            c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            var hit = c.gameObject.AddComponent(Script("HitOnCollider"));
+            hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
+        },
+        ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        // a damage label shows its text by activating the label, which sits on its own object
+        ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
+    };
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
-        string[] objects = null, Dictionary<string, string> tags = null, Dictionary<string, string[]> names = null) => new SceneInfo
+        string[] objects = null, Dictionary<string, string> tags = null, Dictionary<string, string[]> names = null,
+        Dictionary<string, Action<Component>> dress = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
@@ -58,6 +73,7 @@ public static class SceneTable
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
         ItemNames = names,
+        Dress = dress?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
     };
 
     static Type Script(string name)
