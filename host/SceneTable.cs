@@ -23,7 +23,7 @@ public static class SceneTable
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
+            + "IconsList LevelIconsList MedalsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("collection", 10, "CollectionSceneManager"),
         Row("forge", 11, "ForgeSceneManager"),
         Row("inventory", 12, "InventorySceneManager"),
@@ -58,6 +58,7 @@ public static class SceneTable
             hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
         },
         ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        ["VictoryDefeatManager"] = c => c.gameObject.SetActive(false),   // the end screens wait hidden
         // a damage label shows its text by activating the label, which sits on its own object
         ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
     };
@@ -78,7 +79,7 @@ public static class SceneTable
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(UIRoot).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
