@@ -75,7 +75,7 @@ namespace UnityEngine
             deferFill = false;
             try
             {
-                foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
+                foreach (var g in made) foreach (var c in g.comps.ToList()) { Fill(c, g, 0, s); Dress(c); }
                 foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
             }
             catch (Exception x) { Log(x); }
@@ -277,6 +277,8 @@ namespace UnityEngine
         }
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
+
+        internal static void Dress(Component c) { if (Scene(ActiveScene)?.Dress is { } d && d.TryGetValue(c.GetType(), out var a)) a(c); }
 
         internal static int filling;   // > 0 while placeholders are being filled
 

@@ -50,7 +50,7 @@ namespace UnityEngine
                 foreach (var k in comps.ToList()) Engine.Fill(k, this, depth);
             }
             if (placeholder && !Engine.deferFill) Engine.Fill(c, this, depth);
-            if (placeholder && Engine.Scene(Engine.ActiveScene)?.Dress is { } dress && dress.TryGetValue(t, out var dressing)) dressing(c);
+            if (placeholder && !Engine.deferFill) Engine.Dress(c);
             if (c is Behaviour b) Engine.Refresh(b);
             return c;
         }
