@@ -58,6 +58,12 @@ public static class SceneTable
             hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
         },
         ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        // the chat carousel holds a message button (its term is the message)
+        ["ChatManager"] = c =>
+        {
+            var button = ((GameObject)c.GetType().GetField("chatCarousel").GetValue(c)).transform.Find("Hello").GetComponent(Script("ChatMessageButton"));
+            ((Component)button.GetType().GetField("messageLabel").GetValue(button)).GetComponent<I2.Loc.Localize>().Term = "Hello";
+        },
         ["VictoryDefeatManager"] = c => c.gameObject.SetActive(false),   // the end screens wait hidden
         // a damage label shows its text by activating the label, which sits on its own object
         ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
