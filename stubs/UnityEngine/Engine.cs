@@ -278,6 +278,8 @@ namespace UnityEngine
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
 
+        internal static Component Root(Type t) => roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
+
         internal static void Dress(Component c) { if (Scene(ActiveScene)?.Dress is { } d && d.TryGetValue(c.GetType(), out var a)) a(c); }
 
         internal static int filling;   // > 0 while placeholders are being filled

@@ -59,6 +59,8 @@ namespace UnityEngine
         public Component GetComponent(Type t)
         {
             var c = comps.FirstOrDefault(t.IsInstanceOfType);
+            // a scene's root scripts answer for each other, as scripts sharing one object would
+            if (c == null && placeholder && transform.p == null) c = Engine.Root(t);
             return c == null && placeholder && Engine.CanMake(t) ? AddComponent(t) : c;
         }
 
