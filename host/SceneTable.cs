@@ -20,10 +20,13 @@ public static class SceneTable
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
-        Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
+        Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
             + "IconsList LevelIconsList MedalsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
+        Row("training", 17, "TrainingManager BattleManager TargetsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager "
+            + "ChangeScenaryManager ChangeClimateManager StatusSoundManager PrefabsInstantiator DatabaseList RunesList "
+            + "StatusIconsList ClimatesList IconsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("collection", 10, "CollectionSceneManager"),
         Row("forge", 11, "ForgeSceneManager"),
         Row("inventory", 12, "InventorySceneManager"),
@@ -34,11 +37,11 @@ public static class SceneTable
         Row("credits", 19, "CreditsManager"),
     };
 
-    /// <summary>The battle: BattleManagerGUI is added to BattleManager's object, where BattleManager asks for it. Arrays the battle code indexes: robot and effect prefabs, the menu's buttons, the status icons.</summary>
+    /// <summary>Arrays the battle code indexes: robot and effect prefabs, the menu's buttons, the status icons.</summary>
     static readonly Dictionary<string, int> Battle = new Dictionary<string, int>
     {
         ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12,
-        ["BattleManagerGUI.attackButtons"] = 5, ["BattleManagerGUI.itemButtons"] = 6,
+        ["BattleManagerGUI.attackButtons"] = 5, ["TrainingManager.Robots"] = 4, ["ChangeScenaryManager.scenaryList"] = 9, ["BattleManagerGUI.itemButtons"] = 6,
     };
 
     /// <summary>ScenaryManager finds each scenery object by its name; an attack button's status icons share a parent that it hides.</summary>
@@ -54,19 +57,21 @@ public static class SceneTable
         ["BattleParticleEffect"] = c =>
         {
             c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            var hit = c.gameObject.AddComponent(Script("HitOnCollider"));
-            hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
+            c.gameObject.AddComponent<HitOnCollider>().myAttack = null;   // the shooter routine gives each projectile its attack
         },
         ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        // a damage label shows its text by activating the label, which sits on its own object
+        ["DamageLabel"] = c => ((DamageLabel)c).label = c.gameObject.AddComponent<TMPro.TextMeshPro>(),
         // the chat carousel holds a message button (its term is the message)
-        ["ChatManager"] = c =>
+        ["ChatManager"] = c => ((ChatManager)c).chatCarousel.transform.Find("Hello").GetComponent<ChatMessageButton>()
+            .messageLabel.GetComponent<I2.Loc.Localize>().Term = "Hello",
+        // the training robots, one of each kind
+        ["TrainingManager"] = c =>
         {
-            var button = ((GameObject)c.GetType().GetField("chatCarousel").GetValue(c)).transform.Find("Hello").GetComponent(Script("ChatMessageButton"));
-            ((Component)button.GetType().GetField("messageLabel").GetValue(button)).GetComponent<I2.Loc.Localize>().Term = "Hello";
+            var robots = ((TrainingManager)c).Robots;
+            for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
         },
         ["VictoryDefeatManager"] = c => c.gameObject.SetActive(false),   // the end screens wait hidden
-        // a damage label shows its text by activating the label, which sits on its own object
-        ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
     };
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
