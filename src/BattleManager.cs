@@ -1308,7 +1308,8 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     public void DoItemEffect(MovementContainer movement, float delay = 0)
     {
-        movement.Item.Receiver = movement.Item.Receiver.MyTeam.currentRobot;
+        if(movement.Item.Receiver.MyTeam != null)
+            movement.Item.Receiver = movement.Item.Receiver.MyTeam.currentRobot;
         
         switch(movement.Card.TypeProperties.AttackType)
         {
