@@ -177,7 +177,7 @@ public class AttackButton : MonoBehaviour
         if (BattleManager.enemyTeam.currentRobot.SecondaryStatus == RobotStatus.OutOfField && MyRobotPart.Configuration.Card.TypeProperties.AttackType != AttackTypes.SELF)
         {
             PopupMessage popup = Utilities.CreateCenterPopup(I2.Loc.ScriptLocalization.Get("UseSkill_OpponentOutOfField"), PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
-            popup.OnYesEvent += () =>
+            popup.OnOKEvent += () =>
                 {
                     BattleManager.CurrentMovement = new MovementContainer
                     {

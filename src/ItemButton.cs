@@ -92,7 +92,7 @@ public class ItemButton : MonoBehaviour {
         if (this.BattleManager.enemyTeam.currentRobot.SecondaryStatus == RobotStatus.OutOfField && ItemCard.TypeProperties.AttackType != AttackTypes.SELF)
         {
             PopupMessage popup = Utilities.CreateCenterPopup(ScriptLocalization.Get("UseItem_OpponentOutOfField"),PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
-            popup.OnYesEvent += () =>
+            popup.OnOKEvent += () =>
             {
                 BattleManager.CurrentMovement = new MovementContainer
                 {
