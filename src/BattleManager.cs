@@ -839,9 +839,9 @@ public class BattleManager : MonoBehaviour
 	{
         DamageLabelManager.Instance.AddDamage(robot, opponentPart);
         
-        // The damage is applied both to the hit part and to its robot's total.
-        opponentPart.ApplyDamage(robot.LatestRoundResult.Damage);
-        opponentPart.MyRobot.ApplyDamage(robot.LatestRoundResult.Damage);
+        // The damage is applied both to the hit part and to its robot's total; a miss (-1) takes nothing.
+        opponentPart.ApplyDamage(System.Math.Max(robot.LatestRoundResult.Damage, 0f));
+        opponentPart.MyRobot.ApplyDamage(System.Math.Max(robot.LatestRoundResult.Damage, 0f));
         CheckStatusChanges(robot, opponentPart);
 
 		if(BattleManagerGUIInstance != null)
