@@ -12,10 +12,12 @@ public static class SceneTable
     public static List<SceneInfo> Scenes() => new List<SceneInfo>
     {
         Row("splash", 0, "SplashSceneManager"),
-        Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews"),
+        Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews",
+            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 }),
         Row("register", 2, ""),
-        Row("char_selection", 3, "CharSelectionManager"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial"),
+        Row("char_selection", 3, "CharSelectionManager AvatarsList"),
+        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
+            new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
@@ -29,6 +31,8 @@ public static class SceneTable
         Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
         Row("open_pack", 16, "OpenPackSceneManager"),
         Row("credits", 19, "CreditsManager"),
+        Row("network_fail", 20, "NetworkFailSceneManager"),
+        Row("session_timeout", 21, "SessionTimeoutSceneManager"),
     };
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
