@@ -13,7 +13,8 @@ public static class SceneTable
     {
         Row("splash", 0, "SplashSceneManager"),
         Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews",
-            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 }),
+            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 },
+            new[] { "English", "Portuguese" }),
         Row("register", 2, ""),
         Row("char_selection", 3, "CharSelectionManager AvatarsList"),
         Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",

@@ -84,8 +84,7 @@ public class ConfigurationsManager : MonoBehaviour
         NGUITools.soundVolume = FXAudioSource.CurrentVolume;
 
         int videoFXLevel = PlayerPrefs.HasKey("VideoFXLevel") ? PlayerPrefs.GetInt("VideoFXLevel") : 2;
-        // The stored level is multiplied by 6, so a saved 2 selects quality index 12.
-        QualitySettings.SetQualityLevel(6 * videoFXLevel);
+        QualitySettings.SetQualityLevel(videoFXLevel);
 
 
         WidthResolution = PlayerPrefs.HasKey("WidthResolution") ? PlayerPrefs.GetInt("WidthResolution") : 1920;
@@ -98,8 +97,6 @@ public class ConfigurationsManager : MonoBehaviour
     {
         PlayerPrefs.SetFloat("MusicSoundVolume", MusicAudioSouce.CurrentVolume);
         PlayerPrefs.SetFloat("FXSoundsVolume", FXAudioSource.CurrentVolume);
-        // This stores the raw quality index, which LoadSavedConfigs multiplies by 6 on the next
-        // run.
         PlayerPrefs.SetInt("VideoFXLevel", QualitySettings.GetQualityLevel());
 
         PlayerPrefs.SetInt("WidthResolution", WidthResolution);
