@@ -43,7 +43,13 @@ namespace UnityEngine
         }
         public static Object FindObjectOfType(Type t) => Engine.FindAll(t).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object[] FindObjectsOfType(Type t) => Engine.FindAll(t).ToArray();
+        public static Object[] FindObjectsOfType(Type t)
+        {
+            var found = Engine.FindAll(t).ToArray();
+            var all = (Object[])Array.CreateInstance(t, found.Length); // an array of t, as callers cast it
+            Array.Copy(found, all, found.Length);
+            return all;
+        }
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
     }
 
