@@ -89,7 +89,8 @@ public static class HostCommands
         var path = words[0].Split('.');
         object o = Target(path[0]);
         for (int i = 1; i < path.Length - 1; i++) o = Member(o, path[i], null, out _);
-        Member(o, path[^1], words.Length > 1 ? words[1] : "", out _);
+        try { Member(o, path[^1], words.Length > 1 ? words[1] : "", out _); }
+        catch (TargetInvocationException x) { Console.Error.WriteLine(x.InnerException); }
     }
 
     /// <summary>Reads the member, or sets it when text is given.</summary>
