@@ -17,7 +17,7 @@ public static class SceneTable
             new[] { "English", "Portuguese" }),
         Row("register", 2, ""),
         Row("char_selection", 3, "CharSelectionManager AvatarsList"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
+        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager ConfigurationsSceneContent AvatarsList LevelIconsList MedalsList",
             new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
@@ -49,7 +49,7 @@ public static class SceneTable
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
