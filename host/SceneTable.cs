@@ -17,7 +17,10 @@ public static class SceneTable
         Row("char_selection", 3, "CharSelectionManager"),
         Row("hub", 4, "HubSceneManager HubSceneTutorial"),
         Row("hub_stores", 5, "HubStoresManager"),
-        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
+        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
+            new Dictionary<string, int> { ["CastleSceneManager.doors"] = 3, ["DoorController.Enemies"] = 3, ["PrefabsInstantiator.robotPrefabs"] = 4 },
+            tags: new Dictionary<string, string> { ["CastleSceneManager"] = "MissionManager" },
+            setup: () => { int d = 1; foreach (var b in UnityEngine.Object.FindObjectsOfType<DiffButtonController>()) b.myDiff = d++; }),
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
         Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
@@ -32,11 +35,12 @@ public static class SceneTable
     };
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
-        string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
+        string[] objects = null, Dictionary<string, string> tags = null, Action setup = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
-        Scripts = scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null).ToArray(),
+        Scripts = (setup == null ? new Type[0] : new[] { SceneSetup.For(name, setup) })
+            .Concat(scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null)).ToArray(),
         ArraySizes = sizes,
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
@@ -48,4 +52,17 @@ public static class SceneTable
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
+}
+
+/// <summary>
+/// First root script of a scene whose row gives scene values (what the scene file would set, e.g. a button's
+/// number, or objects under a named parent): runs the row's setup before the other root scripts wake.
+/// </summary>
+public class SceneSetup : MonoBehaviour
+{
+    static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>();
+
+    internal static Type For(string scene, Action setup) { setups[scene] = setup; return typeof(SceneSetup); }
+
+    void Awake() => setups[Engine.ActiveScene]();
 }
