@@ -21,7 +21,26 @@ public static class SceneTable
             new Dictionary<string, int> { ["CastleSceneManager.doors"] = 3, ["DoorController.Enemies"] = 3, ["PrefabsInstantiator.robotPrefabs"] = 4 },
             tags: new Dictionary<string, string> { ["CastleSceneManager"] = "MissionManager" },
             setup: () => { int d = 1; foreach (var b in UnityEngine.Object.FindObjectsOfType<DiffButtonController>()) b.myDiff = d++; }),
-        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
+        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement SelectedRobotDetailsHUD PrefabsInstantiator DatabaseList RunesList MedalsList ScreenResolutionParent",
+            new Dictionary<string, int> { ["PrefabsInstantiator.robotPrefabs"] = 4, ["TeamManagement.ScreenTeams"] = 5, ["MedalsList.sprites"] = 4 },
+            setup: () =>
+            {
+                // The disc: one medal per robot, each under a slot whose name ends in its two-digit place.
+                var m = UnityEngine.Object.FindObjectOfType<TeamSelectionSceneManager>();
+                m.currentMedalInScouter.gameObject.SetActive(false);
+                m.currentMedalInScouter = null;
+                // The three team slots hold only the medals put there (and the particles a medal plays on arrival).
+                m.teamSlots = Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = new GameObject("TeamSlot" + i);
+                    slot.transform.SetParent(m.transform, false);
+                    new GameObject("Particles").AddComponent<ParticleSystem>().transform.SetParent(slot.transform, false);
+                    return slot.AddComponent<UIWidget>();
+                }).ToArray();
+                var disc = m.selectionDisc;
+                foreach (RobotNames r in Enum.GetValues(typeof(RobotNames)))
+                    disc.Find("Slot" + ((int)r - 1).ToString("00") + "/Medal").gameObject.AddComponent<Medal>().RobotName = r;
+            }),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
         Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
         Row("collection", 10, "CollectionSceneManager"),

@@ -1008,7 +1008,7 @@ public class Robot : MonoBehaviour
         {
             robotAnimation.animator.speed = (value) ? 0 : 1;
         }
-        if(shadowManager != null)
+        if(shadowManager != null && shadowManager.myShadow != null)
         {
             shadowManager.myShadow.shadowAnimator.speed = (value) ? 0.3f : 1;
         }
