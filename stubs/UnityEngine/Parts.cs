@@ -104,7 +104,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
+        Material m;
+        public Material material { get => m ??= new Material((Shader)null); set => m = value; } // a renderer always has one
         public int sortingOrder { get; set; }
         public Material sharedMaterial { get => material; set => material = value; }
     }
