@@ -37,6 +37,10 @@ public static class SceneTable
                     new GameObject("Particles").AddComponent<ParticleSystem>().transform.SetParent(slot.transform, false);
                     return slot.AddComponent<UIWidget>();
                 }).ToArray();
+                foreach (var r in UnityEngine.Object.FindObjectOfType<PrefabsInstantiator>().robotPrefabs) r.shadowManager.myShadow = null;
+                var hud = UnityEngine.Object.FindObjectOfType<SelectedRobotDetailsHUD>();
+                hud.headButton.pieceType = SlotTypes.HEAD; hud.chestButton.pieceType = SlotTypes.CHEST; hud.legsButton.pieceType = SlotTypes.LEGS;
+                hud.leftArmButton.pieceType = SlotTypes.ARM_LEFT; hud.rightArmButton.pieceType = SlotTypes.ARM_RIGHT;
                 var disc = m.selectionDisc;
                 foreach (RobotNames r in Enum.GetValues(typeof(RobotNames)))
                     disc.Find("Slot" + ((int)r - 1).ToString("00") + "/Medal").gameObject.AddComponent<Medal>().RobotName = r;
