@@ -16,13 +16,15 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     float elapsed;
 
-    /// <summary>Restarts the T on the object (adding one if needed) to run for `duration` seconds.</summary>
+    /// <summary>Restarts the T on the object (adding one if needed) to run for `duration` seconds, with no
+    /// finish handlers of an earlier run (callers add theirs to each new run).</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T t = go.GetComponent<T>();
         if (t == null) t = go.AddComponent<T>();
         t.duration = duration;
         t.elapsed = 0f;
+        t.onFinished.Clear();
         t.enabled = true;
         return t;
     }
