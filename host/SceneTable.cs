@@ -19,8 +19,34 @@ public static class SceneTable
         Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
             new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
-        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
-        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
+        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
+            new Dictionary<string, int> { ["CastleSceneManager.doors"] = 3, ["DoorController.Enemies"] = 3, ["PrefabsInstantiator.robotPrefabs"] = 4 },
+            tags: new Dictionary<string, string> { ["CastleSceneManager"] = "MissionManager" },
+            setup: () => { int d = 1; foreach (var b in UnityEngine.Object.FindObjectsOfType<DiffButtonController>()) b.myDiff = d++; }),
+        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement SelectedRobotDetailsHUD PrefabsInstantiator DatabaseList RunesList MedalsList ScreenResolutionParent",
+            new Dictionary<string, int> { ["PrefabsInstantiator.robotPrefabs"] = 4, ["TeamManagement.ScreenTeams"] = 5, ["MedalsList.sprites"] = 4 },
+            setup: () =>
+            {
+                // The disc: one medal per robot, each under a slot whose name ends in its two-digit place.
+                var m = UnityEngine.Object.FindObjectOfType<TeamSelectionSceneManager>();
+                m.currentMedalInScouter.gameObject.SetActive(false);
+                m.currentMedalInScouter = null;
+                // The three team slots hold only the medals put there (and the particles a medal plays on arrival).
+                m.teamSlots = Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = new GameObject("TeamSlot" + i);
+                    slot.transform.SetParent(m.transform, false);
+                    new GameObject("Particles").AddComponent<ParticleSystem>().transform.SetParent(slot.transform, false);
+                    return slot.AddComponent<UIWidget>();
+                }).ToArray();
+                foreach (var r in UnityEngine.Object.FindObjectOfType<PrefabsInstantiator>().robotPrefabs) r.shadowManager.myShadow = null;
+                var hud = UnityEngine.Object.FindObjectOfType<SelectedRobotDetailsHUD>();
+                hud.headButton.pieceType = SlotTypes.HEAD; hud.chestButton.pieceType = SlotTypes.CHEST; hud.legsButton.pieceType = SlotTypes.LEGS;
+                hud.leftArmButton.pieceType = SlotTypes.ARM_LEFT; hud.rightArmButton.pieceType = SlotTypes.ARM_RIGHT;
+                var disc = m.selectionDisc;
+                foreach (RobotNames r in Enum.GetValues(typeof(RobotNames)))
+                    disc.Find("Slot" + ((int)r - 1).ToString("00") + "/Medal").gameObject.AddComponent<Medal>().RobotName = r;
+            }),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
         Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
         Row("collection", 10, "CollectionSceneManager"),
@@ -36,11 +62,12 @@ public static class SceneTable
     };
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
-        string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
+        string[] objects = null, Dictionary<string, string> tags = null, Action setup = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
-        Scripts = scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null).ToArray(),
+        Scripts = (setup == null ? new Type[0] : new[] { SceneSetup.For(name, setup) })
+            .Concat(scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null)).ToArray(),
         ArraySizes = sizes,
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
@@ -52,4 +79,17 @@ public static class SceneTable
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
+}
+
+/// <summary>
+/// First root script of a scene whose row gives scene values (what the scene file would set, e.g. a button's
+/// number, or objects under a named parent): runs the row's setup before the other root scripts wake.
+/// </summary>
+public class SceneSetup : MonoBehaviour
+{
+    static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>();
+
+    internal static Type For(string scene, Action setup) { setups[scene] = setup; return typeof(SceneSetup); }
+
+    void Awake() => setups[Engine.ActiveScene]();
 }
