@@ -74,7 +74,8 @@ namespace UnityEngine
             try
             {
                 foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
-                foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+                foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
+                    made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
             }
             catch (Exception x) { Log(x); }
             building = false;
