@@ -265,11 +265,12 @@ public class CollectionSceneManager : MonoBehaviour {
                     break;
                 case PackTypes.Odin:
                     foreach (var card in cards) {
-                        // Both branches add the card here, so item sub-filters do not change the
-                        // result.
+                        // An item's role picks its sub-filter: healing heals, a fix clears
+                        // negative statuses, every other role powers up.
                         if (card.Type == CardTypes.ITEM) {
                             if (this.selectedItemSubFilters.Count > 0) {
-                                lstFilteredCards.Add(card);
+                                if (this.selectedItemSubFilters.Contains(card.Role == RoleTypes.HEALING ? ItemRuneNames.Heal : card.Role == RoleTypes.FIX ? ItemRuneNames.NegativeStats : ItemRuneNames.PowerUp))
+                                    lstFilteredCards.Add(card);
                             } else
                                 lstFilteredCards.Add(card);
                         }
@@ -278,10 +279,11 @@ public class CollectionSceneManager : MonoBehaviour {
                 case PackTypes.Weapon:
                     foreach (var card in cards) {
                         if (card.Type == CardTypes.WEAPON || card.Type == CardTypes.RING) {
-                            // Both branches add the card and the check reads the item list, so
-                            // weapon sub-filters do not change the result.
-                            if (this.selectedItemSubFilters.Count > 0) {
-                                lstFilteredCards.Add(card);
+                            // A card passes when it boosts a chosen stat (Life is energy, Speed
+                            // is mobility).
+                            if (this.selectedWeaponSubFilters.Count > 0) {
+                                if (this.selectedWeaponSubFilters.Any(f => card.BoostProperties.ContainsKey(new[] { "eng", "atk", "def", "ratk", "rdef", "mob" }[(int)f])))
+                                    lstFilteredCards.Add(card);
                             } else
                                 lstFilteredCards.Add(card);
                         }
