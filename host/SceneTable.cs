@@ -21,7 +21,9 @@ public static class SceneTable
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
         Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
-        Row("collection", 10, "CollectionSceneManager"),
+        Row("collection", 10, "CollectionSceneManager" + Lists, null,
+            Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
+                "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
         Row("forge", 11, "ForgeSceneManager"),
         Row("inventory", 12, "InventorySceneManager"),
         Row("deck_store", 13, "DeckStoreManager"),
@@ -30,6 +32,9 @@ public static class SceneTable
         Row("open_pack", 16, "OpenPackSceneManager"),
         Row("credits", 19, "CreditsManager"),
     };
+
+    /// <summary>The scene holders of the databases, prefabs and icon lists.</summary>
+    const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList";
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
         string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
