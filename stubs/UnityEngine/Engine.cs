@@ -291,7 +291,7 @@ namespace UnityEngine
             if (et != null)
             {
                 var a = Array.CreateInstance(et, size);
-                for (int i = 0; i < size; i++) a.SetValue(Make(et, name + i, g, depth, 0, s), i);
+                for (int i = 0; i < size; i++) a.SetValue(Make(et, name + (i + 1), g, depth, 0, s), i); // named from 1, as scene objects are (Item1, Item2 …)
                 if (t.IsArray) return a;
                 var l = (IList)Activator.CreateInstance(t);
                 foreach (var x in a) l.Add(x);
