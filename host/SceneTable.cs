@@ -24,7 +24,7 @@ public static class SceneTable
         Row("collection", 10, "CollectionSceneManager" + Lists, null,
             Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
                 "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
-        Row("forge", 11, "ForgeSceneManager"),
+        Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager", "spt_Filters 7 label_Filters 7 spt_Types 6 label_Types 6 spt_Rarities 4 label_Rarities 4 ScreenItems 6")),
         Row("inventory", 12, "InventorySceneManager"),
         Row("deck_store", 13, "DeckStoreManager"),
         Row("robot_store", 14, "RobotStoreSceneManager"),
@@ -33,8 +33,15 @@ public static class SceneTable
         Row("credits", 19, "CreditsManager"),
     };
 
-    /// <summary>The scene holders of the databases, prefabs and icon lists.</summary>
-    const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList";
+    /// <summary>The scene holders of the databases, prefabs, icons and avatars.</summary>
+    const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList AvatarsList LevelIconsList";
+
+    /// <summary>"Type.field" sizes from "field size field size …".</summary>
+    static Dictionary<string, int> Sizes(string type, string pairs)
+    {
+        var w = pairs.Split(' ');
+        return Enumerable.Range(0, w.Length / 2).ToDictionary(i => type + "." + w[2 * i], i => int.Parse(w[2 * i + 1]));
+    }
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
         string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
