@@ -68,7 +68,7 @@ public static class HostCommands
     static void Call(string[] a, TextWriter output)
     {
         int dot = a[0].LastIndexOf('.');
-        var type = FindType(a[0].Substring(0, dot).Split('#')[0]);
+        var type = FindType(a[0].Substring(0, dot).Split('#', '@')[0]);
         var name = a[0].Substring(dot + 1);
         var args = a.Skip(1).ToArray();
         var m = type.GetMethods(Any).FirstOrDefault(x => x.Name == name && args.Length <= x.GetParameters().Length
@@ -115,12 +115,12 @@ public static class HostCommands
         return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The active object of a type, "Type#N" for the N-th (from 1).</summary>
+    /// <summary>The active object of a type, "Type#N" for the N-th (from 1), "Type@text" for the first whose object's name holds the text.</summary>
     static Component Target(string spec)
     {
-        var parts = spec.Split('#');
-        int n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-        var all = Object.FindObjectsOfType(FindType(parts[0]));
+        var parts = spec.Split('#', '@');
+        int n = parts.Length > 1 && spec.Contains('#') ? int.Parse(parts[1]) : 1;
+        var all = Object.FindObjectsOfType(FindType(parts[0])).Where(c => !spec.Contains('@') || c.name.Contains(parts[1])).ToArray();
         return all.Length >= n ? (Component)all[n - 1] : throw new Exception("no active " + spec);
     }
 

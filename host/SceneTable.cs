@@ -21,11 +21,13 @@ public static class SceneTable
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
         Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
-        Row("collection", 10, "CollectionSceneManager" + Lists, null,
+        Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""),
             Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
                 "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
-        Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager", "spt_Filters 7 label_Filters 7 spt_Types 6 label_Types 6 spt_Rarities 4 label_Rarities 4 ScreenItems 6")),
-        Row("inventory", 12, "InventorySceneManager"),
+        Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
+            + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
+        Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
+            Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
         Row("deck_store", 13, "DeckStoreManager"),
         Row("robot_store", 14, "RobotStoreSceneManager"),
         Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
@@ -36,11 +38,11 @@ public static class SceneTable
     /// <summary>The scene holders of the databases, prefabs, icons and avatars.</summary>
     const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList AvatarsList LevelIconsList";
 
-    /// <summary>"Type.field" sizes from "field size field size …".</summary>
-    static Dictionary<string, int> Sizes(string type, string pairs)
+    /// <summary>Array sizes from "Type.field size …", with one robot prefab a robot name for the holders in Lists.</summary>
+    static Dictionary<string, int> Sizes(string pairs)
     {
-        var w = pairs.Split(' ');
-        return Enumerable.Range(0, w.Length / 2).ToDictionary(i => type + "." + w[2 * i], i => int.Parse(w[2 * i + 1]));
+        var w = (pairs + " PrefabsInstantiator.robotPrefabs " + Enum.GetValues(typeof(RobotNames)).Length).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return Enumerable.Range(0, w.Length / 2).ToDictionary(i => w[2 * i], i => int.Parse(w[2 * i + 1]));
     }
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
@@ -56,7 +58,7 @@ public static class SceneTable
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
