@@ -22,6 +22,7 @@ public class PieceButton : MonoBehaviour
 	public void Init(int robotId, bool playerOwns)
 	{
 		_robotId = robotId;
+		_card = null;
 		robotName = DatabaseList.Instance.robotsDatabase.GetRobotByID(robotId).Name;
 		this.playerOwns = playerOwns;
 		// Unowned robots' part buttons do not respond or play a sound.
@@ -32,8 +33,7 @@ public class PieceButton : MonoBehaviour
 	public void OnClick()
 	{
 		if (!playerOwns) return;
-	    // The card is looked up once and cached; a later Init for another robot keeps the old
-	    // card.
+	    // The card is looked up once and cached until Init sets another robot.
 	    if (_card == null)
 	    {
 	        var robotConfiguration = UserProfile.RobotsConfiguration[_robotId];
