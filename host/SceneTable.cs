@@ -31,7 +31,7 @@ public static class SceneTable
         Row("deck_store", 13, "DeckStoreManager"),
         Row("robot_store", 14, "RobotStoreSceneManager"),
         Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
-        Row("open_pack", 16, "OpenPackSceneManager"),
+        Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
         Row("credits", 19, "CreditsManager"),
     };
 

@@ -497,7 +497,6 @@ public class OpenPackSceneManager : MonoBehaviour
         {
             string popupMessage = I2.Loc.ScriptLocalization.Get("error_opening_pack");
             PopupMessage popup = Utilities.CreateCenterPopup(popupMessage, PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
-            popup.messageLabel.text = I2.Loc.ScriptLocalization.Get("LoginFailed");
 			popup.OnOKEvent += new Action(popup_OnOKEvent);
         }
     }
