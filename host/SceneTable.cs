@@ -28,7 +28,7 @@ public static class SceneTable
             + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
         Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
             Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
-        Row("deck_store", 13, "DeckStoreManager"),
+        Row("deck_store", 13, "DeckStoreManager DeckStoreSceneContent", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7")),
         Row("robot_store", 14, "RobotStoreSceneManager"),
         Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
         Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
