@@ -29,8 +29,8 @@ public static class SceneTable
         Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
             Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
         Row("deck_store", 13, "DeckStoreManager DeckStoreSceneContent", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7")),
-        Row("robot_store", 14, "RobotStoreSceneManager"),
-        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
+        Row("robot_store", 14, "RobotStoreSceneManager" + Lists, Sizes("RobotStoreSceneManager.ScreenRobots 3")),
+        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails" + Lists, Sizes("RobotStoreSceneManagerDetails.Attributes 6")),
         Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
         Row("credits", 19, "CreditsManager"),
     };
