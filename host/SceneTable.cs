@@ -52,13 +52,17 @@ public static class SceneTable
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
             + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
-        Row("collection", 10, "CollectionSceneManager"),
-        Row("forge", 11, "ForgeSceneManager"),
-        Row("inventory", 12, "InventorySceneManager"),
-        Row("deck_store", 13, "DeckStoreManager"),
-        Row("robot_store", 14, "RobotStoreSceneManager"),
-        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
-        Row("open_pack", 16, "OpenPackSceneManager"),
+        Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""),
+            Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
+                "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
+        Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
+            + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
+        Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
+            Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
+        Row("deck_store", 13, "DeckStoreManager DeckStoreSceneContent", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7")),
+        Row("robot_store", 14, "RobotStoreSceneManager" + Lists, Sizes("RobotStoreSceneManager.ScreenRobots 3")),
+        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails" + Lists, Sizes("RobotStoreSceneManagerDetails.Attributes 6")),
+        Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
         Row("credits", 19, "CreditsManager"),
         Row("network_fail", 20, "NetworkFailSceneManager"),
         Row("session_timeout", 21, "SessionTimeoutSceneManager"),
@@ -78,6 +82,16 @@ public static class SceneTable
         ["AttackButton.broken"] = new[] { "status/broken" }, ["AttackButton.emptyBattery"] = new[] { "status/emptyBattery" },
     };
 
+    /// <summary>The scene holders of the databases, prefabs, icons and avatars.</summary>
+    const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList AvatarsList LevelIconsList";
+
+    /// <summary>Array sizes from "Type.field size …", with one robot prefab a robot name for the holders in Lists.</summary>
+    static Dictionary<string, int> Sizes(string pairs)
+    {
+        var w = (pairs + " PrefabsInstantiator.robotPrefabs " + Enum.GetValues(typeof(RobotNames)).Length).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return Enumerable.Range(0, w.Length / 2).ToDictionary(i => w[2 * i], i => int.Parse(w[2 * i + 1]));
+    }
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
         string[] objects = null, Dictionary<string, string> tags = null, Action setup = null,
         Dictionary<string, string[]> names = null) => new SceneInfo
@@ -94,7 +108,7 @@ public static class SceneTable
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }

@@ -75,7 +75,8 @@ namespace UnityEngine
             try
             {
                 foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
-                foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+                foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
+                    made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
             }
             catch (Exception x) { Log(x); }
             building = false;
@@ -309,7 +310,7 @@ namespace UnityEngine
             if (et != null)
             {
                 var a = Array.CreateInstance(et, size);
-                for (int i = 0; i < size; i++) a.SetValue(Make(et, names?[i] ?? name + i, g, depth, 0, s), i);
+                for (int i = 0; i < size; i++) a.SetValue(Make(et, names?[i] ?? name + (i + 1), g, depth, 0, s), i); // named from 1, as scene objects are (Item1, Item2 …)
                 if (t.IsArray) return a;
                 var l = (IList)Activator.CreateInstance(t);
                 foreach (var x in a) l.Add(x);
