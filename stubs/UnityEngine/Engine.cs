@@ -50,7 +50,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); roots.Clear();
             now = 0; frame = 0; pending = null; ActiveScene = null; buildIndex = -1; QuitRequested = false;
             Time.deltaTime = 0;
-            Resources.cache.Clear();
+            Resources.cache.Clear(); Input.axes.Clear();
         }
 
         public static void LoadSceneNow(string name)
@@ -110,6 +110,8 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList()) if (!c.done && c.frame < frame && Ready(c)) Step(c);
             coroutines.RemoveAll(c => c.done);
             foreach (var b in Live()) if (b.live && b.started) Call(b, "LateUpdate");
+            foreach (var b in Live()) if (b.live && b.started) Call(b, "OnGUI");
+            Input.down.Clear(); GUI.clicked = null;
             foreach (var d in doomed.Where(d => d.at <= now + 1e-6).ToList()) { doomed.Remove(d); Kill(d.o); }
             if (pending != null) LoadSceneNow(pending);
         }
@@ -258,6 +260,10 @@ namespace UnityEngine
             return g;
         }
 
+        /// <summary>A field named as a prefab holds an asset outside the scene (as in the editor), any other a child.</summary>
+        static GameObject Held(string name, GameObject g) => name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 ? Blank(name, g.transform)
+            : new GameObject(name, true) { placeholder = true, depth = g.depth + 1 };
+
         static bool Serialized(FieldInfo f, bool all) => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || all && f.DeclaringType.Assembly == typeof(Engine).Assembly);
 
@@ -301,10 +307,10 @@ namespace UnityEngine
                 var r = roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
                 if (r != null) return r;
                 if (depth >= MaxDepth || !(t == typeof(Transform) || CanMake(t))) return null;
-                var k = Blank(name, g.transform);
+                var k = Held(name, g);
                 return k.GetComponent(t);
             }
-            if (t == typeof(GameObject)) return depth < MaxDepth ? Blank(name, g.transform) : null;
+            if (t == typeof(GameObject)) return depth < MaxDepth ? Held(name, g) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(t))
                 return t.IsAbstract ? null : Resources.Find(t.Name) is Object so && t.IsInstanceOfType(so) ? so : ScriptableObject.CreateInstance(t);
             if (typeof(Object).IsAssignableFrom(t))

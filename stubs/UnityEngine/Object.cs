@@ -43,7 +43,8 @@ namespace UnityEngine
         }
         public static Object FindObjectOfType(Type t) => Engine.FindAll(t).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object[] FindObjectsOfType(Type t) => Engine.FindAll(t).ToArray();
+        /// <summary>An array of the type asked for, as the engine gives (callers cast it to T[]).</summary>
+        public static Object[] FindObjectsOfType(Type t) { var all = Engine.FindAll(t).ToArray(); var a = (Object[])Array.CreateInstance(t, all.Length); all.CopyTo(a, 0); return a; }
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
     }
 

@@ -34,12 +34,16 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
-    /// <summary>Nothing is ever pressed.</summary>
+    /// <summary>Nothing is pressed but what the host presses: a key for one frame, an axis until set back to 0.</summary>
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static float GetAxis(string axis) => 0;
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        public static void Press(KeyCode key) => down.Add(key);
+        public static void Hold(string axis, float value) => axes[axis] = value;
+        public static bool GetKey(KeyCode key) => down.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static float GetAxis(string axis) => axes.TryGetValue(axis, out var v) ? v : 0;
         public static Vector3 mousePosition => Vector3.zero;
     }
 
@@ -120,11 +124,15 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Nothing is drawn; the host's click on a button's text (or image name) answers once in the next OnGUI pass.</summary>
     public static class GUI
     {
+        internal static string clicked;
+        public static void Click(string text) => clicked = text;
+        static bool Hit(string text) { if (text == null || text != clicked) return false; clicked = null; return true; }
         public static GUISkin skin { get; set; } = ScriptableObject.CreateInstance<GUISkin>();
-        public static bool Button(Rect position, string text) => false;
-        public static bool Button(Rect position, Texture image) => false;
+        public static bool Button(Rect position, string text) => Hit(text);
+        public static bool Button(Rect position, Texture image) => Hit(image?.name);
         public static void Box(Rect position, string text, GUIStyle style) { }
     }
 }
