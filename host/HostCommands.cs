@@ -71,11 +71,12 @@ public static class HostCommands
         var type = FindType(a[0].Substring(0, dot).Split('#')[0]);
         var name = a[0].Substring(dot + 1);
         var args = a.Skip(1).ToArray();
-        var m = type.GetMethods(Any).FirstOrDefault(x => x.Name == name && args.Length <= x.GetParameters().Length
+        var m = type.GetMethods(Any).FirstOrDefault(x => x.Name == name && (args.Length <= x.GetParameters().Length || x.GetParameters().LastOrDefault()?.ParameterType == typeof(string))
             && args.Length >= x.GetParameters().Count(p => !p.IsOptional)) ?? throw new Exception("no method " + a[0]);
         var target = m.IsStatic ? null : Target(a[0].Substring(0, dot));
         var ps = m.GetParameters();
-        var values = ps.Select((p, i) => i < args.Length ? Value(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        // The last text parameter takes the rest of the words ("call GUI.Click Next Char").
+        var values = ps.Select((p, i) => i < args.Length ? Value(i == ps.Length - 1 ? string.Join(" ", args.Skip(i)) : args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object r;
         try { r = m.Invoke(target, values); }
         catch (TargetInvocationException x) { Console.Error.WriteLine(x.InnerException); return; }
