@@ -8,7 +8,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The host's commands: call, set, wait, show, load, quit. Each call, set and load runs one frame after it.
+/// The host's commands: call, set, wait, show (labels, or one member's value), load, quit. Each call, set and load runs one frame after it.
 /// </summary>
 public static class HostCommands
 {
@@ -34,7 +34,7 @@ public static class HostCommands
                 case "": case "#": break;
                 case "quit": return false;
                 case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
-                case "show": Show(output); break;
+                case "show": if (arg == "") Show(output); else output.WriteLine(arg + " = " + Path(arg, null)); break;
                 case "load": Engine.LoadSceneNow(arg); Engine.Frame(0.02f); break;
                 case "call": Call(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), output); Engine.Frame(0.02f); break;
                 case "set": Set(arg); Engine.Frame(0.02f); break;
@@ -87,16 +87,23 @@ public static class HostCommands
     static void Set(string arg)
     {
         var words = arg.Split(' ', 2);
-        var path = words[0].Split('.');
+        Path(words[0], words.Length > 1 ? words[1] : "");
+    }
+
+    /// <summary>Reads the member at the end of "Type[#N].a.b", or sets it when text is given.</summary>
+    static object Path(string spec, string text)
+    {
+        var path = spec.Split('.');
         object o = Target(path[0]);
         for (int i = 1; i < path.Length - 1; i++) o = Member(o, path[i], null, out _);
-        Member(o, path[^1], words.Length > 1 ? words[1] : "", out _);
+        return Member(o, path[^1], text, out _);
     }
 
     /// <summary>Reads the member, or sets it when text is given.</summary>
     static object Member(object o, string name, string text, out Type type)
     {
         var t = o.GetType();
+        if (o is IList list && text == null && int.TryParse(name, out var index)) { type = t; return list[index]; }
         var f = t.GetField(name, Any);
         var p = f == null ? t.GetProperty(name, Any) ?? throw new Exception("no member " + name + " in " + t.Name) : null;
         type = f?.FieldType ?? p.PropertyType;
