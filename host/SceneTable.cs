@@ -29,6 +29,11 @@ public static class SceneTable
         Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
         Row("open_pack", 16, "OpenPackSceneManager"),
         Row("credits", 19, "CreditsManager"),
+        Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
+        Row("dev_effects", 31, "TrainingManager CardEffectsManager"),
+        Row("dev_buttons", 32, "TESTButtons"),
+        Row("dev_victory", 33, "btnCallVictoryDefeat"),
+        Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
     };
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,

@@ -255,14 +255,12 @@ namespace UnityEngine
 
         internal static GameObject Blank(string name, Transform parent)
         {
-            var g = new GameObject(name, parent != null && parent.go.asset) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
-            if (parent != null) g.transform.SetParent(parent, false);
+            // one named as a prefab is an asset outside the scene, as the editor's prefabs are
+            bool prefab = parent != null && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            var g = new GameObject(name, parent != null && (parent.go.asset || prefab)) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
+            if (parent != null && !prefab) g.transform.SetParent(parent, false);
             return g;
         }
-
-        /// <summary>A field named as a prefab holds an asset outside the scene (as in the editor), any other a child.</summary>
-        static GameObject Held(string name, GameObject g) => name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 ? Blank(name, g.transform)
-            : new GameObject(name, true) { placeholder = true, depth = g.depth + 1 };
 
         static bool Serialized(FieldInfo f, bool all) => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || all && f.DeclaringType.Assembly == typeof(Engine).Assembly);
@@ -307,10 +305,10 @@ namespace UnityEngine
                 var r = roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
                 if (r != null) return r;
                 if (depth >= MaxDepth || !(t == typeof(Transform) || CanMake(t))) return null;
-                var k = Held(name, g);
+                var k = Blank(name, g.transform);
                 return k.GetComponent(t);
             }
-            if (t == typeof(GameObject)) return depth < MaxDepth ? Held(name, g) : null;
+            if (t == typeof(GameObject)) return depth < MaxDepth ? Blank(name, g.transform) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(t))
                 return t.IsAbstract ? null : Resources.Find(t.Name) is Object so && t.IsInstanceOfType(so) ? so : ScriptableObject.CreateInstance(t);
             if (typeof(Object).IsAssignableFrom(t))
