@@ -30,11 +30,22 @@ public static class SceneTable
         Row("open_pack", 16, "OpenPackSceneManager"),
         Row("credits", 19, "CreditsManager"),
         Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
-        Row("dev_effects", 31, "TrainingManager CardEffectsManager"),
+        With(Row("dev_effects", 31, "TrainingManager CardEffectsManager DamageLabelManager CameraEffects ClimateManager PrefabsInstantiator "
+            + "DatabaseList RunesList StatusIconsList IconsList", new Dictionary<string, int> { ["TrainingManager.Robots"] = 4,
+            ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12 }), TrainingRobots),
         Row("dev_buttons", 32, "TESTButtons"),
         Row("dev_victory", 33, "btnCallVictoryDefeat"),
         Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
     };
+
+    /// <summary>The training robots, one of each name.</summary>
+    static void TrainingRobots()
+    {
+        var robots = UnityEngine.Object.FindObjectOfType<TrainingManager>().Robots;
+        for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
+    }
+
+    static SceneInfo With(SceneInfo s, Action setup) { s.Setup = setup; return s; }
 
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
         string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo

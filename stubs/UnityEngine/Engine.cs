@@ -20,6 +20,7 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
+        public Action Setup;                     // values the editor's scene holds, set after the placeholders, before Awake
     }
 
     /// <summary>The frame loop on the game clock, the scene loader and the object registry.</summary>
@@ -75,6 +76,7 @@ namespace UnityEngine
             {
                 foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
                 foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+                s.Setup?.Invoke();
             }
             catch (Exception x) { Log(x); }
             building = false;
