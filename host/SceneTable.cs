@@ -66,7 +66,21 @@ public static class SceneTable
         Row("credits", 19, "CreditsManager"),
         Row("network_fail", 20, "NetworkFailSceneManager"),
         Row("session_timeout", 21, "SessionTimeoutSceneManager"),
+        Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
+        Row("dev_effects", 31, "TrainingManager CardEffectsManager DamageLabelManager CameraEffects ClimateManager PrefabsInstantiator "
+            + "DatabaseList RunesList StatusIconsList IconsList", new Dictionary<string, int> { ["TrainingManager.Robots"] = 4,
+            ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12 }, setup: TrainingRobots),
+        Row("dev_buttons", 32, "TESTButtons"),
+        Row("dev_victory", 33, "btnCallVictoryDefeat"),
+        Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
     };
+
+    /// <summary>The training robots, one of each name.</summary>
+    static void TrainingRobots()
+    {
+        var robots = UnityEngine.Object.FindObjectOfType<TrainingManager>().Robots;
+        for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
+    }
 
     /// <summary>The battle: BattleManagerGUI is added to BattleManager's object, where BattleManager asks for it. Arrays the battle code indexes: robot and effect prefabs, the menu's buttons, the status icons.</summary>
     static readonly Dictionary<string, int> Battle = new Dictionary<string, int>
@@ -98,8 +112,8 @@ public static class SceneTable
     {
         Name = name,
         BuildIndex = index,
-        Scripts = (setup == null ? new Type[0] : new[] { SceneSetup.For(name, setup) })
-            .Concat(scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null)).ToArray(),
+        Scripts = scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null).ToArray(),
+        Setup = setup,
         ArraySizes = sizes,
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
@@ -112,17 +126,4 @@ public static class SceneTable
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
-}
-
-/// <summary>
-/// First root script of a scene whose row gives scene values (what the scene file would set, e.g. a button's
-/// number, or objects under a named parent): runs the row's setup before the other root scripts wake.
-/// </summary>
-public class SceneSetup : MonoBehaviour
-{
-    static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>();
-
-    internal static Type For(string scene, Action setup) { setups[scene] = setup; return typeof(SceneSetup); }
-
-    void Awake() => setups[Engine.ActiveScene]();
 }

@@ -21,6 +21,7 @@ namespace UnityEngine
         public string[] Objects;
         public Dictionary<Type, string> Tags;
         public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size), or the path of that field's placeholder
+        public Action Setup;                     // values the editor's scene holds, set after the placeholders, before Awake
     }
 
     /// <summary>The frame loop on the game clock, the scene loader and the object registry.</summary>
@@ -51,7 +52,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); roots.Clear();
             now = 0; frame = 0; pending = null; ActiveScene = null; buildIndex = -1; QuitRequested = false;
             Time.deltaTime = 0;
-            Resources.cache.Clear();
+            Resources.cache.Clear(); Input.axes.Clear();
         }
 
         public static void LoadSceneNow(string name)
@@ -77,6 +78,7 @@ namespace UnityEngine
                 foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
                 foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
                     made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
+                s.Setup?.Invoke();
             }
             catch (Exception x) { Log(x); }
             building = false;
@@ -112,6 +114,8 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList()) if (!c.done && c.frame < frame && Ready(c)) Step(c);
             coroutines.RemoveAll(c => c.done);
             foreach (var b in Live()) if (b.live && b.started) Call(b, "LateUpdate");
+            foreach (var b in Live()) if (b.live && b.started) Call(b, "OnGUI");
+            Input.down.Clear(); GUI.clicked = null;
             foreach (var d in doomed.Where(d => d.at <= now + 1e-6).ToList()) { doomed.Remove(d); Kill(d.o); }
             if (pending != null) LoadSceneNow(pending);
         }
@@ -261,8 +265,10 @@ namespace UnityEngine
 
         internal static GameObject Blank(string name, Transform parent)
         {
-            var g = new GameObject(name, parent != null && parent.go.asset) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
-            if (parent != null) g.transform.SetParent(parent, false);
+            // one named as a prefab is an asset outside the scene, as the editor's prefabs are
+            bool prefab = parent != null && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            var g = new GameObject(name, parent != null && (parent.go.asset || prefab)) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
+            if (parent != null && !prefab) g.transform.SetParent(parent, false);
             return g;
         }
 
