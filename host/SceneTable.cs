@@ -20,31 +20,105 @@ public static class SceneTable
         Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager ConfigurationsSceneContent AvatarsList LevelIconsList MedalsList",
             new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
-        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager"),
-        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement"),
+        Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
+            new Dictionary<string, int> { ["CastleSceneManager.doors"] = 3, ["DoorController.Enemies"] = 3, ["PrefabsInstantiator.robotPrefabs"] = 4 },
+            tags: new Dictionary<string, string> { ["CastleSceneManager"] = "MissionManager" },
+            setup: () => { int d = 1; foreach (var b in UnityEngine.Object.FindObjectsOfType<DiffButtonController>()) b.myDiff = d++; }),
+        Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement SelectedRobotDetailsHUD PrefabsInstantiator DatabaseList RunesList MedalsList ScreenResolutionParent",
+            new Dictionary<string, int> { ["PrefabsInstantiator.robotPrefabs"] = 4, ["TeamManagement.ScreenTeams"] = 5, ["MedalsList.sprites"] = 4 },
+            setup: () =>
+            {
+                // The disc: one medal per robot, each under a slot whose name ends in its two-digit place.
+                var m = UnityEngine.Object.FindObjectOfType<TeamSelectionSceneManager>();
+                m.currentMedalInScouter.gameObject.SetActive(false);
+                m.currentMedalInScouter = null;
+                // The three team slots hold only the medals put there (and the particles a medal plays on arrival).
+                m.teamSlots = Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = new GameObject("TeamSlot" + i);
+                    slot.transform.SetParent(m.transform, false);
+                    new GameObject("Particles").AddComponent<ParticleSystem>().transform.SetParent(slot.transform, false);
+                    return slot.AddComponent<UIWidget>();
+                }).ToArray();
+                foreach (var r in UnityEngine.Object.FindObjectOfType<PrefabsInstantiator>().robotPrefabs) r.shadowManager.myShadow = null;
+                var hud = UnityEngine.Object.FindObjectOfType<SelectedRobotDetailsHUD>();
+                hud.headButton.pieceType = SlotTypes.HEAD; hud.chestButton.pieceType = SlotTypes.CHEST; hud.legsButton.pieceType = SlotTypes.LEGS;
+                hud.leftArmButton.pieceType = SlotTypes.ARM_LEFT; hud.rightArmButton.pieceType = SlotTypes.ARM_RIGHT;
+                var disc = m.selectionDisc;
+                foreach (RobotNames r in Enum.GetValues(typeof(RobotNames)))
+                    disc.Find("Slot" + ((int)r - 1).ToString("00") + "/Medal").gameObject.AddComponent<Medal>().RobotName = r;
+            }),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
-        Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
-        Row("collection", 10, "CollectionSceneManager"),
-        Row("forge", 11, "ForgeSceneManager"),
-        Row("inventory", 12, "InventorySceneManager"),
-        Row("deck_store", 13, "DeckStoreManager"),
-        Row("robot_store", 14, "RobotStoreSceneManager"),
-        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
-        Row("open_pack", 16, "OpenPackSceneManager"),
+        Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
+            + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
+            + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
+            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
+        Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""),
+            Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
+                "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
+        Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
+            + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
+        Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
+            Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
+        Row("deck_store", 13, "DeckStoreManager DeckStoreSceneContent", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7")),
+        Row("robot_store", 14, "RobotStoreSceneManager" + Lists, Sizes("RobotStoreSceneManager.ScreenRobots 3")),
+        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails" + Lists, Sizes("RobotStoreSceneManagerDetails.Attributes 6")),
+        Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
         Row("credits", 19, "CreditsManager"),
         Row("network_fail", 20, "NetworkFailSceneManager"),
         Row("session_timeout", 21, "SessionTimeoutSceneManager"),
+        Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
+        Row("dev_effects", 31, "TrainingManager CardEffectsManager DamageLabelManager CameraEffects ClimateManager PrefabsInstantiator "
+            + "DatabaseList RunesList StatusIconsList IconsList", new Dictionary<string, int> { ["TrainingManager.Robots"] = 4,
+            ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12 }, setup: TrainingRobots),
+        Row("dev_buttons", 32, "TESTButtons"),
+        Row("dev_victory", 33, "btnCallVictoryDefeat"),
+        Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
     };
 
+    /// <summary>The training robots, one of each name.</summary>
+    static void TrainingRobots()
+    {
+        var robots = UnityEngine.Object.FindObjectOfType<TrainingManager>().Robots;
+        for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
+    }
+
+    /// <summary>The battle: BattleManagerGUI is added to BattleManager's object, where BattleManager asks for it. Arrays the battle code indexes: robot and effect prefabs, the menu's buttons, the status icons.</summary>
+    static readonly Dictionary<string, int> Battle = new Dictionary<string, int>
+    {
+        ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12,
+        ["BattleManagerGUI.attackButtons"] = 5, ["BattleManagerGUI.itemButtons"] = 6,
+    };
+
+    /// <summary>ScenaryManager finds each scenery object by its name; an attack button's status icons share a parent that it hides.</summary>
+    static readonly Dictionary<string, string[]> BattleNames = new Dictionary<string, string[]>
+    {
+        ["ScenaryManager.scenariesList"] = Enum.GetNames(typeof(ScenaryNames)),
+        ["AttackButton.broken"] = new[] { "status/broken" }, ["AttackButton.emptyBattery"] = new[] { "status/emptyBattery" },
+    };
+
+    /// <summary>The scene holders of the databases, prefabs, icons and avatars.</summary>
+    const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList AvatarsList LevelIconsList";
+
+    /// <summary>Array sizes from "Type.field size …", with one robot prefab a robot name for the holders in Lists.</summary>
+    static Dictionary<string, int> Sizes(string pairs)
+    {
+        var w = (pairs + " PrefabsInstantiator.robotPrefabs " + Enum.GetValues(typeof(RobotNames)).Length).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return Enumerable.Range(0, w.Length / 2).ToDictionary(i => w[2 * i], i => int.Parse(w[2 * i + 1]));
+    }
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
-        string[] objects = null, Dictionary<string, string> tags = null) => new SceneInfo
+        string[] objects = null, Dictionary<string, string> tags = null, Action setup = null,
+        Dictionary<string, string[]> names = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
         Scripts = scripts.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Script).Where(t => t != null).ToArray(),
+        Setup = setup,
         ArraySizes = sizes,
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
+        ItemNames = names,
     };
 
     static Type Script(string name)

@@ -20,6 +20,8 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
+        public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size), or the path of that field's placeholder
+        public Action Setup;                     // values the editor's scene holds, set after the placeholders, before Awake
     }
 
     /// <summary>The frame loop on the game clock, the scene loader and the object registry.</summary>
@@ -50,7 +52,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); roots.Clear();
             now = 0; frame = 0; pending = null; ActiveScene = null; buildIndex = -1; QuitRequested = false;
             Time.deltaTime = 0;
-            Resources.cache.Clear();
+            Resources.cache.Clear(); Input.axes.Clear();
         }
 
         public static void LoadSceneNow(string name)
@@ -74,7 +76,9 @@ namespace UnityEngine
             try
             {
                 foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
-                foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+                foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
+                    made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
+                s.Setup?.Invoke();
             }
             catch (Exception x) { Log(x); }
             building = false;
@@ -110,6 +114,8 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList()) if (!c.done && c.frame < frame && Ready(c)) Step(c);
             coroutines.RemoveAll(c => c.done);
             foreach (var b in Live()) if (b.live && b.started) Call(b, "LateUpdate");
+            foreach (var b in Live()) if (b.live && b.started) Call(b, "OnGUI");
+            Input.down.Clear(); GUI.clicked = null;
             foreach (var d in doomed.Where(d => d.at <= now + 1e-6).ToList()) { doomed.Remove(d); Kill(d.o); }
             if (pending != null) LoadSceneNow(pending);
         }
@@ -251,10 +257,18 @@ namespace UnityEngine
         // ---- scene content: placeholders ----
         internal static bool CanMake(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component);
 
+        internal static GameObject Blank(string name, Transform parent, bool path)
+        {
+            if (path && name.Contains('/')) return parent.Find(name).gameObject;   // "status/broken": blank parents on the way
+            return Blank(name, parent);
+        }
+
         internal static GameObject Blank(string name, Transform parent)
         {
-            var g = new GameObject(name, parent != null && parent.go.asset) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
-            if (parent != null) g.transform.SetParent(parent, false);
+            // one named as a prefab is an asset outside the scene, as the editor's prefabs are
+            bool prefab = parent != null && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            var g = new GameObject(name, parent != null && (parent.go.asset || prefab)) { placeholder = true, depth = parent == null ? 0 : parent.go.depth + 1 };
+            if (parent != null && !prefab) g.transform.SetParent(parent, false);
             return g;
         }
 
@@ -270,27 +284,39 @@ namespace UnityEngine
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
 
+        internal static int filling;   // > 0 while placeholders are being filled
+
         internal static void Fill(object o, GameObject g, int depth, SceneInfo s = null)
         {
             s ??= Scene(ActiveScene);
+            filling++;
+            try { FillFields(o, g, depth, s); } finally { filling--; }
+        }
+
+        static void FillFields(object o, GameObject g, int depth, SceneInfo s)
+        {
             foreach (var f in Fields(o.GetType(), false))
                 if (f.GetValue(o) == null)
                 {
-                    var v = Make(f.FieldType, f.Name, g, depth, Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s);
+                    var names = Names(s, o.GetType().Name + "." + f.Name) ?? Names(s, f.DeclaringType.Name + "." + f.Name);
+                    // a component the owner's own object already holds (a tweener's slider) is that one
+                    object v = f.FieldType != typeof(Transform) && typeof(Component).IsAssignableFrom(f.FieldType) ? g.comps.FirstOrDefault(c => c != o && f.FieldType.IsInstanceOfType(c)) : null;
+                    v ??= Make(f.FieldType, names != null && names.Length == 1 && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType) ? names[0] : f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
                     if (v != null) f.SetValue(o, v);
                 }
         }
 
         static int? Size(SceneInfo s, string key) => s?.ArraySizes != null && s.ArraySizes.TryGetValue(key, out var n) ? n : (int?)null;
+        static string[] Names(SceneInfo s, string key) => s?.ItemNames != null && s.ItemNames.TryGetValue(key, out var n) ? n : null;
 
-        static object Make(Type t, string name, GameObject g, int depth, int size, SceneInfo s)
+        static object Make(Type t, string name, GameObject g, int depth, int size, SceneInfo s, string[] names = null)
         {
             if (t == typeof(string)) return "";
             var et = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
             if (et != null)
             {
                 var a = Array.CreateInstance(et, size);
-                for (int i = 0; i < size; i++) a.SetValue(Make(et, name + i, g, depth, 0, s), i);
+                for (int i = 0; i < size; i++) a.SetValue(Make(et, names?[i] ?? name + (i + 1), g, depth, 0, s), i); // named from 1, as scene objects are (Item1, Item2 …)
                 if (t.IsArray) return a;
                 var l = (IList)Activator.CreateInstance(t);
                 foreach (var x in a) l.Add(x);
@@ -301,10 +327,10 @@ namespace UnityEngine
                 var r = roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
                 if (r != null) return r;
                 if (depth >= MaxDepth || !(t == typeof(Transform) || CanMake(t))) return null;
-                var k = Blank(name, g.transform);
+                var k = Blank(name, g.transform, true);
                 return k.GetComponent(t);
             }
-            if (t == typeof(GameObject)) return depth < MaxDepth ? Blank(name, g.transform) : null;
+            if (t == typeof(GameObject)) return depth < MaxDepth ? Blank(name, g.transform, true) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(t))
                 return t.IsAbstract ? null : Resources.Find(t.Name) is Object so && t.IsInstanceOfType(so) ? so : ScriptableObject.CreateInstance(t);
             if (typeof(Object).IsAssignableFrom(t))
