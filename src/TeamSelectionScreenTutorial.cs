@@ -66,7 +66,7 @@ public class TeamSelectionScreenTutorial : MonoBehaviour {
 		// but _currentStep makes sure it runs once.
 		if ( UserProfile.TutorialStep == 3 && _currentStep < 3)
 		{
-			_currentStep = 3;
+			_currentStep = 4;
 			UserProfile.TutorialStep = 4;
 			StartCoroutine( ShowTutorialPart2() );
 		}
