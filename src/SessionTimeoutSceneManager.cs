@@ -18,6 +18,8 @@ public class SessionTimeoutSceneManager : MonoBehaviour {
 
     public void Login_Pressed()
     {
+        // The session is over, so the login screen's failure branch works again.
+        SessionManager.Logged = false;
         LoadLevelManager.LoadScene(showLoadingScreen: true, scene: "login");
     }
 }

@@ -214,7 +214,10 @@ public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
         HostCommands.Start("network_fail");
         Assert.Contains("the game quit", Run("call NetworkFailSceneManager.Quit_Pressed"));
         HostCommands.Start("session_timeout");
+        SessionManager.Logged = true;
         Assert.Equal("login", Scene("call SessionTimeoutSceneManager.Login_Pressed", "wait 0.1"));
+        Assert.Contains("messageLabel: LoginFailed", Run("set LoginPanelManager.loginTextField.value tester",
+            "set LoginPanelManager.passwordTextField.value wrong", "call LoginPanelManager.SubmitLogin", "wait 3", "show"));
         HostCommands.Start("session_timeout");
         Assert.Contains("the game quit", Run("call SessionTimeoutSceneManager.Quit_Pressed"));
     }
