@@ -75,14 +75,14 @@ public class ServerManager
         return Call("SetUserClassAndGenre", new JObject { ["Genre"] = genre, ["Class"] = playerClass });
     }
 
+    /// <summary>
+    /// The teams go as their own JSON text (Team.ToJson), so a name that breaks it is refused by the
+    /// server.
+    /// </summary>
     public IEnumerator SetUserTeams(string activeTeam, List<Team> teams)
     {
-        JArray list = new JArray();
-        foreach (Team team in teams)
-        {
-            list.Add(JObject.Parse(team.ToJson()));
-        }
-        return Call("SetUserTeams", new JObject { ["ActiveTeam"] = activeTeam, ["Teams"] = list });
+        return Send("SetUserTeams", "{\"Token\":" + JsonConvert.ToString(UserToken) + ",\"ActiveTeam\":" + JsonConvert.ToString(activeTeam)
+            + ",\"Teams\":[" + string.Join(",", teams.ConvertAll(team => team.ToJson())) + "]}");
     }
 
     /// <summary>
@@ -223,7 +223,12 @@ public class ServerManager
     private IEnumerator Call(string callName, JObject arguments)
     {
         arguments["Token"] = UserToken;
-        Task<ServerResult> request = Post(callName, arguments.ToString(Formatting.None));
+        return Send(callName, arguments.ToString(Formatting.None));
+    }
+
+    private IEnumerator Send(string callName, string body)
+    {
+        Task<ServerResult> request = Post(callName, body);
         yield return new RequestWait(request);
 
         ServerOk = request.Status == TaskStatus.RanToCompletion;
