@@ -57,7 +57,7 @@ public class TeamManagement : MonoBehaviour
         {
             // Puts the active team back where it was read from; if removals made the list shorter
             // than that index, it goes first.
-            int position = currentTeamPosition < otherTeams.Count ? currentTeamPosition : 0;
+            int position = currentTeamPosition <= otherTeams.Count ? currentTeamPosition : 0;
 
             UserProfile.Teams.Insert(position, currentTeam);
 
