@@ -13,10 +13,12 @@ public static class SceneTable
     public static List<SceneInfo> Scenes() => new List<SceneInfo>
     {
         Row("splash", 0, "SplashSceneManager"),
-        Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews"),
+        Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews",
+            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 }),
         Row("register", 2, ""),
-        Row("char_selection", 3, "CharSelectionManager"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial"),
+        Row("char_selection", 3, "CharSelectionManager AvatarsList"),
+        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
+            new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
             new Dictionary<string, int> { ["CastleSceneManager.doors"] = 3, ["DoorController.Enemies"] = 3, ["PrefabsInstantiator.robotPrefabs"] = 4 },
@@ -26,15 +28,24 @@ public static class SceneTable
             new Dictionary<string, int> { ["PrefabsInstantiator.robotPrefabs"] = 4, ["TeamManagement.ScreenTeams"] = 5, ["MedalsList.sprites"] = 4 },
             setup: TeamSelectionContent),
         Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
-        Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial"),
-        Row("collection", 10, "CollectionSceneManager"),
-        Row("forge", 11, "ForgeSceneManager"),
-        Row("inventory", 12, "InventorySceneManager"),
-        Row("deck_store", 13, "DeckStoreManager"),
-        Row("robot_store", 14, "RobotStoreSceneManager"),
-        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails"),
-        Row("open_pack", 16, "OpenPackSceneManager"),
+        Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
+            + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
+            + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
+            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
+        Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""),
+            Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
+                "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
+        Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
+            + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
+        Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
+            Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
+        Row("deck_store", 13, "DeckStoreManager DeckStoreSceneContent", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7")),
+        Row("robot_store", 14, "RobotStoreSceneManager" + Lists, Sizes("RobotStoreSceneManager.ScreenRobots 3")),
+        Row("robot_store_details", 15, "RobotStoreSceneManagerDetails" + Lists, Sizes("RobotStoreSceneManagerDetails.Attributes 6")),
+        Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
         Row("credits", 19, "CreditsManager"),
+        Row("network_fail", 20, "NetworkFailSceneManager"),
+        Row("session_timeout", 21, "SessionTimeoutSceneManager"),
     };
 
     /// <summary>The team_selection scene's values.</summary>
@@ -74,8 +85,33 @@ public static class SceneTable
         }
     }
 
+    /// <summary>The battle: BattleManagerGUI is added to BattleManager's object, where BattleManager asks for it. Arrays the battle code indexes: robot and effect prefabs, the menu's buttons, the status icons.</summary>
+    static readonly Dictionary<string, int> Battle = new Dictionary<string, int>
+    {
+        ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12,
+        ["BattleManagerGUI.attackButtons"] = 5, ["BattleManagerGUI.itemButtons"] = 6,
+    };
+
+    /// <summary>ScenaryManager finds each scenery object by its name; an attack button's status icons share a parent that it hides.</summary>
+    static readonly Dictionary<string, string[]> BattleNames = new Dictionary<string, string[]>
+    {
+        ["ScenaryManager.scenariesList"] = Enum.GetNames(typeof(ScenaryNames)),
+        ["AttackButton.broken"] = new[] { "status/broken" }, ["AttackButton.emptyBattery"] = new[] { "status/emptyBattery" },
+    };
+
+    /// <summary>The scene holders of the databases, prefabs, icons and avatars.</summary>
+    const string Lists = " DatabaseList PrefabsInstantiator RunesList IconsList AvatarsList LevelIconsList";
+
+    /// <summary>Array sizes from "Type.field size …", with one robot prefab a robot name for the holders in Lists.</summary>
+    static Dictionary<string, int> Sizes(string pairs)
+    {
+        var w = (pairs + " PrefabsInstantiator.robotPrefabs " + Enum.GetValues(typeof(RobotNames)).Length).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return Enumerable.Range(0, w.Length / 2).ToDictionary(i => w[2 * i], i => int.Parse(w[2 * i + 1]));
+    }
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
-        string[] objects = null, Dictionary<string, string> tags = null, Action setup = null) => new SceneInfo
+        string[] objects = null, Dictionary<string, string> tags = null, Action setup = null,
+        Dictionary<string, string[]> names = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
@@ -84,11 +120,12 @@ public static class SceneTable
         ArraySizes = sizes,
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
+        ItemNames = names,
     };
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
