@@ -217,11 +217,9 @@ public class FindBattleManager : MonoBehaviour
                                     scenaryReceived = true;
                                     GameContext.SelectedScenaryName = (ScenaryNames)Convert.ToInt32(matchInfo["Scenario"]);
                                     ScenaryManager.Instance.ChangeToScenary(GameContext.SelectedScenaryName);
-                                    // After the battle scene load is requested, the loop keeps
-                                    // polling; if the scene switch is slow it can still reach the
-                                    // leave step below.
                                     yield return new WaitForSeconds(5f);
                                     LoadLevelManager.LoadScene(true, "battle");
+                                    yield break;
                                 }
                                 else
                                 {
