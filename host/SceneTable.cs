@@ -27,7 +27,8 @@ public static class SceneTable
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement SelectedRobotDetailsHUD PrefabsInstantiator DatabaseList RunesList MedalsList ScreenResolutionParent",
             new Dictionary<string, int> { ["PrefabsInstantiator.robotPrefabs"] = 4, ["TeamManagement.ScreenTeams"] = 5, ["MedalsList.sprites"] = 4 },
             setup: TeamSelectionContent),
-        Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
+        Row("find_battle", 8, "FindBattleManager ScenaryManager" + Lists, Sizes(""),
+            names: new Dictionary<string, string[]> { ["ScenaryManager.scenariesList"] = Enum.GetNames(typeof(ScenaryNames)) }),
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
