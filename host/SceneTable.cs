@@ -14,10 +14,11 @@ public static class SceneTable
     {
         Row("splash", 0, "SplashSceneManager"),
         Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews",
-            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 }),
+            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 },
+            new[] { "English", "Portuguese" }),
         Row("register", 2, ""),
         Row("char_selection", 3, "CharSelectionManager AvatarsList"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
+        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager ConfigurationsSceneContent AvatarsList LevelIconsList MedalsList",
             new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
