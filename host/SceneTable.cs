@@ -33,7 +33,7 @@ public static class SceneTable
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
+            + "IconsList LevelIconsList MedalsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""),
             Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
                 "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
@@ -125,9 +125,30 @@ public static class SceneTable
         return Enumerable.Range(0, w.Length / 2).ToDictionary(i => w[2 * i], i => int.Parse(w[2 * i + 1]));
     }
 
+    /// <summary>Parts of the battle's prefabs: a shooter's projectile hits when its trigger touches the target robot's collider.</summary>
+    static readonly Dictionary<string, Action<Component>> Colliders = new Dictionary<string, Action<Component>>
+    {
+        ["BattleParticleEffect"] = c =>
+        {
+            c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            var hit = c.gameObject.AddComponent(Script("HitOnCollider"));
+            hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
+        },
+        ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        // the chat carousel holds a message button (its term is the message)
+        ["ChatManager"] = c =>
+        {
+            var button = ((GameObject)c.GetType().GetField("chatCarousel").GetValue(c)).transform.Find("Hello").GetComponent(Script("ChatMessageButton"));
+            ((Component)button.GetType().GetField("messageLabel").GetValue(button)).GetComponent<I2.Loc.Localize>().Term = "Hello";
+        },
+        ["VictoryDefeatManager"] = c => c.gameObject.SetActive(false),   // the end screens wait hidden
+        // a damage label shows its text by activating the label, which sits on its own object
+        ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
+    };
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
         string[] objects = null, Dictionary<string, string> tags = null, Action setup = null,
-        Dictionary<string, string[]> names = null) => new SceneInfo
+        Dictionary<string, string[]> names = null, Dictionary<string, Action<Component>> dress = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
@@ -137,11 +158,12 @@ public static class SceneTable
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
         ItemNames = names,
+        Dress = dress?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
     };
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name) ?? typeof(UIRoot).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }

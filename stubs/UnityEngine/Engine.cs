@@ -20,6 +20,7 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
+        public Dictionary<Type, Action<Component>> Dress;   // what a placeholder holding that script also gets (its prefab's other parts)
         public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size), or the path of that field's placeholder
         public Action Setup;                     // values the editor's scene holds, set after the placeholders, before Awake
     }
@@ -75,7 +76,7 @@ namespace UnityEngine
             deferFill = false;
             try
             {
-                foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
+                foreach (var g in made) foreach (var c in g.comps.ToList()) { Fill(c, g, 0, s); Dress(c); }
                 foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
                     made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
                 s.Setup?.Invoke();
@@ -283,6 +284,8 @@ namespace UnityEngine
         }
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
+
+        internal static void Dress(Component c) { if (Scene(ActiveScene)?.Dress is { } d && d.TryGetValue(c.GetType(), out var a)) a(c); }
 
         internal static int filling;   // > 0 while placeholders are being filled
 
