@@ -7,6 +7,7 @@ using System.Threading;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
+using static CollectionForgeStoreTests;
 
 /// <summary>
 /// Jobs 15-20 (collection, forge, inventory, open pack, deck store, robot store) with the seeded account
@@ -21,7 +22,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
         return w.ToString();
     }
 
-    internal static void Wait(IEnumerator call)
+    static void Wait(IEnumerator call)
     {
         while (call.MoveNext())
             while (call.Current is CustomYieldInstruction y && y.keepWaiting) Thread.Sleep(1);
@@ -45,7 +46,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
 
     internal static string[] Cards(string show) => Shown(show, @"MainTrack/Container\d+/Card-(\d+)/name_label");
 
-    internal static bool Grey(string card) => GameObject.Find(card).GetComponentsInChildren<EasySprite_GrayScale>().Length > 0;
+    static bool Grey(string card) => GameObject.Find(card).GetComponentsInChildren<EasySprite_GrayScale>().Length > 0;
 
     [Fact]
     public void CollectionListsCardsByCategoryRuneAndNamePagesThemGreysUnownedAndShowsDetails()
@@ -160,11 +161,6 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
 /// <summary>The rules that the collection, forge and inventory jobs rest on, on a server of their own.</summary>
 public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFixture>
 {
-    static string Run(params string[] lines) => CollectionForgeStoreTests.Run(lines);
-    static string Open(string scene) => CollectionForgeStoreTests.Open(scene);
-    static string[] Shown(string show, string pattern) => CollectionForgeStoreTests.Shown(show, pattern);
-    static string[] Cards(string show) => CollectionForgeStoreTests.Cards(show);
-
     static bool InSlot(string show, string card) => Regex.IsMatch(show, @"Robot_Tab - \w+/slots\d/Item - [^/]*\[" + card + @"\]");
 
     [Fact]
