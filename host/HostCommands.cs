@@ -8,7 +8,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The host's commands: call, set, wait, show, load, quit. Each call, set and load runs one frame after it.
+/// The host's commands: call, set, wait, show (labels, or one member's value), load, quit. Each call, set and load runs one frame after it.
 /// </summary>
 public static class HostCommands
 {
@@ -34,7 +34,7 @@ public static class HostCommands
                 case "": case "#": break;
                 case "quit": return false;
                 case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
-                case "show": Show(output); break;
+                case "show": if (arg == "") Show(output); else output.WriteLine(arg + " = " + Path(arg, null)); break;
                 case "load": Engine.LoadSceneNow(arg); Engine.Frame(0.02f); break;
                 case "call": Call(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), output); Engine.Frame(0.02f); break;
                 case "set": Set(arg); Engine.Frame(0.02f); break;
@@ -71,11 +71,12 @@ public static class HostCommands
         var type = FindType(a[0].Substring(0, dot).Split('#', '@')[0]);
         var name = a[0].Substring(dot + 1);
         var args = a.Skip(1).ToArray();
-        var m = type.GetMethods(Any).FirstOrDefault(x => x.Name == name && args.Length <= x.GetParameters().Length
+        var m = type.GetMethods(Any).FirstOrDefault(x => x.Name == name && (args.Length <= x.GetParameters().Length || x.GetParameters().LastOrDefault()?.ParameterType == typeof(string))
             && args.Length >= x.GetParameters().Count(p => !p.IsOptional)) ?? throw new Exception("no method " + a[0]);
         var target = m.IsStatic ? null : Target(a[0].Substring(0, dot));
         var ps = m.GetParameters();
-        var values = ps.Select((p, i) => i < args.Length ? Value(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        // The last text parameter takes the rest of the words ("call GUI.Click Next Char").
+        var values = ps.Select((p, i) => i < args.Length ? Value(i == ps.Length - 1 ? string.Join(" ", args.Skip(i)) : args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object r;
         try { r = m.Invoke(target, values); }
         catch (TargetInvocationException x) { Console.Error.WriteLine(x.InnerException); return; }
@@ -86,16 +87,23 @@ public static class HostCommands
     static void Set(string arg)
     {
         var words = arg.Split(' ', 2);
-        var path = words[0].Split('.');
+        Path(words[0], words.Length > 1 ? words[1] : "");
+    }
+
+    /// <summary>Reads the member at the end of "Type[#N].a.b", or sets it when text is given.</summary>
+    static object Path(string spec, string text)
+    {
+        var path = spec.Split('.');
         object o = Target(path[0]);
         for (int i = 1; i < path.Length - 1; i++) o = Member(o, path[i], null, out _);
-        Member(o, path[^1], words.Length > 1 ? words[1] : "", out _);
+        return Member(o, path[^1], text, out _);
     }
 
     /// <summary>Reads the member, or sets it when text is given.</summary>
     static object Member(object o, string name, string text, out Type type)
     {
         var t = o.GetType();
+        if (o is IList list && text == null && int.TryParse(name, out var index)) { type = t; return list[index]; }
         var f = t.GetField(name, Any);
         var p = f == null ? t.GetProperty(name, Any) ?? throw new Exception("no member " + name + " in " + t.Name) : null;
         type = f?.FieldType ?? p.PropertyType;
