@@ -33,18 +33,19 @@ public static class SceneTable
         Row("open_pack", 16, "OpenPackSceneManager"),
         Row("credits", 19, "CreditsManager"),
         Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
-        With(Row("dev_effects", 31, "TrainingManager CardEffectsManager DamageLabelManager CameraEffects ClimateManager PrefabsInstantiator "
-            + "DatabaseList RunesList StatusIconsList IconsList", new Dictionary<string, int> { ["TrainingManager.Robots"] = 4,
-            ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12 }), TrainingRobots),
+        With(Row("dev_effects", 31, "BattleManager CardEffectsManager UserMenuManager BattleTimer MovementLogsManager DamageLabelManager "
+            + "CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager StatusSoundManager PrefabsInstantiator DatabaseList "
+            + "RunesList StatusIconsList AvatarsList ClimatesList IconsList LevelIconsList MedalsList",
+            new Dictionary<string, int>(Battle) { ["TrainingManager.Robots"] = 4 }, new[] { "ShadowsParent" }, names: BattleNames), Training),
         Row("dev_buttons", 32, "TESTButtons"),
         Row("dev_victory", 33, "btnCallVictoryDefeat"),
         Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
     };
 
-    /// <summary>The training robots, one of each name.</summary>
-    static void TrainingRobots()
+    /// <summary>The training: the battle's objects with TrainingManager on BattleManager's object (where it asks for it), its robots one of each name.</summary>
+    static void Training()
     {
-        var robots = UnityEngine.Object.FindObjectOfType<TrainingManager>().Robots;
+        var robots = UnityEngine.Object.FindObjectOfType<BattleManager>().gameObject.AddComponent<TrainingManager>().Robots;
         for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
     }
 

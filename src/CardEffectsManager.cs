@@ -86,7 +86,11 @@ public class CardEffectsManager : MonoBehaviour {
     /// </summary>
     void UseCurrentEffect() {
         EffectTypes effectType = (EffectTypes)currentEffectID;
-        CardProperties cardProperties = new CardProperties();
+        // The movement reads its card's properties through an inventory card, so they are that
+        // card's own copy of a database entry, with Id 0 so that no card rule of its own applies.
+        InventoryCard card = new InventoryCard() { Id = Guid.NewGuid().ToString(), TypeId = DatabaseList.Instance.itemsDatabase.content[0].Id, PartProperties = new Dictionary<string, int>() };
+        CardProperties cardProperties = card.TypeProperties;
+        cardProperties.Id = 0;
         cardProperties.Effect = effectType;
         if (currentEffectID >= 1 && currentEffectID <= 99) {
             cardProperties.Type = CardTypes.SKILL;
@@ -109,20 +113,24 @@ public class CardEffectsManager : MonoBehaviour {
         else if (currentEffectID >= 501 && currentEffectID <= 599) {
             cardProperties.Type = CardTypes.MATRIX;
         }
-        // ID 0 is never executed; IDs outside every band keep the default type of a new
-        // CardProperties and take the item path.
+        // ID 0 is never executed; IDs outside every band keep the type of the copied database
+        // entry and take the item path unless it is a skill.
         if ((int)effectType != 0) {
             if (cardProperties.Type == CardTypes.SKILL) {
                 // The target slot is random, so repeating one skill can hit a different part each
                 // time.
-                SlotTypes target = Utilities.GetRandomEnum<SlotTypes>(1);
+                SlotTypes target = (SlotTypes)UnityEngine.Random.Range(1, 6);
                 BattleManagerInstance.CurrentMovement = new MovementContainer() { Type = MovementContainer.MovementTypes.ATTACK, SenderRobot = TrainingManager.Instance.Robots[TrainingManager.Instance.ActiveRobot].GetComponent<Robot>() };
-                BattleManagerInstance.CurrentMovement.Attack = new AttackContainer() { Name = cardProperties.Name, EffectType = cardProperties.Effect, Receiver = TrainingManager.Instance.enemyRobot, TargetSlot = target };
+                // The card is carried by the sender's part of the same slot, as in TrainingManager.
+                RobotPart sourcePart = BattleManagerInstance.CurrentMovement.SenderRobot.GetRobotPart(target);
+                sourcePart.Configuration = new PartConfiguration(target, card);
+                BattleManagerInstance.CurrentMovement.Attack = new AttackContainer() { Name = cardProperties.Name, EffectType = cardProperties.Effect, Receiver = TrainingManager.Instance.enemyRobot, SourcePart = sourcePart, TargetSlot = target };
                 CardRulesManager.ExecuteCardRule(BattleManagerInstance, BattleManagerInstance.CurrentMovement);
             }
             else {
                 BattleManagerInstance.CurrentMovement = new MovementContainer() { Type = MovementContainer.MovementTypes.ITEM };
-                BattleManagerInstance.CurrentMovement.Item = new ItemContainer() { Name = cardProperties.Name, EffectType = cardProperties.Effect, Receiver = TrainingManager.Instance.enemyRobot };
+                UserProfile.Cards.Add(card.Id, card);
+                BattleManagerInstance.CurrentMovement.Item = new ItemContainer() { Name = cardProperties.Name, CardId = card.Id, EffectType = cardProperties.Effect, Receiver = TrainingManager.Instance.enemyRobot };
                 BattleManagerInstance.CurrentMovement.SenderRobot = TrainingManager.Instance.Robots[TrainingManager.Instance.ActiveRobot].GetComponent<Robot>();
                 CardRulesManager.ExecuteCardRule(BattleManagerInstance, BattleManagerInstance.CurrentMovement);
             }
