@@ -20,8 +20,8 @@ namespace UnityEngine
         public Dictionary<string, int> ArraySizes;
         public string[] Objects;
         public Dictionary<Type, string> Tags;
-        public Action Setup;                     // values the editor's scene holds, set after the placeholders, before Awake
         public Dictionary<string, string[]> ItemNames;   // "Type.field" -> names of that array's placeholder elements (and its size), or the path of that field's placeholder
+        public Action Setup;                     // values the editor's scene holds, set after the placeholders, before Awake
     }
 
     /// <summary>The frame loop on the game clock, the scene loader and the object registry.</summary>
@@ -76,7 +76,8 @@ namespace UnityEngine
             try
             {
                 foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
-                foreach (var n in s.Objects ?? new string[0]) made.Add(Blank(n, null));
+                foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
+                    made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
                 s.Setup?.Invoke();
             }
             catch (Exception x) { Log(x); }
@@ -315,7 +316,7 @@ namespace UnityEngine
             if (et != null)
             {
                 var a = Array.CreateInstance(et, size);
-                for (int i = 0; i < size; i++) a.SetValue(Make(et, names?[i] ?? name + i, g, depth, 0, s), i);
+                for (int i = 0; i < size; i++) a.SetValue(Make(et, names?[i] ?? name + (i + 1), g, depth, 0, s), i); // named from 1, as scene objects are (Item1, Item2 …)
                 if (t.IsArray) return a;
                 var l = (IList)Activator.CreateInstance(t);
                 foreach (var x in a) l.Add(x);

@@ -48,7 +48,7 @@ public class DevToolsTests
         Run("wait 0.2");
         Assert.Contains("= DoDistantFire", Run("show CardEffectsManager.effectNameLabel.text"));
         Assert.Contains("= SHOOTER", Run("show BattleManager.CurrentMovement.Card.TypeProperties.AttackType"));
-        Assert.Contains("(Clone)", Run("call GameObject.Find particleEffectPrefabs5(Clone)"));
+        Assert.Contains(Object.FindObjectsOfType<BattleParticleEffect>(), e => e.effectType == EffectTypes.DoDistantFire);
     }
 
     [Fact]
