@@ -51,8 +51,8 @@ public static class SceneTable
         Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
         Row("dev_effects", 31, "BattleManager CardEffectsManager UserMenuManager BattleTimer MovementLogsManager DamageLabelManager "
             + "CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager StatusSoundManager PrefabsInstantiator DatabaseList "
-            + "RunesList StatusIconsList AvatarsList ClimatesList IconsList LevelIconsList MedalsList",
-            new Dictionary<string, int>(Battle) { ["TrainingManager.Robots"] = 4 }, new[] { "ShadowsParent" }, setup: Training, names: BattleNames),
+            + "RunesList StatusIconsList AvatarsList ClimatesList IconsList LevelIconsList MedalsList UIRoot",
+            new Dictionary<string, int>(Battle) { ["TrainingManager.Robots"] = 4 }, new[] { "ShadowsParent" }, setup: Training, names: BattleNames, dress: Colliders),
         Row("dev_buttons", 32, "TESTButtons"),
         Row("dev_victory", 33, "btnCallVictoryDefeat"),
         Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),

@@ -49,6 +49,8 @@ public class DevToolsTests
         Assert.Contains("= DoDistantFire", Run("show CardEffectsManager.effectNameLabel.text"));
         Assert.Contains("= SHOOTER", Run("show BattleManager.CurrentMovement.Card.TypeProperties.AttackType"));
         Assert.Contains(Object.FindObjectsOfType<BattleParticleEffect>(), e => e.effectType == EffectTypes.DoDistantFire);
+        Run("wait 1");
+        Assert.Contains("label_prefab(Clone): Immune", Run("show"));   // the projectile hits; no round was computed, so no damage
     }
 
     [Fact]
