@@ -225,5 +225,15 @@ public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFix
         robot.HeadCardID = "t35"; // atk 6
         Assert.Equal((18 + attack) * level / 100 + 5, robot.AttackPower);
         Assert.Equal((3 * 5 + 2 * robot.Properties.MaxEnergy) * level / 100 + 10 + level, robot.MaxEnergy);
+
+        Open("team_selection"); // a part's details show the card of the robot last shown
+        var hud = SelectedRobotDetailsHUD.Instance;
+        UserProfile.RobotsConfiguration[2].HeadCardID = "t35";
+        foreach (var (id, attack6) in new[] { (1, 3), (2, 6) })
+        {
+            hud.headButton.Init(id, true);
+            hud.headButton.OnClick();
+            Assert.Equal(attack6 / 6f, hud.piecePAttackSlider.value);
+        }
     }
 }
