@@ -87,7 +87,8 @@ public static class HostCommands
     static void Set(string arg)
     {
         var words = arg.Split(' ', 2);
-        Path(words[0], words.Length > 1 ? words[1] : "");
+        try { Path(words[0], words.Length > 1 ? words[1] : ""); }
+        catch (TargetInvocationException x) { Console.Error.WriteLine(x.InnerException); }
     }
 
     /// <summary>Reads the member at the end of "Type[#N].a.b", or sets it when text is given.</summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The host's scene table: each scene's name, build index, root scripts (by type name, so that a build of
@@ -13,45 +14,26 @@ public static class SceneTable
     {
         Row("splash", 0, "SplashSceneManager"),
         Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews",
-            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 }),
+            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 },
+            new[] { "English", "Portuguese" }),
         Row("register", 2, ""),
         Row("char_selection", 3, "CharSelectionManager AvatarsList"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
+        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager ConfigurationsSceneContent AvatarsList LevelIconsList MedalsList",
             new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
             new Dictionary<string, int> { ["CastleSceneManager.doors"] = 3, ["DoorController.Enemies"] = 3, ["PrefabsInstantiator.robotPrefabs"] = 4 },
             tags: new Dictionary<string, string> { ["CastleSceneManager"] = "MissionManager" },
-            setup: () => { int d = 1; foreach (var b in UnityEngine.Object.FindObjectsOfType<DiffButtonController>()) b.myDiff = d++; }),
+            setup: () => { int d = 1; foreach (var b in Object.FindObjectsOfType<DiffButtonController>()) b.myDiff = d++; }),
         Row("team_selection", 7, "TeamSelectionSceneManager TeamSelectionScreenTutorial TeamManagement SelectedRobotDetailsHUD PrefabsInstantiator DatabaseList RunesList MedalsList ScreenResolutionParent",
             new Dictionary<string, int> { ["PrefabsInstantiator.robotPrefabs"] = 4, ["TeamManagement.ScreenTeams"] = 5, ["MedalsList.sprites"] = 4 },
-            setup: () =>
-            {
-                // The disc: one medal per robot, each under a slot whose name ends in its two-digit place.
-                var m = UnityEngine.Object.FindObjectOfType<TeamSelectionSceneManager>();
-                m.currentMedalInScouter.gameObject.SetActive(false);
-                m.currentMedalInScouter = null;
-                // The three team slots hold only the medals put there (and the particles a medal plays on arrival).
-                m.teamSlots = Enumerable.Range(1, 3).Select(i =>
-                {
-                    var slot = new GameObject("TeamSlot" + i);
-                    slot.transform.SetParent(m.transform, false);
-                    new GameObject("Particles").AddComponent<ParticleSystem>().transform.SetParent(slot.transform, false);
-                    return slot.AddComponent<UIWidget>();
-                }).ToArray();
-                foreach (var r in UnityEngine.Object.FindObjectOfType<PrefabsInstantiator>().robotPrefabs) r.shadowManager.myShadow = null;
-                var hud = UnityEngine.Object.FindObjectOfType<SelectedRobotDetailsHUD>();
-                hud.headButton.pieceType = SlotTypes.HEAD; hud.chestButton.pieceType = SlotTypes.CHEST; hud.legsButton.pieceType = SlotTypes.LEGS;
-                hud.leftArmButton.pieceType = SlotTypes.ARM_LEFT; hud.rightArmButton.pieceType = SlotTypes.ARM_RIGHT;
-                var disc = m.selectionDisc;
-                foreach (RobotNames r in Enum.GetValues(typeof(RobotNames)))
-                    disc.Find("Slot" + ((int)r - 1).ToString("00") + "/Medal").gameObject.AddComponent<Medal>().RobotName = r;
-            }),
-        Row("find_battle", 8, "FindBattleManager FindBattleTeamManager"),
+            setup: TeamSelectionContent),
+        Row("find_battle", 8, "FindBattleManager ScenaryManager" + Lists, Sizes(""),
+            names: new Dictionary<string, string[]> { ["ScenaryManager.scenariesList"] = Enum.GetNames(typeof(ScenaryNames)) }),
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames),
+            + "IconsList LevelIconsList MedalsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""), setup: CollectionStoreSetups.Collection),
         Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
             + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
@@ -67,18 +49,56 @@ public static class SceneTable
         Row("network_fail", 20, "NetworkFailSceneManager"),
         Row("session_timeout", 21, "SessionTimeoutSceneManager"),
         Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
-        Row("dev_effects", 31, "TrainingManager CardEffectsManager DamageLabelManager CameraEffects ClimateManager PrefabsInstantiator "
-            + "DatabaseList RunesList StatusIconsList IconsList", new Dictionary<string, int> { ["TrainingManager.Robots"] = 4,
-            ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12 }, setup: TrainingRobots),
+        Row("dev_effects", 31, "BattleManager CardEffectsManager UserMenuManager BattleTimer MovementLogsManager DamageLabelManager "
+            + "CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager StatusSoundManager PrefabsInstantiator DatabaseList "
+            + "RunesList StatusIconsList AvatarsList ClimatesList IconsList LevelIconsList MedalsList",
+            new Dictionary<string, int>(Battle) { ["TrainingManager.Robots"] = 4 }, new[] { "ShadowsParent" }, setup: Training, names: BattleNames),
         Row("dev_buttons", 32, "TESTButtons"),
         Row("dev_victory", 33, "btnCallVictoryDefeat"),
         Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
     };
 
-    /// <summary>The training robots, one of each name.</summary>
-    static void TrainingRobots()
+    /// <summary>The team_selection scene's values.</summary>
+    static void TeamSelectionContent()
     {
-        var robots = UnityEngine.Object.FindObjectOfType<TrainingManager>().Robots;
+        var m = Object.FindObjectOfType<TeamSelectionSceneManager>();
+        m.currentMedalInScouter.gameObject.SetActive(false);
+        m.currentMedalInScouter = null;
+        // The three team slots hold only the medals put there (and the particles a medal plays on arrival).
+        m.teamSlots = Enumerable.Range(1, 3).Select(i =>
+        {
+            var slot = new GameObject("TeamSlot" + i);
+            slot.transform.SetParent(m.transform, false);
+            new GameObject("Particles").AddComponent<ParticleSystem>().transform.SetParent(slot.transform, false);
+            return slot.AddComponent<UIWidget>();
+        }).ToArray();
+        foreach (var r in Object.FindObjectOfType<PrefabsInstantiator>().robotPrefabs) r.shadowManager.myShadow = null;
+        var hud = Object.FindObjectOfType<SelectedRobotDetailsHUD>();
+        hud.headButton.pieceType = SlotTypes.HEAD; hud.chestButton.pieceType = SlotTypes.CHEST; hud.legsButton.pieceType = SlotTypes.LEGS;
+        hud.leftArmButton.pieceType = SlotTypes.ARM_LEFT; hud.rightArmButton.pieceType = SlotTypes.ARM_RIGHT;
+        // The disc: one medal per robot, each under a slot whose name ends in its two-digit place.
+        var disc = m.selectionDisc;
+        foreach (RobotNames r in Enum.GetValues(typeof(RobotNames)))
+            disc.Find("Slot" + ((int)r - 1).ToString("00") + "/Medal").gameObject.AddComponent<Medal>().RobotName = r;
+        // Team management: the page's slots Team1-5 (the code reads the last digit), each with its
+        // name, name input (shown while selected) and remove button; the active team's input comes first.
+        var tm = Object.FindObjectOfType<TeamManagement>();
+        tm.CurrentTeam.GetComponent<UIInput>();
+        for (int i = 0; i < tm.ScreenTeams.Length; i++)
+        {
+            var t = tm.ScreenTeams[i];
+            t.name = "Team" + (i + 1);
+            t.AddComponent<UIButton>();
+            t.transform.Find("Name").GetComponent<UILabel>();
+            t.transform.Find("Name/Input").GetComponent<UIInput>().gameObject.SetActive(false);
+            t.transform.Find("ButtonRemove").gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>The training: the battle's objects with TrainingManager on BattleManager's object (where it asks for it), its robots one of each name.</summary>
+    static void Training()
+    {
+        var robots = UnityEngine.Object.FindObjectOfType<BattleManager>().gameObject.AddComponent<TrainingManager>().Robots;
         for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
     }
 
@@ -106,9 +126,30 @@ public static class SceneTable
         return Enumerable.Range(0, w.Length / 2).ToDictionary(i => w[2 * i], i => int.Parse(w[2 * i + 1]));
     }
 
+    /// <summary>Parts of the battle's prefabs: a shooter's projectile hits when its trigger touches the target robot's collider.</summary>
+    static readonly Dictionary<string, Action<Component>> Colliders = new Dictionary<string, Action<Component>>
+    {
+        ["BattleParticleEffect"] = c =>
+        {
+            c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            var hit = c.gameObject.AddComponent(Script("HitOnCollider"));
+            hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
+        },
+        ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        // the chat carousel holds a message button (its term is the message)
+        ["ChatManager"] = c =>
+        {
+            var button = ((GameObject)c.GetType().GetField("chatCarousel").GetValue(c)).transform.Find("Hello").GetComponent(Script("ChatMessageButton"));
+            ((Component)button.GetType().GetField("messageLabel").GetValue(button)).GetComponent<I2.Loc.Localize>().Term = "Hello";
+        },
+        ["VictoryDefeatManager"] = c => c.gameObject.SetActive(false),   // the end screens wait hidden
+        // a damage label shows its text by activating the label, which sits on its own object
+        ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
+    };
+
     static SceneInfo Row(string name, int index, string scripts, Dictionary<string, int> sizes = null,
         string[] objects = null, Dictionary<string, string> tags = null, Action setup = null,
-        Dictionary<string, string[]> names = null) => new SceneInfo
+        Dictionary<string, string[]> names = null, Dictionary<string, Action<Component>> dress = null) => new SceneInfo
     {
         Name = name,
         BuildIndex = index,
@@ -118,11 +159,12 @@ public static class SceneTable
         Objects = objects,
         Tags = tags?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
         ItemNames = names,
+        Dress = dress?.ToDictionary(kv => Script(kv.Key), kv => kv.Value),
     };
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name) ?? typeof(UIRoot).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }
