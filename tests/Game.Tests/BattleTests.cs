@@ -29,13 +29,15 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         UserProfile.TutorialStep = tutorialStep;
     }
 
-    /// <summary>Logs in, opens the castle and starts the first easy mission (one enemy robot) from there.</summary>
+    /// <summary>Logs in, opens the castle and starts the first easy mission (one enemy robot) at its door.</summary>
     static void CastleBattle(int tutorialStep = 101)
     {
         Login(tutorialStep);
         Run("call HubSceneManager.OpenCastle");
         Run("wait 3");
-        GameContext.StartMission(MissionsData.EasyMissionsDict.Values.First(), 1);
+        Run("call CastleSceneManager.CheckLevel 1");
+        Run("wait 4");
+        Run("call DoorController.StartScene");
         Run("wait 6");
     }
 
