@@ -305,7 +305,7 @@ namespace UnityEngine
                 {
                     var names = Names(s, o.GetType().Name + "." + f.Name) ?? Names(s, f.DeclaringType.Name + "." + f.Name);
                     // a component the owner's own object already holds (a tweener's slider) is that one
-                    object v = f.FieldType != typeof(Transform) && typeof(Component).IsAssignableFrom(f.FieldType) ? g.comps.FirstOrDefault(c => c != o && f.FieldType.IsInstanceOfType(c)) : null;
+                    object v = f.FieldType != typeof(Transform) && typeof(Component).IsAssignableFrom(f.FieldType) ? g.comps.FirstOrDefault(c => (object)c != o && f.FieldType.IsInstanceOfType(c)) : null;
                     v ??= Make(f.FieldType, names != null && names.Length == 1 && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType) ? names[0] : f.Name, g, depth, names?.Length ?? Size(s, o.GetType().Name + "." + f.Name) ?? Size(s, f.DeclaringType.Name + "." + f.Name) ?? 0, s, names);
                     if (v != null) f.SetValue(o, v);
                 }
