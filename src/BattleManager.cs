@@ -518,7 +518,7 @@ public class BattleManager : MonoBehaviour
                 //Random change status on after round
                 if(movement.SenderRobot.PrimaryStatus != RobotStatus.None && Random.Range(0, 100) < 30)
                 {
-                    movement.SenderRobot.AddPendingAction(movement.SenderRobot.Rounds, "primary_status:" + RobotStatus.None);
+                    movement.SenderRobot.AddPendingAction(movement.SenderRobot.Rounds, "primary_status:" + (int)RobotStatus.None);
                 }
                 break;
         }
@@ -567,7 +567,7 @@ public class BattleManager : MonoBehaviour
                 if(Random.Range(0, 100) < 33)
                 {
                     // Restart
-                    movement.SenderRobot.AddPendingAction(movement.SenderRobot.Rounds, "primary_status:" + RobotStatus.None);
+                    movement.SenderRobot.AddPendingAction(movement.SenderRobot.Rounds, "primary_status:" + (int)RobotStatus.None);
                 }
 
                 break;
@@ -575,7 +575,7 @@ public class BattleManager : MonoBehaviour
                 if(Random.Range(0, 100) < 33)
                 {
                     // Thaw
-                    movement.SenderRobot.AddPendingAction(movement.SenderRobot.Rounds, "primary_status:" + RobotStatus.None);
+                    movement.SenderRobot.AddPendingAction(movement.SenderRobot.Rounds, "primary_status:" + (int)RobotStatus.None);
                 }
 
                 break;
