@@ -298,9 +298,13 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         Assert.Equal(45, robot.CurrentEnergy);
         Assert.False(robot.PendingActions.ContainsKey(robot.Rounds));
 
+        // after each round a frozen robot thaws with a chance of one in three
         robot.PrimaryStatus = RobotStatus.Frozen;
-        robot.AddPendingAction(robot.Rounds, "primary_status:" + (int)RobotStatus.None);
-        Calculator.DoRobotPendingActions(robot);
+        for (int i = 0; i < 40 && robot.PrimaryStatus == RobotStatus.Frozen; i++)
+        {
+            Battle.StartCoroutine("RunAfterRound", new MovementContainer { SenderRobot = robot });
+            Run("wait 3");
+        }
         Assert.Equal(RobotStatus.None, robot.PrimaryStatus);
     }
 
