@@ -734,8 +734,11 @@ public class BattleManager : MonoBehaviour
                     localTeam.SetMovementState(BattleTeamManager.MovementStates.RUNING_MOVEMENT);
                     enemyTeam.SetMovementState(BattleTeamManager.MovementStates.RUNING_MOVEMENT);
 
-                    // A used item is removed from the profile's cards and from its backpack slot.
-                    RemoveUsedBackpackItem(movement.Card.Id);
+                    // A used item is removed from its backpack slot (the player's also from the profile's cards).
+                    if(movement.SenderRobot.Configuration.IsEnemy)
+                        GameContext.EnemyBackpack[System.Array.IndexOf(GameContext.EnemyBackpack, movement.Card.Id)] = null;
+                    else
+                        RemoveUsedBackpackItem(movement.Card.Id);
                 }                
                 break;
             case MovementContainer.MovementTypes.ROBOT_CHANGE:

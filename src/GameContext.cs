@@ -154,7 +154,7 @@ public class GameContext
         SelectedScenaryName = mission.Scenary;
         Enemy_Cards = mission.Cards;
         Enemy_RobotsConfiguration = mission.RobotsConfiguration;
-        EnemyBackpack = mission.Backpack;
+        EnemyBackpack = (string[])mission.Backpack.Clone();
 
         MissionsData.SetSelectedMission(mission.Difficulty, index);
         LoadLevelManager.LoadScene(true, "battle", 0.5f);
