@@ -29,15 +29,15 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         UserProfile.TutorialStep = tutorialStep;
     }
 
-    /// <summary>Logs in, opens the castle and starts the first easy mission (one enemy robot) at its door.</summary>
-    static void CastleBattle(int tutorialStep = 101)
+    /// <summary>Logs in, opens the castle and starts an easy mission at its door (the first has one enemy robot).</summary>
+    static void CastleBattle(int tutorialStep = 101, int door = 1)
     {
         Login(tutorialStep);
         Run("call HubSceneManager.OpenCastle");
         Run("wait 3");
         Run("call CastleSceneManager.CheckLevel 1");
         Run("wait 4");
-        Run("call DoorController.StartScene");
+        Run("call DoorController#" + door + ".StartScene");
         Run("wait 6");
     }
 
@@ -281,6 +281,21 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         Assert.Equal(60, local.CurrentEnergy);
         for (int i = 0; i < 8; i++) ItemCalculator.UseItem(Item("t27"));   // card 100: attack buff
         Assert.Equal(6, local.BuffAttack);
+    }
+
+    [Fact]
+    public void TheComputersItemLeavesOnlyItsOwnBackpack()
+    {
+        CastleBattle(door: 2);
+        BattleManager bm = Battle;
+        string[] backpack = (string[])UserProfile.Backpack.Clone();
+        Robot enemy = bm.enemyTeam.currentRobot;
+        enemy.LatestRoundResult = new RoundResult();
+        bm.ExecuteMovement(new MovementContainer { Type = MovementContainer.MovementTypes.ITEM, SenderRobot = enemy,
+            Item = new ItemContainer { CardId = "c11", Receiver = bm.localTeam.currentRobot } });
+        Assert.DoesNotContain("c11", GameContext.EnemyBackpack);
+        Assert.Equal(backpack, UserProfile.Backpack);
+        Assert.Contains("c11", MissionsData.EasyMissionsDict.Values.ElementAt(1).Backpack);
     }
 
     [Fact]
