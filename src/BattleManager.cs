@@ -736,7 +736,7 @@ public class BattleManager : MonoBehaviour
 
                     // A used item is removed from its backpack slot (the player's also from the profile's cards).
                     if(movement.SenderRobot.Configuration.IsEnemy)
-                        GameContext.EnemyBackpack[System.Array.IndexOf(GameContext.EnemyBackpack, movement.Card.Id)] = null;
+                        GameContext.EnemyBackpack = System.Array.ConvertAll(GameContext.EnemyBackpack, id => id == movement.Card.Id ? null : id);
                     else
                         RemoveUsedBackpackItem(movement.Card.Id);
                 }                
