@@ -123,6 +123,24 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
+    public void BattleFromTheHubEndsWithTheArenaRewardAndGoesBackToTheHub()
+    {
+        Login();
+        GameContext.StartMission(MissionsData.EasyMissionsDict.Values.First(), 1);
+        Run("wait 6");
+        long money = UserProfile.GameMoney;
+        Run("call BattleManagerGUI.Resign");
+        Run("call PopupMessage.Yes_ButtonAction");
+        Run("wait 8");
+        string shown = Run("show");
+        Assert.Contains("defeatPopup/backButton_label: ToHub", shown);
+        Assert.Contains("defeatPopup/rewardAmount_label: " + (UserProfile.GameMoney - money), shown);
+        Assert.True(UserProfile.GameMoney > money);
+        Run("wait 22");
+        Assert.StartsWith("scene: hub", Run("show"));
+    }
+
+    [Fact]
     public void ChatMessageShowsOnOnesHologram()
     {
         CastleBattle();
