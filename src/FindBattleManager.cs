@@ -271,6 +271,7 @@ public class FindBattleManager : MonoBehaviour
             GameContext.EnemyPlayer.Sex = PlayerSexes.Female;
         }
         GameContext.EnemyPlayer.Class = (PlayerClasses)Convert.ToInt32(value["OpponentClass"]);
+        GameContext.EnemyPlayer.Title = (PlayerTitles)Convert.ToInt32(value["OpponentTitle"]);
         GameContext.IsEnemyPlayerHuman = true;
         // This client hosts the match only if the server named its player name.
         GameContext.IsMatchServer = (value["ServerPlayer"].ToString() == UserProfile.LocalPlayer.Name);

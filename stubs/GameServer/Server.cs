@@ -236,7 +236,7 @@ public class Server
         JArray robots = new(new[] { "Robot1", "Robot2", "Robot3" }.Select(k => o["Robots"].FirstOrDefault(r => (int)r["Id"] == (int)team[k])).Where(r => r != null));
         return new JObject
         {
-            ["OpponentName"] = o["Login"], ["OpponentGenre"] = o["Genre"], ["OpponentClass"] = o["Class"],
+            ["OpponentName"] = o["Login"], ["OpponentGenre"] = o["Genre"], ["OpponentClass"] = o["Class"], ["OpponentTitle"] = o["Title"],
             ["ServerPlayer"] = me.Match.Host.Profile["Login"], ["Robots"] = robots, ["Cards"] = o["Cards"],
             ["OpponentConfirmed"] = other.Confirmed, ["Scenario"] = me.Match.Scenario
         };
