@@ -329,9 +329,7 @@ public static class Calculator
                 }
             case MovementContainer.MovementTypes.ATTACK:
                 {
-                    // The client only replays secondary effects, using the RoundResult the server
-                    // computed.
-                    DamageCalculator.DoSecondaryEffect(movement, movement.SenderRobot.LatestRoundResult);
+                    // The RoundResult the server computed already holds the secondary effects.
                     break;
                 }
         }
