@@ -112,7 +112,7 @@ public class ServerEmulator : MonoBehaviour
 		{
 			// Any server or result error ends the match and returns to the previous scene once the
 			// popup is confirmed.
-			server.LeaveMatch();
+			yield return StartCoroutine(server.LeaveMatch());
 			PopupMessage popup = Utilities.CreateCenterPopup(string.Format(I2.Loc.ScriptLocalization.Get("Remote_Disconected"), GameContext.EnemyPlayer.Name), PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
 			popup.OnOKEvent += () =>
 			{
