@@ -14,10 +14,11 @@ public static class SceneTable
     {
         Row("splash", 0, "SplashSceneManager"),
         Row("login", 1, "LoginSceneManager LoginPanelManager LoadNews",
-            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 }),
+            new Dictionary<string, int> { ["LoginSceneManager.scenaries"] = 3, ["LoginSceneManager.characters"] = 3 },
+            new[] { "English", "Portuguese" }),
         Row("register", 2, ""),
         Row("char_selection", 3, "CharSelectionManager AvatarsList"),
-        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager AvatarsList LevelIconsList MedalsList",
+        Row("hub", 4, "HubSceneManager HubSceneTutorial CommonHUD StatisticsPopupManager ConfigurationsManager ConfigurationsSceneContent AvatarsList LevelIconsList MedalsList",
             new Dictionary<string, int> { ["StatisticsPopupManager.Missions"] = 3, ["StatisticsPopupManager.ScreenTeams"] = 3 }),
         Row("hub_stores", 5, "HubStoresManager"),
         Row("castle", 6, "CastleSceneManager CastleSceneTutorial DoorsManager PrefabsInstantiator DiffButtonController DiffButtonController DiffButtonController",
@@ -32,15 +33,15 @@ public static class SceneTable
         Row("battle", 9, "BattleManager BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
-        Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""),
-            Enumerable.Range(0, 12).SelectMany(i => new[] { "CollectionSceneManager/TracksManager/MainTrack/Container" + i,
-                "CollectionSceneManager/TracksManager/TrackPrefab/Container" + i }).ToArray()),
+            + "IconsList LevelIconsList MedalsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
+        Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""), setup: CollectionStoreSetups.Collection),
         Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
             + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
-        Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent InventorySceneContent" + Lists,
-            Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7")),
-        Row("deck_store", 13, "DeckStoreManager DeckStoreSceneContent", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7")),
+        Row("inventory", 12, "InventorySceneManager InventoryItemsManager ProfileSlotsManager FilterManager ScreenResolutionParent" + Lists,
+            Sizes("ProfileSlotsManager.robotTabButtons 3 SlotsWindow.slots 9 FilterManager.robotFilters 7 FilterManager.backpackFilters 7"),
+            setup: CollectionStoreSetups.Inventory),
+        Row("deck_store", 13, "DeckStoreManager", Sizes("DeckStoreManager.Buttons 7 DeckStoreManager.Descriptions 7 DeckStoreManager.Prices 7"),
+            setup: CollectionStoreSetups.DeckStore),
         Row("robot_store", 14, "RobotStoreSceneManager" + Lists, Sizes("RobotStoreSceneManager.ScreenRobots 3")),
         Row("robot_store_details", 15, "RobotStoreSceneManagerDetails" + Lists, Sizes("RobotStoreSceneManagerDetails.Attributes 6")),
         Row("open_pack", 16, "OpenPackSceneManager" + Lists, Sizes("")),
@@ -48,9 +49,10 @@ public static class SceneTable
         Row("network_fail", 20, "NetworkFailSceneManager"),
         Row("session_timeout", 21, "SessionTimeoutSceneManager"),
         Row("dev_cards", 30, "LoadCardTest PrefabsInstantiator DatabaseList RunesList"),
-        Row("dev_effects", 31, "TrainingManager CardEffectsManager DamageLabelManager CameraEffects ClimateManager PrefabsInstantiator "
-            + "DatabaseList RunesList StatusIconsList IconsList", new Dictionary<string, int> { ["TrainingManager.Robots"] = 4,
-            ["PrefabsInstantiator.robotPrefabs"] = 4, ["PrefabsInstantiator.particleEffectPrefabs"] = 12 }, setup: TrainingRobots),
+        Row("dev_effects", 31, "BattleManager CardEffectsManager UserMenuManager BattleTimer MovementLogsManager DamageLabelManager "
+            + "CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager StatusSoundManager PrefabsInstantiator DatabaseList "
+            + "RunesList StatusIconsList AvatarsList ClimatesList IconsList LevelIconsList MedalsList",
+            new Dictionary<string, int>(Battle) { ["TrainingManager.Robots"] = 4 }, new[] { "ShadowsParent" }, setup: Training, names: BattleNames),
         Row("dev_buttons", 32, "TESTButtons"),
         Row("dev_victory", 33, "btnCallVictoryDefeat"),
         Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
@@ -93,10 +95,10 @@ public static class SceneTable
         }
     }
 
-    /// <summary>The training robots, one of each name.</summary>
-    static void TrainingRobots()
+    /// <summary>The training: the battle's objects with TrainingManager on BattleManager's object (where it asks for it), its robots one of each name.</summary>
+    static void Training()
     {
-        var robots = UnityEngine.Object.FindObjectOfType<TrainingManager>().Robots;
+        var robots = UnityEngine.Object.FindObjectOfType<BattleManager>().gameObject.AddComponent<TrainingManager>().Robots;
         for (int i = 0; i < robots.Count; i++) robots[i].GetComponent<Robot>().Name = (RobotNames)(i + 1);
     }
 
@@ -134,6 +136,13 @@ public static class SceneTable
             hit.GetType().GetField("myAttack").SetValue(hit, null);   // the shooter routine gives each projectile its attack
         },
         ["Robot"] = c => c.gameObject.AddComponent<BoxCollider2D>(),
+        // the chat carousel holds a message button (its term is the message)
+        ["ChatManager"] = c =>
+        {
+            var button = ((GameObject)c.GetType().GetField("chatCarousel").GetValue(c)).transform.Find("Hello").GetComponent(Script("ChatMessageButton"));
+            ((Component)button.GetType().GetField("messageLabel").GetValue(button)).GetComponent<I2.Loc.Localize>().Term = "Hello";
+        },
+        ["VictoryDefeatManager"] = c => c.gameObject.SetActive(false),   // the end screens wait hidden
         // a damage label shows its text by activating the label, which sits on its own object
         ["DamageLabel"] = c => c.GetType().GetField("label").SetValue(c, c.gameObject.AddComponent<TMPro.TextMeshPro>()),
     };
@@ -155,7 +164,7 @@ public static class SceneTable
 
     static Type Script(string name)
     {
-        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name);
+        var t = typeof(LoadLevelManager).Assembly.GetType(name) ?? typeof(SceneTable).Assembly.GetType(name) ?? typeof(UIRoot).Assembly.GetType(name);
         if (t == null) Console.Error.WriteLine("scene table: script " + name + " is not in this build");
         return t;
     }

@@ -76,7 +76,7 @@ namespace UnityEngine
             deferFill = false;
             try
             {
-                foreach (var g in made) foreach (var c in g.comps.ToList()) Fill(c, g, 0, s);
+                foreach (var g in made) foreach (var c in g.comps.ToList()) { Fill(c, g, 0, s); Dress(c); }
                 foreach (var n in s.Objects ?? new string[0]) // "Root/child/…": a child of a root script's object
                     made.Add(n.Contains('/') ? made.First(g => g.name == n.Split('/')[0]).transform.Find(n.Substring(n.IndexOf('/') + 1)).gameObject : Blank(n, null));
                 s.Setup?.Invoke();
@@ -284,6 +284,8 @@ namespace UnityEngine
         }
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
+
+        internal static void Dress(Component c) { if (Scene(ActiveScene)?.Dress is { } d && d.TryGetValue(c.GetType(), out var a)) a(c); }
 
         internal static int filling;   // > 0 while placeholders are being filled
 
