@@ -21,6 +21,12 @@ public class ServerEmulator : MonoBehaviour
 	{
 		if (GameContext.IsEnemyPlayerHuman)
 		{
+			// The opponent's game brings in its next robot without sending a move, so a dead
+			// enemy robot is replaced here as its game does.
+			if (battleManagerInstance.enemyTeam.currentRobot.IsDead)
+			{
+				battleManagerInstance.enemyTeam.GetAGoodRobotOnTheTeam();
+			}
 			// An empty message posts nothing and only collects the opponent's pending moves.
 			StartCoroutine(SendToServer(battleManagerInstance, string.Empty));
 		}
