@@ -107,7 +107,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random r = new System.Random();
+        static System.Random r = new System.Random();
+        public static void InitState(int seed) => r = new System.Random(seed);
         public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
         public static float value => (float)r.NextDouble();
