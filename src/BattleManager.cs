@@ -442,6 +442,13 @@ public class BattleManager : MonoBehaviour
 					}
 				}
 
+				// Against a player both games roll the after-round dice (climate, statuses) themselves,
+				// so both seed them alike from the robots' energies, which they share.
+				if (GameContext.IsEnemyPlayerHuman)
+				{
+					Random.InitState((int)(first.SenderRobot.CurrentEnergy * 1000 + second.SenderRobot.CurrentEnergy));
+				}
+
 				//After round effects
 				if (!first.SenderRobot.IsDead)
 				{
