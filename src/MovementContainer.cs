@@ -145,6 +145,9 @@ public class MovementContainer
             case 'X':
                 Type = MovementTypes.SURRENDER;
                 break;
+            case 'P':
+                Type = MovementTypes.PASS_TURN;
+                break;
             case 'T':
                 Type = MovementTypes.CHAT_MESSAGE;
                 ChatMessage = new ChatMessageContainer();
@@ -175,6 +178,9 @@ public class MovementContainer
                 break;
             case MovementTypes.SURRENDER:
                 stringbuilder.Append("X");
+                break;
+            case MovementTypes.PASS_TURN:
+                stringbuilder.Append("P");
                 break;
             case MovementTypes.CHAT_MESSAGE:
                 stringbuilder.Append("T");

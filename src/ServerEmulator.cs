@@ -95,6 +95,7 @@ public class ServerEmulator : MonoBehaviour
 					switch (movement.Type)
 					{
 						case MovementContainer.MovementTypes.SURRENDER:
+						case MovementContainer.MovementTypes.PASS_TURN:
 							movement.SenderRobot = battleManagerInstance.enemyTeam.currentRobot;
 							break;
 							
