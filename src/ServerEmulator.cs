@@ -21,6 +21,12 @@ public class ServerEmulator : MonoBehaviour
 	{
 		if (GameContext.IsEnemyPlayerHuman)
 		{
+			// The opponent's game brings in its next robot without sending a move, so a dead
+			// enemy robot is replaced here as its game does.
+			if (battleManagerInstance.enemyTeam.currentRobot.IsDead)
+			{
+				battleManagerInstance.enemyTeam.GetAGoodRobotOnTheTeam();
+			}
 			// An empty message posts nothing and only collects the opponent's pending moves.
 			StartCoroutine(SendToServer(battleManagerInstance, string.Empty));
 		}
@@ -89,6 +95,7 @@ public class ServerEmulator : MonoBehaviour
 					switch (movement.Type)
 					{
 						case MovementContainer.MovementTypes.SURRENDER:
+						case MovementContainer.MovementTypes.PASS_TURN:
 							movement.SenderRobot = battleManagerInstance.enemyTeam.currentRobot;
 							break;
 							
@@ -112,7 +119,7 @@ public class ServerEmulator : MonoBehaviour
 		{
 			// Any server or result error ends the match and returns to the previous scene once the
 			// popup is confirmed.
-			server.LeaveMatch();
+			yield return StartCoroutine(server.LeaveMatch());
 			PopupMessage popup = Utilities.CreateCenterPopup(string.Format(I2.Loc.ScriptLocalization.Get("Remote_Disconected"), GameContext.EnemyPlayer.Name), PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
 			popup.OnOKEvent += () =>
 			{
