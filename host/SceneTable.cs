@@ -33,7 +33,7 @@ public static class SceneTable
         Row("battle", 9, "BattleManager BattleManagerGUI BattleSceneTutorial ServerEmulator UserMenuManager BattleTimer "
             + "MovementLogsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager ChatManager TargetsManager "
             + "StatusSoundManager PrefabsInstantiator DatabaseList RunesList StatusIconsList AvatarsList ClimatesList "
-            + "IconsList LevelIconsList MedalsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
+            + "IconsList LevelIconsList MedalsList UIRoot ConfigurationsManager ConfigurationsSceneContent", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("training", 17, "TrainingManager BattleManager TargetsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager "
             + "ChangeScenaryManager ChangeClimateManager StatusSoundManager PrefabsInstantiator DatabaseList RunesList "
             + "StatusIconsList ClimatesList IconsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
