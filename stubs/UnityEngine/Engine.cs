@@ -285,7 +285,7 @@ namespace UnityEngine
 
         static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System") && !typeof(Object).IsAssignableFrom(t);
 
-        internal static Component Root(Type t) => roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
+        internal static Component Root(Type t) => roots.FirstOrDefault(c => c && t.IsInstanceOfType(c)) ?? roots.FirstOrDefault(t.IsInstanceOfType);
 
         internal static void Dress(Component c) { if (Scene(ActiveScene)?.Dress is { } d && d.TryGetValue(c.GetType(), out var a)) a(c); }
 
@@ -329,8 +329,8 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(t))
             {
-                var r = roots.FirstOrDefault(c => c && t.IsInstanceOfType(c));
-                if (r != null) return r;
+                var r = Root(t);
+                if (r is not null) return r ? r : null;   // a destroyed root script stays gone (no new one in its place)
                 if (depth >= MaxDepth || !(t == typeof(Transform) || CanMake(t))) return null;
                 var k = Blank(name, g.transform, true);
                 return k.GetComponent(t);

@@ -60,7 +60,7 @@ namespace UnityEngine
         {
             var c = comps.FirstOrDefault(t.IsInstanceOfType);
             // a scene's root scripts answer for each other, as scripts sharing one object would
-            if (c == null && placeholder && transform.p == null) c = Engine.Root(t);
+            if (c == null && placeholder && transform.p == null && Engine.Root(t) is { } r) return r ? r : null;
             return c == null && placeholder && Engine.CanMake(t) ? AddComponent(t) : c;
         }
 
