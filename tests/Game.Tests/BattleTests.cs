@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -48,12 +47,12 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
             && Battle.localTeam.CurrentMovementState != BattleTeamManager.MovementStates.TEAM_LOSE); i++) Run("wait 1");
     }
 
-    /// <summary>Plays attack button n against target t, then waits for the round; returns what is shown.</summary>
-    static string Attack(int button = 4, int target = 2)
+    /// <summary>Hits the enemy's chest with the melee skill (button 4), then waits for the round; returns what is shown.</summary>
+    static string Attack()
     {
         Run("call BattleManagerGUI.Attack");
-        Run("call AttackButton#" + button + ".OnAttackClick");
-        Run("call Target#" + target + ".AttackNow");
+        Run("call AttackButton#4.OnAttackClick");
+        Run("call Target#2.AttackNow");
         NextTurn();
         return Run("show");
     }
