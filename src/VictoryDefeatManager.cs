@@ -92,9 +92,9 @@ public class VictoryDefeatManager : MonoBehaviour
                 this.xpSliderAudiosource.Play();
             }            
                         
-            // Every pass starts at initialXP, or at 0 when the new XP is lower. For example, old
-            // 0.6, new 0.3, levels 3 to 4 gives 0→1, then 0→0.3.
-            float fromValue = newXP < initialXP ? 0 : initialXP;
+            // The first pass starts at initialXP, the later ones at 0. For example, old 0.6, new
+            // 0.3, levels 3 to 4 gives 0.6→1, then 0→0.3.
+            float fromValue = i == initialLevel ? initialXP : 0;
             // Passes before the last fill the whole bar. The last pass stops at newXP.
             float toValue = i < newLevel ? 1 : newXP;
 
