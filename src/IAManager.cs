@@ -40,8 +40,8 @@ public static class IAManager
             if (RANGE_RANDOM > 6 && itemMovement != null)
             {
                 // An opponent out of the field cannot be targeted; in that case the turn passes
-                // unless the attack card targets its own sender.
-                if(playerRobot.SecondaryStatus == RobotStatus.OutOfField && attackMovement.Card.TypeProperties.AttackType != AttackTypes.SELF)
+                // unless the item targets its own sender.
+                if(playerRobot.SecondaryStatus == RobotStatus.OutOfField && itemMovement.Card.TypeProperties.AttackType != AttackTypes.SELF)
                 {
                     return passTurnMovement;
                 }
