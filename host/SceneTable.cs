@@ -5,8 +5,8 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The host's scene table: each scene's name, build index, root scripts (by type name, so that a build of
-/// only some of the game's files still runs) and the array sizes, extra objects and tags its code needs.
+/// The host's scene table: each scene's name, build index, root scripts (by type name) and the array sizes,
+/// extra objects, tags and scene values its code needs.
 /// </summary>
 public static class SceneTable
 {
