@@ -67,10 +67,10 @@ public class ArenaPvpTests : IClassFixture<ServerTests.ServerFixture>
 
         // One round: each move reaches the other game; the host's damage and order show in both.
         Until(a, b, () => Waiting(a) && Waiting(b));
-        string full = b.Value(string.Format(Energy, "local"));
         foreach (Game g in new[] { a, b }) g.Run("call BattleManagerGUI.Attack", "call AttackButton#1.OnAttackClick", "call Target.AttackNow");
         Until(a, b, () => Waiting(a) && Waiting(b));
-        Assert.NotEqual(full, b.Value(string.Format(Energy, "local")));
+        // (an attack may miss, so the energies need not have changed)
+        Assert.Contains("used the Skill", b.Run("show").Split('\n').Single(l => l.Contains("remoteDescriptionLabel")));
         Assert.Equal(a.Value(string.Format(Energy, "local")), b.Value(string.Format(Energy, "enemy")));
         Assert.Equal(a.Value(string.Format(Energy, "enemy")), b.Value(string.Format(Energy, "local")));
 
