@@ -80,6 +80,7 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         CastleBattle();
         money = UserProfile.GameMoney;
         foreach (Robot r in Battle.localTeam.robots) r.CurrentEnergy = 1;
+        Battle.enemyTeam.currentRobot.CurrentEnergy = 100000;   // the player's hits must not win this one first
         shown = PlayUntil("defeatPopup/rewardAmount_label");
         Assert.Contains("was defeated", shown);
         Assert.Contains("defeatPopup/rewardAmount_label: " + (UserProfile.GameMoney - money), shown);
