@@ -470,6 +470,12 @@ public class ProfileSlotsManager : MonoBehaviour
     /// </summary>
     void LoadConfiguredRobotItems(SlotsWindow tab, RobotConfiguration robotItems)
     {
+        // The device's third rune is set first, so that the cards it allows pass the rune check.
+        if (robotItems.GetDeviceCardSlot() != SlotTypes.NONE)
+        {
+            RobotThirdRune(robotItems.GetCard(robotItems.GetDeviceCardSlot()), true);
+        }
+
         if (!string.IsNullOrEmpty(robotItems.HeadCardID))
         {
             InventoryItemsManager.Instance.ChangeItemToSlot(robotItems.HeadCardID, GetVisualSlotByType(tab, SlotTypes.HEAD));

@@ -185,6 +185,12 @@ public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFix
         show = Run("call UIButton@robotFilters5.OnClick", "call InventoryItem@[t36].OnDoubleClick", "wait 1", "show");
         Assert.Contains("[t36] - CardID: [1501]/itemInfoLabel: Click_twice_to_remove", show);
         Assert.False(InSlot(show, "t36"));
+
+        // A saved robot comes back whole: the device's third rune (1501, Fire) lets Fire card 319 in.
+        UserProfile.RobotsConfiguration[1].LegsCardID = "t36";
+        UserProfile.RobotsConfiguration[1].RightArmCardID = "t18";
+        HostCommands.Start("inventory");
+        Assert.True(InSlot(Run("wait 1", "show"), "t18"));
     }
 
     [Fact]
