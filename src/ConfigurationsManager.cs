@@ -288,8 +288,8 @@ public class ConfigurationsManager : MonoBehaviour
     {
         float val = UIProgressBar.current.value;
         int steps = UIProgressBar.current.numberOfSteps;
-        // With 6 steps, a value of 0.4 gives (int)2.4 = quality index 2.
-        QualitySettings.SetQualityLevel((int)(steps * val));
+        // With 6 steps, each step gives its own quality index 0-5: a value of 0.4 gives 2.
+        QualitySettings.SetQualityLevel(Mathf.RoundToInt((steps - 1) * val));
         SaveConfigs();
     }
 

@@ -167,9 +167,9 @@ public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
         {
             Login("tester", "tester");
             Run("call ConfigurationsManager.OnClick", "set ConfigurationsManager.musicSoundVolumeSlider.value 0.3",
-                "set ConfigurationsManager.fxSoundsVolumeSlider.value 0.6", "set ConfigurationsManager.videoFXLevelSlider.value 0.8",
+                "set ConfigurationsManager.fxSoundsVolumeSlider.value 0.6", "set ConfigurationsManager.videoFXLevelSlider.value 1",
                 "set ConfigurationsManager.resolutionPopuplist.value 1280 x 720", "set ConfigurationsManager.windowScreenModeToggle.value true");
-            Assert.Equal(4, PlayerPrefs.GetInt("VideoFXLevel"));
+            Assert.Equal(5, PlayerPrefs.GetInt("VideoFXLevel"));
             Assert.Equal(1280, Screen.width);
             Assert.False(Screen.fullScreen);
 
@@ -177,7 +177,7 @@ public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
             MusicAudioSouce.CurrentVolume = 1;
             Run("load hub", "call ConfigurationsManager.OnClick");
             var settings = UnityEngine.Object.FindObjectOfType<ConfigurationsManager>();
-            Assert.Equal(4, QualitySettings.GetQualityLevel());
+            Assert.Equal(5, QualitySettings.GetQualityLevel());
             Assert.Equal(0.3f, settings.musicSoundVolumeSlider.value, 3);
             Assert.Equal(0.6f, FXAudioSource.CurrentVolume, 3);
             Assert.Equal("1280 x 720", settings.resolutionPopuplist.value);
