@@ -6,4 +6,5 @@ public static class ServerErrorCode
     public const int NoError = 0;
     public const int NotEnoughFragments = 1;
     public const int ResultsNotSent = 2;
+    public const int NotLoggedIn = 4;
 }

@@ -233,6 +233,17 @@ public class ServerManager
 
         ServerOk = request.Status == TaskStatus.RanToCompletion;
         Result = ServerOk ? request.Result : new ServerResult(NoReply, null);
+
+        // A call with no reply is a network failure; a session that the server no longer knows has
+        // timed out.
+        if (!ServerOk)
+        {
+            LoadLevelManager.LoadScene(true, "network_fail");
+        }
+        else if (Result.ErrorCode == ServerErrorCode.NotLoggedIn && SessionManager.Logged)
+        {
+            LoadLevelManager.LoadScene(true, "session_timeout");
+        }
     }
 
     private static async Task<ServerResult> Post(string callName, string body)

@@ -11,7 +11,7 @@ namespace GameServer;
 
 public class Server
 {
-    // The game's ServerErrorCode values, then this stand-in's own refusals.
+    // The game's ServerErrorCode values (NotLoggedIn too), and this stand-in's own refusals.
     const int NoError = 0, NotEnoughFragments = 1, ResultsNotSent = 2, LoginFailed = 3, NotLoggedIn = 4, Refused = 5;
     // The game's SlotTypes: the body slots HEAD, CHEST, ARM_LEFT, ARM_RIGHT, LEGS (for skills and
     // devices), the slot of each other card type, and the slot that the forge's type index gives.
@@ -90,19 +90,22 @@ public class Server
 
     void Answer(HttpListenerContext context)
     {
+        int code;
+        JToken value;
         try
         {
             JObject arguments = JObject.Parse(new StreamReader(context.Request.InputStream).ReadToEnd());
-            (int code, JToken value) = Call(context.Request.Url.AbsolutePath.Trim('/'), arguments);
-            byte[] body = Encoding.UTF8.GetBytes(new JObject { ["ErrorCode"] = code, ["Value"] = value }.ToString(Formatting.None));
-            context.Response.ContentType = "application/json";
-            context.Response.OutputStream.Write(body);
+            (code, value) = Call(context.Request.Url.AbsolutePath.Trim('/'), arguments);
         }
         catch (Exception e)
         {
+            // A call that cannot be read is refused: a reply, so the game does not take it for a network failure.
             Console.Error.WriteLine(e);
-            context.Response.StatusCode = 500;
+            (code, value) = (Refused, null);
         }
+        byte[] body = Encoding.UTF8.GetBytes(new JObject { ["ErrorCode"] = code, ["Value"] = value }.ToString(Formatting.None));
+        context.Response.ContentType = "application/json";
+        context.Response.OutputStream.Write(body);
         context.Response.Close();
     }
 

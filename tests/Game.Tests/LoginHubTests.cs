@@ -211,7 +211,15 @@ public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
     [Fact]
     public void NetworkFailQuitsAndSessionTimeoutQuitsOrReturnsToLogin()
     {
-        HostCommands.Start("network_fail");
+        // A call that the server refuses for a session it no longer knows opens session_timeout; one with no reply, network_fail.
+        Login("tester", "tester");
+        ServerManager.UserToken = "forgotten";
+        Assert.Equal("session_timeout", Scene("call HubSceneManager.OpenArena", "call PopupMessage.Yes_ButtonAction", "wait 3"));
+        string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1");
+        try { Assert.Equal("network_fail", Scene("load login", "wait 1")); }
+        finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", url); }
+
         Assert.Contains("the game quit", Run("call NetworkFailSceneManager.Quit_Pressed"));
         HostCommands.Start("session_timeout");
         SessionManager.Logged = true;

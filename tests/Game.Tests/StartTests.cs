@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class StartTests
+public class StartTests : IClassFixture<ServerTests.ServerFixture>
 {
     static string Run(string line)
     {
