@@ -36,7 +36,7 @@ public static class SceneTable
             + "IconsList LevelIconsList MedalsList UIRoot ConfigurationsManager ConfigurationsSceneContent", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("training", 17, "TrainingManager BattleManager TargetsManager DamageLabelManager CameraEffects ClimateManager ScenaryManager "
             + "ChangeScenaryManager ChangeClimateManager StatusSoundManager PrefabsInstantiator DatabaseList RunesList "
-            + "StatusIconsList ClimatesList IconsList UIRoot", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
+            + "StatusIconsList ClimatesList IconsList UIRoot UIFollow3dObject", Battle, new[] { "ShadowsParent" }, names: BattleNames, dress: Colliders),
         Row("collection", 10, "CollectionSceneManager" + Lists, Sizes(""), setup: CollectionStoreSetups.Collection),
         Row("forge", 11, "ForgeSceneManager" + Lists, Sizes("ForgeSceneManager.spt_Filters 7 ForgeSceneManager.label_Filters 7 ForgeSceneManager.spt_Types 6 "
             + "ForgeSceneManager.label_Types 6 ForgeSceneManager.spt_Rarities 4 ForgeSceneManager.label_Rarities 4 ForgeSceneManager.ScreenItems 6")),
@@ -58,7 +58,8 @@ public static class SceneTable
             new Dictionary<string, int>(Battle) { ["TrainingManager.Robots"] = 4 }, new[] { "ShadowsParent" }, setup: Training, names: BattleNames, dress: Colliders),
         Row("dev_buttons", 32, "TESTButtons"),
         Row("dev_victory", 33, "btnCallVictoryDefeat"),
-        Row("dev_characters", 34, "ChangeCharacterManager RobotControllers RobotAnimation", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 }),
+        Row("dev_characters", 34, "ChangeCharacterManager", new Dictionary<string, int> { ["ChangeCharacterManager.characters"] = 3 },
+            setup: () => { foreach (var c in Object.FindObjectOfType<ChangeCharacterManager>().characters) { c.AddComponent<RobotAnimation>(); c.AddComponent<RobotControllers>(); } }),
     };
 
     /// <summary>The team_selection scene's values.</summary>

@@ -89,11 +89,12 @@ public class DevToolsTests
     public void RobotControllersMoveOnlyOnceEnabledEachClickFurther()
     {
         Start("dev_characters", "call GUI.Click Mover direita");
-        Assert.Contains("= (0.0, 0.0, 0.0)", Run("show RobotControllers.transform.position"));
+        Assert.Contains("= (0.0, 0.0, 0.0)", Run("show ChangeCharacterManager.characters.0.transform.position"));
         Run("call Input.Press H");
         Run("call GUI.Click ENABLE Char Actions");
         Run("call GUI.Click Mover direita");
-        Assert.Contains("= (3.6, 0.0, 0.0)", Run("show RobotControllers.transform.position"));
+        Assert.Contains("= (3.6, 0.0, 0.0)", Run("show ChangeCharacterManager.characters.0.transform.position"));   // the shown character
         Assert.Contains("= 14", Run("show RobotControllers.moveX"));
+        Assert.Contains("= characters1", Run("show RobotAnimation.robot.name"));   // its animations play on it
     }
 }
