@@ -256,7 +256,8 @@ namespace UnityEngine
         }
 
         // ---- scene content: placeholders ----
-        internal static bool CanMake(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component);
+        // an iTween is on an object only while its tween runs, never one the scene holds
+        internal static bool CanMake(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component) && t != typeof(iTween);
 
         internal static GameObject Blank(string name, Transform parent, bool path)
         {
