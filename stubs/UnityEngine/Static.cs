@@ -52,7 +52,7 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         /// <summary>Full screen unless the player was put in a window; kept in PlayerPrefs, as Unity's player keeps it.</summary>
-        public static bool fullScreen { get => PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1; set => PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", value ? 1 : 0); }
+        public static bool fullScreen { get => PlayerPrefs.GetInt("Screen.fullScreen", 1) == 1; set => PlayerPrefs.SetInt("Screen.fullScreen", value ? 1 : 0); }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 

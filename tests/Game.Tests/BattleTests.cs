@@ -184,6 +184,8 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         Run("call TrainingManager.NextRobot");
         Assert.Contains("TrainingManager/RobotNameLabel: Aslaug", Run("show"));
         Robot robot = TrainingManager.Instance.Robots[1].GetComponent<Robot>();
+        Run("call TrainingManager.ToggleCircles"); // the circles, hidden at start, show and follow the shown robot
+        Assert.Same(robot.centerTransform, Object.FindObjectOfType<UIFollow3dObject>()?.myTransform);
         Run("call TrainingManager.Frozen");
         Assert.Equal(RobotStatus.Frozen, robot.PrimaryStatus);
         float energy = robot.CurrentEnergy;

@@ -191,6 +191,26 @@ public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
+    public void SettingsOpenOnEscapeAndKeepWindowModeOffAfterARestart()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+        File.WriteAllText(file, "{\"IsWindowScreenMode\":\"false\"}"); // left by a run that had window mode off
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", file);
+        try
+        {
+            Login("tester", "tester");
+            Assert.Contains("= True", Run("call Input.Press Escape", "wait 1", "show ConfigurationsManager.configsOpen"));
+            Assert.Equal("false", PlayerPrefs.GetString("IsWindowScreenMode"));
+            Assert.False(UnityEngine.Object.FindObjectOfType<ConfigurationsManager>().windowScreenModeToggle.value);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", null);
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
     public void SettingsQuitLogsOutAndQuits()
     {
         Login("tester", "tester");
