@@ -14,13 +14,13 @@ public class AttackContainer
 
     /// <summary>
     /// The part is resolved from Receiver and TargetSlot on first read and cached, so TargetSlot
-    /// must be set before the first read; later changes are not seen.
+    /// must be set before the first read; a new Receiver (the robot now in the field) is resolved again.
     /// </summary>
     public RobotPart TargetPart
     {
         get
         {
-            if (_targetPiece == null)
+            if (_targetPiece == null || _targetPiece.MyRobot != Receiver)
             {
                 _targetPiece = Receiver.GetRobotPart(TargetSlot);
             }

@@ -290,6 +290,25 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
+    public void AHitAimedAtARobotThatDiedLandsOnTheRobotInTheField()
+    {
+        CastleBattle();
+        BattleManager bm = Battle;
+        Robot dead = bm.localTeam.currentRobot, enemy = bm.enemyTeam.currentRobot;
+        var move = new MovementContainer { Type = MovementContainer.MovementTypes.ATTACK, SenderRobot = enemy };
+        move.Attack = new AttackContainer { SourcePart = enemy.leftArmPart, Receiver = dead, TargetSlot = SlotTypes.CHEST }; // card 372, a shot
+        Assert.Same(dead.chestPart, move.Attack.TargetPart); // as the damage calculation reads it, before the robot dies
+        dead.ApplyDamage(dead.CurrentEnergy);
+        bm.localTeam.GetAGoodRobotOnTheTeam();
+        Robot next = bm.localTeam.currentRobot;
+        float energy = next.CurrentEnergy;
+        enemy.LatestRoundResult = new RoundResult { Damage = 30 };
+        bm.ExecuteMovement(move);
+        Run("wait 5");
+        Assert.Equal(energy - 30, next.CurrentEnergy);
+    }
+
+    [Fact]
     public void ItemsRestoreAShareOfEnergyAndRaiseBuffsUpToSix()
     {
         CastleBattle();
