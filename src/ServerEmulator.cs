@@ -64,8 +64,8 @@ public class ServerEmulator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Server replies hold several moves joined with '~'. A chat message is run at once and ends
-	/// the loop, so moves after it in the same reply are skipped.
+	/// Server replies hold several moves joined with '~'. A chat message is run at once and the
+	/// moves after it in the same reply are read on.
 	/// </summary>
 	IEnumerator SendToServer (BattleManager battleManagerInstance, string message)
 	{
@@ -86,7 +86,7 @@ public class ServerEmulator : MonoBehaviour
 						movement.SenderRobot = battleManagerInstance.enemyTeam.currentRobot;
 						movement.ChatMessage.Sender = GameContext.EnemyPlayer;
 						battleManagerInstance.ExecuteMovement(movement);
-						yield break;
+						continue;
 					}
 					
 					// Each non-chat move replaces the last, so only the final one in the reply is
