@@ -20,7 +20,11 @@ public class AfterRoundEffects
         }
     }
 
-    public static bool DoClimateEffects()
+    /// <summary>
+    /// The dice are rolled for the robots of the team that moved first, then of the second, which both
+    /// games of a match between players name alike.
+    /// </summary>
+    public static bool DoClimateEffects(BattleTeamManager firstTeam, BattleTeamManager secondTeam)
     {
         // Returns true whenever the climate is sand, snow or thunder, even if a random roll then
         // applies nothing.
@@ -44,10 +48,10 @@ public class AfterRoundEffects
 
         if (ClimateManager.Instance.Current == Climates.SNOW_STORM)
         {
-            var targetRobot = BattleManagerInstance.localTeam.currentRobot;
+            var targetRobot = firstTeam.currentRobot;
             SetFreezeEffect(targetRobot);
 
-            targetRobot = BattleManagerInstance.enemyTeam.currentRobot;
+            targetRobot = secondTeam.currentRobot;
             SetFreezeEffect(targetRobot);
 
             hasEffectApplied = true;
@@ -60,12 +64,12 @@ public class AfterRoundEffects
             var randomRobot = UnityEngine.Random.Range(0, 10);
             if (randomRobot % 2 == 0)
             {
-                var targetRobot = BattleManagerInstance.localTeam.currentRobot;
+                var targetRobot = firstTeam.currentRobot;
                 SetThunderEffect(targetRobot);
             }
             else
             {
-                var targetRobot = BattleManagerInstance.enemyTeam.currentRobot;
+                var targetRobot = secondTeam.currentRobot;
                 SetThunderEffect(targetRobot);
             }
 

@@ -442,12 +442,8 @@ public class BattleManager : MonoBehaviour
 					}
 				}
 
-				// Against a player both games roll the after-round dice (climate, statuses) themselves,
-				// so both seed them alike from the robots' energies, which they share.
-				if (GameContext.IsEnemyPlayerHuman)
-				{
-					Random.InitState((int)(first.SenderRobot.CurrentEnergy * 1000 + second.SenderRobot.CurrentEnergy));
-				}
+				// The after-round dice (climate, statuses) are rolled by both games of a match between players.
+				SeedSharedDice(first.SenderRobot, second.SenderRobot);
 
 				//After round effects
 				if (!first.SenderRobot.IsDead)
@@ -508,6 +504,18 @@ public class BattleManager : MonoBehaviour
 					BackToPreviousScene();
 	            };
 	        }
+		}
+	}
+
+	/// <summary>
+	/// Against a player both games roll the same dice themselves, so both seed them alike from the
+	/// two robots' energies, which they share.
+	/// </summary>
+	void SeedSharedDice(Robot first, Robot second)
+	{
+		if (GameContext.IsEnemyPlayerHuman)
+		{
+			Random.InitState((int)(first.CurrentEnergy * 1000 + second.CurrentEnergy));
 		}
 	}
 
@@ -741,11 +749,12 @@ public class BattleManager : MonoBehaviour
                     localTeam.SetMovementState(BattleTeamManager.MovementStates.RUNING_MOVEMENT);
                     enemyTeam.SetMovementState(BattleTeamManager.MovementStates.RUNING_MOVEMENT);
 
-                    // A used item is removed from its backpack slot (the player's also from the profile's cards).
-                    if(movement.SenderRobot.Configuration.IsEnemy)
-                        GameContext.EnemyBackpack = System.Array.ConvertAll(GameContext.EnemyBackpack, id => id == movement.Card.Id ? null : id);
-                    else
+                    // A used item is removed from its backpack slot (the player's also from the profile's cards);
+                    // a human opponent's game removes its own.
+                    if(!movement.SenderRobot.Configuration.IsEnemy)
                         RemoveUsedBackpackItem(movement.Card.Id);
+                    else if(!GameContext.IsEnemyPlayerHuman)
+                        GameContext.EnemyBackpack = System.Array.ConvertAll(GameContext.EnemyBackpack, id => id == movement.Card.Id ? null : id);
                 }                
                 break;
             case MovementContainer.MovementTypes.ROBOT_CHANGE:
@@ -1023,6 +1032,7 @@ public class BattleManager : MonoBehaviour
         {
             // Random.Range with ints excludes the upper bound, so this adds 0 or 1 hit, each with
             // equal chance.
+            SeedSharedDice(movement.SenderRobot, movement.Attack.Receiver);
             comboHits += Random.Range(0, 2);
         }
 

@@ -65,17 +65,28 @@ public class ArenaPvpTests : IClassFixture<ServerTests.ServerFixture>
         Assert.Contains("remotePlayerNameLabel: tester", b.Run("show"));
         Assert.Equal(a.Value("ScenaryManager.currentScenary"), b.Value("ScenaryManager.currentScenary"));
 
-        // One round: each move reaches the other game; the host's damage and order show in both.
+        // After each round both games show the same energies, also after a thunder storm's after-round dice.
         Until(a, b, () => Waiting(a) && Waiting(b));
-        foreach (Game g in new[] { a, b }) g.Run("call BattleManagerGUI.Attack", "call AttackButton#1.OnAttackClick", "call Target.AttackNow");
-        Until(a, b, () => Waiting(a) && Waiting(b));
-        // (an attack may miss, so the energies need not have changed)
-        Assert.Contains("used the Skill", b.Run("show").Split('\n').Single(l => l.Contains("remoteDescriptionLabel")));
-        Assert.Equal(a.Value(string.Format(Energy, "local")), b.Value(string.Format(Energy, "enemy")));
-        Assert.Equal(a.Value(string.Format(Energy, "enemy")), b.Value(string.Format(Energy, "local")));
+        foreach (Game g in new[] { a, b }) g.Run("set ClimateManager.Current THUNDER_STORM");
+        void SameEnergies()
+        {
+            Until(a, b, () => Waiting(a) && Waiting(b));
+            Assert.Equal(a.Value(string.Format(Energy, "local")), b.Value(string.Format(Energy, "enemy")));
+            Assert.Equal(a.Value(string.Format(Energy, "enemy")), b.Value(string.Format(Energy, "local")));
+        }
 
-        a.Run("call ChatManager.OnChatButtonClick", "wait 0.1", "call ChatMessageButton.OnMessageClick");
-        Until(a, b, () => b.Run("show").Contains("remoteChatHologram/messageLabel: FullMessage_Hello"));
+        // An item each: the opponent's item leaves play in both games.
+        foreach (Game g in new[] { a, b }) g.Run("call BattleManagerGUI.Items", "call ItemButton#2.OnItemClick");
+        SameEnergies();
+        Assert.Contains("used the Item", b.Run("show").Split('\n').Single(l => l.Contains("remoteDescriptionLabel")));
+
+        // A chat and then a move in one turn: both reach the other game (an attack may miss, so the energies need not change).
+        b.Run("call ChatManager.OnChatButtonClick", "wait 0.1", "call ChatMessageButton.OnMessageClick", "wait 0.5",
+            "call BattleManagerGUI.Attack", "call AttackButton#1.OnAttackClick", "call Target.AttackNow");
+        Until(a, b, () => a.Run("show").Contains("remoteChatHologram/messageLabel: FullMessage_Hello"));
+        a.Run("call BattleManagerGUI.Attack", "call AttackButton#1.OnAttackClick", "call Target.AttackNow");
+        SameEnergies();
+        Assert.Contains("used the Skill", a.Run("show").Split('\n').Single(l => l.Contains("remoteDescriptionLabel")));
 
         // A surrender ends the battle for both: a loss and a win, each rewarded by the server.
         a.Run("call BattleManagerGUI.Resign", "call PopupMessage.Yes_ButtonAction");

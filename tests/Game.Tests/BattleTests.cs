@@ -309,6 +309,25 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
+    public void AStormsDiceNameTheRobotsInTheOrderOfTheirMovesWhicheverSideIsLocal()
+    {
+        CastleBattle();
+        ClimateManager.Instance.Current = Climates.THUNDER_STORM;
+        Robot local = Battle.localTeam.currentRobot, enemy = Battle.enemyTeam.currentRobot;
+        MovementContainer Pass(Robot r) => new MovementContainer { Type = MovementContainer.MovementTypes.PASS_TURN, SenderRobot = r };
+        Robot Struck(Robot first, Robot second, int seed) // as both games of a match between players roll them, with one seed
+        {
+            local.CurrentEnergy = enemy.CurrentEnergy = 1000;
+            Random.InitState(seed);
+            Calculator.DoAfterRoundEffects(Pass(first), Pass(second));
+            Run("wait 3");
+            return local.CurrentEnergy < 1000 ? local : enemy.CurrentEnergy < 1000 ? enemy : null;
+        }
+        int storm = Enumerable.Range(0, 100).First(seed => Struck(local, enemy, seed) != null);
+        Assert.Equal(Struck(local, enemy, storm) == local, Struck(enemy, local, storm) == enemy);
+    }
+
+    [Fact]
     public void ItemsRestoreAShareOfEnergyAndRaiseBuffsUpToSix()
     {
         CastleBattle();
