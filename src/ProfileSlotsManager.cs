@@ -471,9 +471,10 @@ public class ProfileSlotsManager : MonoBehaviour
     void LoadConfiguredRobotItems(SlotsWindow tab, RobotConfiguration robotItems)
     {
         // The device's third rune is set first, so that the cards it allows pass the rune check.
-        if (robotItems.GetDeviceCardSlot() != SlotTypes.NONE)
+        SlotTypes deviceSlot = robotItems.GetDeviceCardSlot();
+        if (deviceSlot != SlotTypes.NONE)
         {
-            RobotThirdRune(robotItems.GetCard(robotItems.GetDeviceCardSlot()), true);
+            RobotThirdRune(robotItems.GetCard(deviceSlot), true);
         }
 
         if (!string.IsNullOrEmpty(robotItems.HeadCardID))
