@@ -1184,9 +1184,9 @@ public class BattleManager : MonoBehaviour
         {
             int changedValue = (int)movement.SenderRobot.LatestRoundResult.OpponentChangedProperties[statusName];
 
-            if(changedValue < 0 && movement.SenderRobot.Properties.TronPowerCard == 609)
+            if(changedValue < 0 && movement.GetOpponent().Properties.TronPowerCard == 609)
             {
-                DamageLabelManager.Instance.AddLabel(movement.SenderRobot, "MISS", Color.red, DamageLabel.Directions.UP);
+                DamageLabelManager.Instance.AddLabel(movement.GetOpponent(), "MISS", Color.red, DamageLabel.Directions.UP);
                 continue;
             }
 

@@ -113,7 +113,7 @@ public static class Calculator
             }
         }
         //when there is a ITEM, it has priority over ROBOT_CHANGE
-        if (attack.Type == MovementContainer.MovementTypes.ITEM || attack.Type == MovementContainer.MovementTypes.ROBOT_CHANGE)
+        if (attack.Type == MovementContainer.MovementTypes.ITEM || attack.Type == MovementContainer.MovementTypes.ROBOT_CHANGE && defense.Type != MovementContainer.MovementTypes.ITEM)
         {
             return true;
         }
@@ -138,10 +138,9 @@ public static class Calculator
     public static PreRoundResult DoPreRound(Robot robot1, Robot robot2)
     {
         PreRoundResult = new PreRoundResult();
-        // Climate cards are device ids 1522 to 1527. 1536 is mapped in CheckChangeClimateCards but
-        // falls outside this range, so it never triggers a change here.
-        var hasWildcard1 = robot1.DeviceCardId >= 1522 && robot1.DeviceCardId <= 1527; //card id 1536 = RainStorm
-        var hasWildcard2 = robot2.DeviceCardId >= 1522 && robot2.DeviceCardId <= 1527; //card id 1536 = RainStorm
+        // Climate cards are device ids 1522 to 1527, and 1536.
+        var hasWildcard1 = robot1.DeviceCardId >= 1522 && robot1.DeviceCardId <= 1527 || robot1.DeviceCardId == 1536; //card id 1536 = RainStorm
+        var hasWildcard2 = robot2.DeviceCardId >= 1522 && robot2.DeviceCardId <= 1527 || robot2.DeviceCardId == 1536; //card id 1536 = RainStorm
 
         // If one of them has a Climate card, they are used.
         if (hasWildcard1 && !hasWildcard2)
@@ -409,9 +408,9 @@ public static class Calculator
             {
                 var properties = item.Split(':');
                 var listOfEffects = properties[0];
-                // Convert.ToInt32 throws on a fractional value such as "-2.5", which the sand
-                // storm can produce.
-                var amount = System.Convert.ToInt32(properties[1]);
+                // A fractional value such as "-2.5", which the sand storm can produce, is cut to
+                // its whole part.
+                var amount = (int)float.Parse(properties[1]);
 
                 // Power card 609 ignores every negative entry and shows MISS in its place,
                 // including a negative energy change.
@@ -501,7 +500,7 @@ public static class Calculator
                             {
                                 robot.CurrentEnergy += amount;
                                 BattleManagerInstance.UpdateRobotHud(robot);
-                                var energyName = string.Format("+{0} {1}", amount, I2.Loc.ScriptLocalization.Get("Energy"));
+                                var energyName = string.Format("{0:+0;-0;0} {1}", amount, I2.Loc.ScriptLocalization.Get("Energy"));
                                 if (amount > 0)
                                 {
                                     DamageLabelManager.Instance.AddLabel(robot, energyName, Color.cyan, DamageLabel.Directions.UP);

@@ -311,8 +311,8 @@ public class DamageCalculator
     }
 
     /// <summary>
-    /// Adds card effects to an existing result. Dictionary Add throws if a key is already present,
-    /// e.g. when receiver card 621 has already added "bmob".
+    /// Adds card effects to an existing result. Receiver card 621's "bmob" stands against card 312's
+    /// own.
     /// </summary>
     public static void DoSecondaryEffect(MovementContainer movement, RoundResult result)
     {
@@ -337,8 +337,8 @@ public class DamageCalculator
         switch (movement.Card.TypeId)
         {
             case 301:
-                // Damage doubles when the receiver's energy is below 55% of normal.
-                if (movement.Attack.Receiver.NormalizedEnergy < 0.55F)
+                // A hit (not a miss) doubles when the receiver's energy is below 55% of normal.
+                if (result.Damage > 0 && movement.Attack.Receiver.NormalizedEnergy < 0.55F)
                 {
                     result.Damage *= 2;
                 }
@@ -363,7 +363,7 @@ public class DamageCalculator
                 result.ChangedProperties.Add("bdur", 1);
                 break;
             case 312:
-                result.OpponentChangedProperties.Add("bmob", movement.Card.TypeProperties.BoostProperties["mob"]);
+                result.OpponentChangedProperties.TryAdd("bmob", movement.Card.TypeProperties.BoostProperties["mob"]);
                 break;
             case 313:
                 result.ChangedProperties.Add("brdef", movement.Card.TypeProperties.BoostProperties["rdef"]);
@@ -399,7 +399,7 @@ public class DamageCalculator
                 result.OpponentChangedStatus = RobotStatus.Infected;
                 break;
             case 325:
-                if (movement.GetOpponent().PrimaryStatus == RobotStatus.Frozen)
+                if (result.Damage > 0 && movement.GetOpponent().PrimaryStatus == RobotStatus.Frozen)
                 {
                     result.Damage *= 2;
                 }
@@ -423,7 +423,7 @@ public class DamageCalculator
                 }
                 break;
             case 331:
-                if (movement.GetOpponent().Configuration.Properties.Rune_Main == Runes.Water || movement.GetOpponent().Configuration.Properties.Rune_Secondary == Runes.Water)
+                if (result.Damage > 0 && (movement.GetOpponent().Configuration.Properties.Rune_Main == Runes.Water || movement.GetOpponent().Configuration.Properties.Rune_Secondary == Runes.Water))
                 {
                     result.Damage *= 2;
                     break;

@@ -157,9 +157,8 @@ public static class ItemCalculator
 
 	private static void RestoreEnergy(Robot robot, float amount)
 	{
-		// Restores a share of current energy, not maximum energy: 50% of 40 gives 20, or 25 in
-		// sun.
-		float num = robot.CurrentEnergy * (amount / 100F);
+		// Restores a share of maximum energy: 50% of 200 gives 100, or 125 in sun.
+		float num = robot.Configuration.MaxEnergy * (amount / 100F);
 		switch (ClimateManager.Instance.Current)
 		{
 			case Climates.DARKNESS:
@@ -171,7 +170,7 @@ public static class ItemCalculator
 				break;
 		}
 		robot.CurrentEnergy += num;
-		// Clamped to maximum energy. The per-part restore below has no such clamp.
+		// Clamped to maximum energy, as each part is below.
 		if (robot.CurrentEnergy > robot.Configuration.MaxEnergy)
 		{
 			robot.CurrentEnergy = robot.Configuration.MaxEnergy;
@@ -181,7 +180,7 @@ public static class ItemCalculator
 
 	private static void RestoreAllPiecesEnergy(Robot robot, float amount)
 	{
-		// Flat amount added to every part, changed by ±25% by the climate.
+		// Flat amount added to every part up to its maximum, changed by ±25% by the climate.
 		float num = amount;
 		switch (ClimateManager.Instance.Current)
 		{
@@ -193,10 +192,10 @@ public static class ItemCalculator
 				num += num * 0.25F;
 				break;
 		}
-		robot.headPart.CurrentEnergy += num;
-		robot.chestPart.CurrentEnergy += num;
-		robot.leftArmPart.CurrentEnergy += num;
-		robot.rightArmPart.CurrentEnergy += num;
-		robot.legsPart.CurrentEnergy += num;
+		robot.headPart.CurrentEnergy = Math.Min(robot.headPart.CurrentEnergy + num, robot.headPart.Configuration.MaxEnergy);
+		robot.chestPart.CurrentEnergy = Math.Min(robot.chestPart.CurrentEnergy + num, robot.chestPart.Configuration.MaxEnergy);
+		robot.leftArmPart.CurrentEnergy = Math.Min(robot.leftArmPart.CurrentEnergy + num, robot.leftArmPart.Configuration.MaxEnergy);
+		robot.rightArmPart.CurrentEnergy = Math.Min(robot.rightArmPart.CurrentEnergy + num, robot.rightArmPart.Configuration.MaxEnergy);
+		robot.legsPart.CurrentEnergy = Math.Min(robot.legsPart.CurrentEnergy + num, robot.legsPart.Configuration.MaxEnergy);
 	}
 }

@@ -319,7 +319,7 @@ public class Robot : MonoBehaviour
             }
             else if (BuffAttack < 0)
             {
-                return attack - (attack * BuffTables.SkillsDeBuffTable[-1 * BuffAttack]);
+                attack -= (attack * BuffTables.SkillsDeBuffTable[-1 * BuffAttack]);
             }
 
             // Paralysis removes 30% after buffs. Example: 65 becomes 45.5.
@@ -894,7 +894,7 @@ public class Robot : MonoBehaviour
             UserMenuManager.Instance.SetUserMenusActive(false);
         }
 
-        PrimaryStatus = RobotStatus.Dead;
+        StatusManager.PrimaryStatus = RobotStatus.Dead;
         IsDead = true;
         StartCoroutine(PlaySoundAfterSeconds(deadSound, 1.5f));
         robotAnimation.PlayTransitionAnimation(AnimatorParameters.Die.ToString());

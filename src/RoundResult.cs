@@ -26,8 +26,8 @@ public class RoundResult
 
     /// <summary>
     /// Parses the ToString format: ten '~' fields, where empty fields mean null, and property lists
-    /// are "key;value|" pairs. Parsing uses the current culture, so both sides must format numbers
-    /// the same way.
+    /// are "key;value|" pairs. Numbers are read and written in the invariant culture, so both sides
+    /// agree whatever their own.
     /// </summary>
     public RoundResult(string data)
     {
@@ -35,7 +35,7 @@ public class RoundResult
         OpponentChangedProperties = new Dictionary<string, object>();
 
         string[] splittedMessage = data.Split('~');
-        Damage = float.Parse(splittedMessage[0]);
+        Damage = float.Parse(splittedMessage[0], System.Globalization.CultureInfo.InvariantCulture);
         CriticalHit = bool.Parse(splittedMessage[1]);
         IsAttack = bool.Parse(splittedMessage[2]);
         if (!string.IsNullOrEmpty(splittedMessage[3]))
@@ -92,7 +92,7 @@ public class RoundResult
     {
         // Field order must match the parsing constructor. A trailing '|' after each pair is
         // skipped on parse.
-        StringBuilder result = new StringBuilder($"{Damage}~{CriticalHit}~{IsAttack}~");
+        StringBuilder result = new StringBuilder(FormattableString.Invariant($"{Damage}~{CriticalHit}~{IsAttack}~"));
         if (ChangedStatus != null)
         {
             result.Append((int)ChangedStatus);

@@ -265,6 +265,14 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         Assert.Equal(RobotStatus.Frozen, calc.ServerPlayerResult.OpponentChangedStatus);
         Assert.Equal(-1, calc.ServerPlayerResult.OpponentChangedProperties["bdef"]);
         Assert.Null(calc.ClientPlayerResult.ReasonNotMove);
+
+        // a fractional damage written where the decimal mark is a comma reads back the same elsewhere
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        string text = new RoundResult { Damage = 12.5f }.ToString();
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        Assert.Equal(12.5f, new RoundResult(text).Damage);
+        System.Globalization.CultureInfo.CurrentCulture = culture;
     }
 
     [Fact]
@@ -287,6 +295,45 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         local.LatestRoundResult.Damage = 30;
         bm.DoPieceRobotDamage(local, enemy.chestPart);
         Assert.Equal(energy - 30, enemy.CurrentEnergy);
+
+        // a miss stays a miss where card 325 doubles a hit on a frozen robot
+        var miss = new RoundResult { Damage = -1 };
+        enemy.PrimaryStatus = RobotStatus.Frozen;
+        move = new MovementContainer { Type = MovementContainer.MovementTypes.ATTACK, SenderRobot = local, Attack = new AttackContainer { Receiver = enemy, TargetSlot = SlotTypes.CHEST,
+            SourcePart = new RobotPart { Configuration = new PartConfiguration(SlotTypes.ARM_RIGHT, new InventoryCard { Id = "x", TypeId = 325, PartProperties = new System.Collections.Generic.Dictionary<string, int>() }) } } };
+        DamageCalculator.DoSecondaryEffect(move, miss);
+        Assert.Equal(-1, miss.Damage);
+    }
+
+    [Fact]
+    public void PowersAndStatusesActOnTheRobotThatHoldsThem()
+    {
+        CastleBattle();
+        BattleManager bm = Battle;
+        Robot local = bm.localTeam.currentRobot, enemy = bm.enemyTeam.currentRobot;
+        int Lowered(Robot holder)   // the defense left on the enemy after the player's hit lowers it, with power 609 on the holder
+        {
+            holder.Properties.TronPowerCard = 609;
+            enemy.BuffDefense = 0;
+            local.LatestRoundResult = new RoundResult { Damage = 1 };
+            local.LatestRoundResult.OpponentChangedProperties.Add("bdef", -1);
+            bm.ExecuteMovement(new MovementContainer { Type = MovementContainer.MovementTypes.ATTACK, SenderRobot = local,
+                Attack = new AttackContainer { SourcePart = local.rightArmPart, Receiver = enemy, TargetSlot = SlotTypes.CHEST, ComboHits = 1 } });
+            Run("wait 5");
+            holder.Properties.TronPowerCard = 0;
+            return enemy.BuffDefense;
+        }
+        Assert.Equal(0, Lowered(enemy));
+        Assert.Equal(-1, Lowered(local));
+
+        local.BuffAttack = -1;
+        float attack = local.CurrentAttackPower;
+        local.PrimaryStatus = RobotStatus.Paralyzed;
+        Assert.Equal(attack * 0.7f, local.CurrentAttackPower, 3);
+
+        local.Properties.TronPowerCard = 615;   // holds off any status, but not death
+        local.ApplyDamage(local.CurrentEnergy);
+        Assert.Equal(RobotStatus.Dead, local.PrimaryStatus);
     }
 
     [Fact]
@@ -328,15 +375,18 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
-    public void ItemsRestoreAShareOfEnergyAndRaiseBuffsUpToSix()
+    public void ItemsRestoreAShareOfMaximumEnergyAndRaiseBuffsUpToSix()
     {
         CastleBattle();
         Robot local = Battle.localTeam.currentRobot;
         MovementContainer Item(string id) => new MovementContainer { Type = MovementContainer.MovementTypes.ITEM, SenderRobot = local, Item = new ItemContainer { CardId = id, Receiver = local } };
         ClimateManager.Instance.Current = Climates.NEUTRAL;
-        local.CurrentEnergy = 40;
-        ItemCalculator.UseItem(Item("t26"));   // card 111: half the energy again
-        Assert.Equal(60, local.CurrentEnergy);
+        local.CurrentEnergy = 0;
+        ItemCalculator.UseItem(Item("t26"));   // card 111: half the maximum
+        Assert.Equal(local.Configuration.MaxEnergy / 2, local.CurrentEnergy);
+        UserProfile.Cards["p130"] = new InventoryCard { Id = "p130", TypeId = 130, PartProperties = new System.Collections.Generic.Dictionary<string, int>() };
+        ItemCalculator.UseItem(Item("p130"));   // 20 on each part, up to its maximum
+        Assert.Equal(local.headPart.Configuration.MaxEnergy, local.headPart.CurrentEnergy);
         for (int i = 0; i < 8; i++) ItemCalculator.UseItem(Item("t27"));   // card 100: attack buff
         Assert.Equal(6, local.BuffAttack);
     }
@@ -365,6 +415,7 @@ public class BattleTests : IClassFixture<ServerTests.ServerFixture>
         robot.AddPendingAction(robot.Rounds, "bdef:1");
         robot.AddPendingAction(robot.Rounds, "restore_energy:-5");
         robot.AddPendingAction(robot.Rounds + 1, "batk:2");
+        robot.AddPendingAction(robot.Rounds, "dur:-0.125");   // as a sand storm queues it
         Assert.True(Calculator.DoRobotPendingActions(robot));
         Assert.Equal(1, robot.BuffDefense);
         Assert.Equal(0, robot.BuffAttack);
