@@ -25,6 +25,7 @@ public class ChatHologram : MonoBehaviour
         string key = "FullMessage_" + message;
         messageLabel.text = ScriptLocalization.Get(key);
         gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(AutoClose_Routine());
     }
 

@@ -27,7 +27,8 @@ public class DamageLabel : MonoBehaviour
         var newX = origin.x + ((origin.x > 0) ? delta * -1 : delta);
         var newY = origin.y + ((lastYDirection > 0) ? delta *-1 : delta);
 
-        // A forced direction only flips the sign of the end y, which is an absolute position.
+        // A forced direction only flips the sign of the end y, which is an absolute position; the
+        // drift kept for the next label is the change in y.
         if (direction == Directions.UP && newY < 0)
             newY = -newY;
         if (direction == Directions.DOWN && newY > 0)
@@ -35,7 +36,7 @@ public class DamageLabel : MonoBehaviour
 
 
 
-        lastYDirection = newY;
+        lastYDirection = newY - origin.y;
 
         iTween.ValueTo(gameObject, iTween.Hash("from", originalAlpha, "to", 0f, "time", animDuration,  "onupdate","OnAlphaUpdate"));
 

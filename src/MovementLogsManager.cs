@@ -43,12 +43,12 @@ public class MovementLogsManager : MonoBehaviour
 	private List<MovementLog> remoteMovementLogsList = new List<MovementLog>();
 
 	/// <summary>
-	/// Reverse ordinal order of object names, so on the remote grid "LOG_9" sorts above "LOG_10"
-	/// and "LOG_1".
+	/// Reverse order of the log numbers in the names, so on the remote grid "LOG_10" sorts above
+	/// "LOG_9" and "LOG_1".
 	/// </summary>
 	public static int SortByNameDescending(Transform a, Transform b)
 	{
-		return string.Compare(b.name, a.name);
+		return b.name.Length != a.name.Length ? b.name.Length.CompareTo(a.name.Length) : string.Compare(b.name, a.name);
 	}
 	
 	void Awake()
