@@ -231,26 +231,34 @@ public class Medal : MonoBehaviour
 				// does not also trigger the single-click move to the scouter.
 				yield return new WaitForSeconds(.4f);
 
-				if (doubleClicked) yield break;;
+				if (doubleClicked)
+				{
+					// A double click that found every team slot taken left the medal in the disc, so
+					// nothing else clears its flags.
+					if (state == States.IN_DISC) doubleClicked = wasSimpleClicked = false;
+					yield break;
+				}
 				StartCoroutine(GoToScouter_Routine());
 
 				break;
 
 			// A single click on the focused medal moves it into the first free team slot; if all
-			// three are taken nothing happens and wasSimpleClicked stays set.
+			// three are taken, or the robot is not owned, nothing happens and wasSimpleClicked is
+			// cleared.
 			case States.IN_SCOUTER:
 				for (int i = 0; i < TeamSelectionSceneManager.Instance.teamSlots.Length; i++)
 				{
 					UIWidget teamSlot = TeamSelectionSceneManager.Instance.teamSlots[i];
 					bool teamSlotIsOccupied = TeamSelectionSceneManager.Instance.TeamSlotIsOccupied(i);
 
-					if (teamSlotIsOccupied == false)
+					if (teamSlotIsOccupied == false && playerOwns)
 					{
 						SetMedalInTeamSlot(teamSlot.transform);
 
 						yield break;
 					}
 				}
+				wasSimpleClicked = false;
 				break;
 
 			case States.IN_TEAM_SELECTION:
@@ -299,6 +307,7 @@ public class Medal : MonoBehaviour
 						return;
 					}
 				}
+				doubleClicked = false;
 				break;
 
 			case States.IN_TEAM_SELECTION:

@@ -75,18 +75,19 @@ public class TeamSelectionSceneManager : MonoBehaviour
 	{
 		bool readyForScouter = false;
 		// Steps forward around the disc with wrap-around; it skips medals already in the team and,
-		// when onlyActive is set, medals the player does not own. If none qualifies, the loop
-		// never ends.
+		// when onlyActive is set, medals the player does not own. If none qualifies, the search
+		// stops back at the current medal and nothing moves.
 		int nextMedalIndex = (currentMedalInScouter.myDiscSlotIndex + 1) % medalsDict.Count;
 		readyForScouter = medalsDict[ nextMedalIndex ].state != Medal.States.IN_TEAM_SELECTION ;
 		
-		while ( !readyForScouter || ( onlyActive && !medalsDict[ nextMedalIndex ].playerOwns ) )
+		while ( ( !readyForScouter || ( onlyActive && !medalsDict[ nextMedalIndex ].playerOwns ) ) && nextMedalIndex != currentMedalInScouter.myDiscSlotIndex )
 		{
 			nextMedalIndex = ( nextMedalIndex + 1 ) % medalsDict.Count ;
 			readyForScouter = medalsDict[ nextMedalIndex ].state != Medal.States.IN_TEAM_SELECTION ;
 		}
 		
-		medalsDict[ nextMedalIndex ].GoToScouter();
+		if ( nextMedalIndex != currentMedalInScouter.myDiscSlotIndex )
+			medalsDict[ nextMedalIndex ].GoToScouter();
 	}
 
 	void GoToPreviousMedal( bool onlyActive )
@@ -96,13 +97,14 @@ public class TeamSelectionSceneManager : MonoBehaviour
 		int previousMedalIndex = (currentMedalInScouter.myDiscSlotIndex == 0 ? medalsDict.Count - 1 : currentMedalInScouter.myDiscSlotIndex - 1) ;
 		readyForScouter = medalsDict[ previousMedalIndex ].state != Medal.States.IN_TEAM_SELECTION ;
 		
-		while ( !readyForScouter || ( onlyActive && !medalsDict[ previousMedalIndex ].playerOwns ) )
+		while ( ( !readyForScouter || ( onlyActive && !medalsDict[ previousMedalIndex ].playerOwns ) ) && previousMedalIndex != currentMedalInScouter.myDiscSlotIndex )
 		{
 			previousMedalIndex = ( previousMedalIndex == 0 ? medalsDict.Count - 1 : previousMedalIndex - 1 );
 			readyForScouter = medalsDict[ previousMedalIndex ].state != Medal.States.IN_TEAM_SELECTION ;
 		}
 		
-		medalsDict[ previousMedalIndex ].GoToScouter();
+		if ( previousMedalIndex != currentMedalInScouter.myDiscSlotIndex )
+			medalsDict[ previousMedalIndex ].GoToScouter();
 	}
 	
 	public void SetNewMedal( Medal newMedal )

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
@@ -69,6 +70,23 @@ public class CastleTeamArenaTests : IClassFixture<ServerTests.ServerFixture>
         Assert.StartsWith("scene: hub", Run("call TeamSelectionSceneManager.OnOkButtonClick", "wait 3", "show"));
         Login("picker");
         Assert.Equal(new[] { 3, 2, 1 }, UserProfile.ActiveTeam.ToList());
+    }
+
+    [Fact]
+    public void WithTheTeamFullMedalClicksThatDoNothingLeaveTheMedalsClickable()
+    {
+        Login("tester");
+        Run("load team_selection", "wait 1", "call Medal#4.OnClick", "wait 2");
+        // Freya, not owned, is in the scouter and the owned robots fill the team: no other medal to go to.
+        Assert.True(Task.Run(() => Run("call TeamSelectionSceneManager.GoToNextActiveMedal", "call TeamSelectionSceneManager.GoToPreviousActiveMedal")).Wait(5000));
+        // Clicks on Freya find the team full, then (Ragnar gone) find her unowned; owned, she takes his slot.
+        Run("call Medal#4.OnClick", "wait 1", "call Medal#1.OnClick", "wait 2", "call Medal#4.OnClick", "wait 1",
+            "set Medal#4.playerOwns true", "call Medal#4.OnClick", "wait 2");
+        Assert.Contains("IN_TEAM_SELECTION", Run("show Medal#4.state"));
+        // Ragnar, double-clicked in the disc, then clicked and double-clicked in the scouter, finds the team full; once Freya leaves, he takes her slot.
+        Run("call Medal#1.OnClick", "wait 0.1", "call Medal#1.OnDoubleClick", "wait 2", "call Medal#1.OnClick", "wait 2",
+            "call Medal#1.OnClick", "wait 1", "call Medal#1.OnDoubleClick", "wait 1", "call Medal#4.OnClick", "wait 2", "call Medal#1.OnClick", "wait 2");
+        Assert.Contains("IN_TEAM_SELECTION", Run("show Medal#1.state"));
     }
 
     [Fact]
