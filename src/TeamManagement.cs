@@ -83,7 +83,8 @@ public class TeamManagement : MonoBehaviour
         if(currentTeam != null && CurrentTeam != null)
         {
             // The active name comes from the input field; if it now equals another team's name,
-            // that team takes the active robots and the separate active entry is dropped.
+            // that team takes the active robots and becomes the active one, and the separate
+            // active entry is dropped.
             currentTeam.Name = CurrentTeam.GetComponentInChildren<UIInput>().value;
             
             Team t = otherTeams.Find(u => u.Name == currentTeam.Name);
@@ -92,6 +93,7 @@ public class TeamManagement : MonoBehaviour
                 t.Robot1 = currentTeam.Robot1;
                 t.Robot2 = currentTeam.Robot2;
                 t.Robot3 = currentTeam.Robot3;
+                UserProfile.ActiveTeamName = t.Name;
                 currentTeam = null;
                 currentTeamPosition = -1;
             }
@@ -127,14 +129,10 @@ public class TeamManagement : MonoBehaviour
 
         if(!hasChange)
         {
-            // Slot objects end in a one-digit number, 1 to N; the last character minus one gives
-            // the slot on the page, so "Team3" on page 2 with 5 slots is index 2 + 2*5 = 12.
-            int teamPosition = int.Parse(goSelectedTeam.name.Substring(goSelectedTeam.name.Length-1, 1)) - 1;
-            int teamIndex = teamPosition + (selectedGroupIndex * ScreenTeams.Length);
-
             // The renamed team is dropped because its robots were merged into the team that
-            // already had that name, leaving one entry per name.
-            otherTeams.RemoveAt(teamIndex);
+            // already had that name, leaving one entry per name. Its index is the one taken when
+            // it was selected, as a page arrow may have changed the page since.
+            otherTeams.RemoveAt(selectedTeamIndex);
 
             // updateBefore is false so UnselectTeam does not call UpdateTeam and re-enter this
             // validation on the same entry.
@@ -405,14 +403,15 @@ public class TeamManagement : MonoBehaviour
 
     public void OnRemoveButtonClick(GameObject goTeam)
     {        
-        // Unselect first, since applying a pending rename can drop or reorder entries before the
-        // index is worked out.
-        UnselectTeam();
-
         int teamPosition = int.Parse(goTeam.name.Substring(goTeam.name.Length-1, 1)) - 1;
         int teamIndex = teamPosition + (selectedGroupIndex * ScreenTeams.Length);
+        Team team = otherTeams[teamIndex];
 
-        otherTeams.RemoveAt(teamIndex);
+        // The team is taken before unselecting, since applying a pending rename can drop the
+        // selected entry and shift the others; a team that the rename dropped stays dropped.
+        UnselectTeam();
+
+        otherTeams.Remove(team);
         FillGroups();
         FillScreen();
     }

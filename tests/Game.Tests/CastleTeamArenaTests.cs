@@ -90,6 +90,21 @@ public class CastleTeamArenaTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
+    public void TeamManagementRenamesIntoAnotherTeamDropOnlyTheRenamedOne()
+    {
+        Login("merger");
+        foreach (char c in "ABCDEF") UserProfile.Teams.Add(new Team { Name = c.ToString(), Robot1 = 3, Robot2 = 2, Robot3 = 1 });
+        // A renamed B, then the next page; C renamed D, then its remove button; the active team renamed E.
+        Run("load team_selection", "wait 1", "call TeamManagement.OnTeamManagementButtonClick",
+            "call TeamManagement.OnTeamClick UIButton@Team1", "set UIInput#2.value B", "call TeamManagement.OnRightButtonClick",
+            "call TeamManagement.OnTeamClick UIButton@Team2", "set UIInput#2.value D", "call TeamManagement.OnRemoveButtonClick Team2",
+            "set UIInput#1.value E", "call TeamManagement.OnSaveButtonClick", "wait 1");
+        Login("merger");
+        Assert.Equal(new[] { "B", "D", "E", "F" }, UserProfile.Teams.Select(t => t.Name));
+        Assert.Equal(new[] { 1, 2, 3 }, UserProfile.ActiveTeam.ToList());
+    }
+
+    [Fact]
     public void TeamManagementListsRenamesLoadsRemovesAndSavesTeams()
     {
         Login("tester");
