@@ -52,10 +52,9 @@ public static class UserProfile {
 		foreach (Dictionary<string, object> team in serverDataTeams) {
 			Team t = new Team ();
 			t.Name = team ["Name"].ToString ();
-			// Robot IDs pass through Int16 before widening to int, so IDs above 32767 throw.
-			t.Robot1 = Convert.ToInt16 (team ["Robot1"]);
-			t.Robot2 = Convert.ToInt16 (team ["Robot2"]);
-			t.Robot3 = Convert.ToInt16 (team ["Robot3"]);
+			t.Robot1 = Convert.ToInt32 (team ["Robot1"]);
+			t.Robot2 = Convert.ToInt32 (team ["Robot2"]);
+			t.Robot3 = Convert.ToInt32 (team ["Robot3"]);
 			t.Battles = Convert.ToInt32(team["Battles"]);
 			t.Defeats = Convert.ToInt32(team["Looses"]);
 			t.Victories = Convert.ToInt32(team["Wins"]);

@@ -158,4 +158,15 @@ public class ServerTests : IClassFixture<ServerTests.ServerFixture>
         Dictionary<string, object> castle = (Dictionary<string, object>)Run(s => s.WinMission(3)).Result.Value;
         Assert.Equal(2, castle["CastleLevel"]);
     }
+
+    [Fact]
+    public void ATeamsRobotIdsAreReadAsFullInts()
+    {
+        Login("wide", "wide");
+        UserProfile.FillWithServerData(Profile());
+        UserProfile.Teams[0].Robot3 = 40000;
+        Run(s => s.SetUserTeams("Team 1", UserProfile.Teams));
+        UserProfile.FillWithServerData(Profile());
+        Assert.Equal(40000, UserProfile.Teams[0].Robot3);
+    }
 }
