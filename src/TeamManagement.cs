@@ -56,8 +56,8 @@ public class TeamManagement : MonoBehaviour
         if(currentTeam != null && currentTeamPosition >= 0)
         {
             // Puts the active team back where it was read from; if removals made the list shorter
-            // than that index, it goes first.
-            int position = currentTeamPosition <= otherTeams.Count ? currentTeamPosition : 0;
+            // than that index, it goes last.
+            int position = currentTeamPosition <= otherTeams.Count ? currentTeamPosition : otherTeams.Count;
 
             UserProfile.Teams.Insert(position, currentTeam);
 
