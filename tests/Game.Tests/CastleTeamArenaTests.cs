@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
@@ -69,6 +70,38 @@ public class CastleTeamArenaTests : IClassFixture<ServerTests.ServerFixture>
         Assert.StartsWith("scene: hub", Run("call TeamSelectionSceneManager.OnOkButtonClick", "wait 3", "show"));
         Login("picker");
         Assert.Equal(new[] { 3, 2, 1 }, UserProfile.ActiveTeam.ToList());
+    }
+
+    [Fact]
+    public void WithTheTeamFullMedalClicksThatDoNothingLeaveTheMedalsClickable()
+    {
+        Login("tester");
+        Run("load team_selection", "wait 1", "call Medal#4.OnClick", "wait 2");
+        // Freya, not owned, is in the scouter and the owned robots fill the team: no other medal to go to.
+        Assert.True(Task.Run(() => Run("call TeamSelectionSceneManager.GoToNextActiveMedal", "call TeamSelectionSceneManager.GoToPreviousActiveMedal")).Wait(5000));
+        // Clicks on Freya find the team full, then (Ragnar gone) find her unowned; owned, she takes his slot.
+        Run("call Medal#4.OnClick", "wait 1", "call Medal#1.OnClick", "wait 2", "call Medal#4.OnClick", "wait 1",
+            "set Medal#4.playerOwns true", "call Medal#4.OnClick", "wait 2");
+        Assert.Contains("IN_TEAM_SELECTION", Run("show Medal#4.state"));
+        // Ragnar, double-clicked in the disc, then clicked and double-clicked in the scouter, finds the team full; once Freya leaves, he takes her slot.
+        Run("call Medal#1.OnClick", "wait 0.1", "call Medal#1.OnDoubleClick", "wait 2", "call Medal#1.OnClick", "wait 2",
+            "call Medal#1.OnClick", "wait 1", "call Medal#1.OnDoubleClick", "wait 1", "call Medal#4.OnClick", "wait 2", "call Medal#1.OnClick", "wait 2");
+        Assert.Contains("IN_TEAM_SELECTION", Run("show Medal#1.state"));
+    }
+
+    [Fact]
+    public void TeamManagementRenamesIntoAnotherTeamDropOnlyTheRenamedOne()
+    {
+        Login("merger");
+        foreach (char c in "ABCDEF") UserProfile.Teams.Add(new Team { Name = c.ToString(), Robot1 = 3, Robot2 = 2, Robot3 = 1 });
+        // A renamed B, then the next page; C renamed D, then its remove button; the active team renamed E.
+        Run("load team_selection", "wait 1", "call TeamManagement.OnTeamManagementButtonClick",
+            "call TeamManagement.OnTeamClick UIButton@Team1", "set UIInput#2.value B", "call TeamManagement.OnRightButtonClick",
+            "call TeamManagement.OnTeamClick UIButton@Team2", "set UIInput#2.value D", "call TeamManagement.OnRemoveButtonClick Team2",
+            "set UIInput#1.value E", "call TeamManagement.OnSaveButtonClick", "wait 1");
+        Login("merger");
+        Assert.Equal(new[] { "B", "D", "E", "F" }, UserProfile.Teams.Select(t => t.Name));
+        Assert.Equal(new[] { 1, 2, 3 }, UserProfile.ActiveTeam.ToList());
     }
 
     [Fact]
