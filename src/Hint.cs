@@ -23,8 +23,8 @@ public class Hint : MonoBehaviour
 	        CurrentHint = Instantiate(HintPrefab);
 			// Falls back to panels found by name. Whatever is found stays in ParentPanel for later
 			// hovers.
-			ParentPanel = ParentPanel ?? GameObject.Find("Panel - Black Bars").GetComponent<UIPanel>();
-			ParentPanel = ParentPanel ?? GameObject.Find("Panel - HUD Layer").GetComponent<UIPanel>();
+			ParentPanel = ParentPanel ?? GameObject.Find("Panel - Black Bars")?.GetComponent<UIPanel>();
+			ParentPanel = ParentPanel ?? GameObject.Find("Panel - HUD Layer")?.GetComponent<UIPanel>();
 			CurrentHint.transform.parent = ((ParentPanel!=null) ? ParentPanel.gameObject.transform : transform);
 			CurrentHint.transform.localScale = HintPrefab.transform.localScale;
 		    CurrentHint.transform.position = transform.position;

@@ -26,7 +26,7 @@ public class RobotControllers : MonoBehaviour
                   Vector3 fromPosition = transform.position;
                   Vector3 toPosition = transform.localPosition;
                   toPosition.x -= moveX;
-                  moveX -= 1;
+                  moveX += 1;
         
                   transform.position = Vector3.Lerp(fromPosition, toPosition, moveX * Time.deltaTime);
               }

@@ -96,5 +96,17 @@ public class DevToolsTests
         Assert.Contains("= (3.6, 0.0, 0.0)", Run("show ChangeCharacterManager.characters.0.transform.position"));   // the shown character
         Assert.Contains("= 14", Run("show RobotControllers.moveX"));
         Assert.Contains("= characters1", Run("show RobotAnimation.robot.name"));   // its animations play on it
+        Transform robot = Object.FindObjectOfType<ChangeCharacterManager>().characters[0].transform;
+        for (int i = 0; i < 13; i++) Run("call GUI.Click Mover esquerda");
+        float x = robot.position.x;
+        Run("call GUI.Click Mover esquerda");
+        Assert.True(robot.position.x < x);   // each left click also moves further
+    }
+
+    [Fact]
+    public void RuneHintShowsUnderItsFrameWhenNoPanelIsFound()
+    {
+        Start("dev_cards", "set LoadCardTest.inputField.text 308", "call LoadCardTest.LoadCard", "set Hint.ParentPanel null", "call Hint.OnHover true");
+        Assert.Contains("runeMain_frame/HintPrefab(Clone): Rune_Warrior", Run("show"));
     }
 }
