@@ -62,7 +62,7 @@ public class BattleSceneTutorial : MonoBehaviour {
 
             _popup.DisableMessage();
 
-            _popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_27") + I2.Loc.ScriptLocalization.Get("\nTutorial_StepText_27_1"), new Vector3(138, 198, 1));
+            _popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_27") + "\n" + I2.Loc.ScriptLocalization.Get("Tutorial_StepText_27_1"), new Vector3(138, 198, 1));
             _popup.ShowArrow = true;
             yield return new WaitForSeconds(6);  
         }

@@ -73,8 +73,8 @@ public class HubSceneTutorial : MonoBehaviour {
             checkOpenPopup();
             lab.GetComponent<HubButtonDisableBehaviour>().SetActive(true);
             popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_05") +
-                                                    I2.Loc.ScriptLocalization.Get("\nTutorial_StepText_06") +
-                                                    I2.Loc.ScriptLocalization.Get("\nTutorial_StepText_06_1"),
+                                                    "\n" + I2.Loc.ScriptLocalization.Get("Tutorial_StepText_06") +
+                                                    "\n" + I2.Loc.ScriptLocalization.Get("Tutorial_StepText_06_1"),
                                                 new Vector3(653, 125, 1));
             popup.ShowArrow = true;
         }
@@ -116,7 +116,7 @@ public class HubSceneTutorial : MonoBehaviour {
             checkOpenPopup();
             lab.GetComponent<HubButtonDisableBehaviour>().SetActive(true);
             popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_40") +
-                                                    I2.Loc.ScriptLocalization.Get("\nTutorial_StepText_40_1"),
+                                                    "\n" + I2.Loc.ScriptLocalization.Get("Tutorial_StepText_40_1"),
                                                 new Vector3(653, 125, 1));
             popup.ShowArrow = true;
         }
@@ -136,7 +136,7 @@ public class HubSceneTutorial : MonoBehaviour {
 
             store.GetComponent<HubButtonDisableBehaviour>().SetActive(true);
             popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_44") +
-                                                    I2.Loc.ScriptLocalization.Get("\nTutorial_StepText_45"),
+                                                    "\n" + I2.Loc.ScriptLocalization.Get("Tutorial_StepText_45"),
                                                 new Vector3(-240, -140, 1));
             popup.ShowArrow = true;
         }

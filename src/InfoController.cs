@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades a tooltip in and out on hover, but only while this object's UI2DSprite has a sprite.
+/// Fades a tooltip in on hover, but only while this object's UI2DSprite has a sprite, and out when the pointer leaves.
 /// </summary>
 public class InfoController : MonoBehaviour
 {
@@ -10,7 +10,7 @@ public class InfoController : MonoBehaviour
 
     public void OnHover(bool hover)
     {
-        if (!IsSpriteActive)
+        if (hover && !IsSpriteActive)
         {
             return;
         }
@@ -26,8 +26,7 @@ public class InfoController : MonoBehaviour
         if (!hover && showingTooltip == true)
         {
             showingTooltip = false;
-            TweenAlpha.Begin(tooltip.gameObject, 0.3f, 0);
-            tooltip.gameObject.SetActive(false);
+            EventDelegate.Add(TweenAlpha.Begin(tooltip.gameObject, 0.3f, 0).onFinished, () => tooltip.gameObject.SetActive(false), true);
         }
     }
 

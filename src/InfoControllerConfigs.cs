@@ -14,7 +14,7 @@ public class InfoControllerConfigs : MonoBehaviour
 
     public void OnHover(bool hover)
     {
-        if (!IsSpriteActive)
+        if (hover && !IsSpriteActive)
         {
             return;
         }
@@ -39,8 +39,7 @@ public class InfoControllerConfigs : MonoBehaviour
         if (!hover && showingTooltip == true)
         {
             showingTooltip = false;
-            TweenAlpha.Begin(tooltip.gameObject, 0.3f, 0);
-            tooltip.gameObject.SetActive(false);
+            EventDelegate.Add(TweenAlpha.Begin(tooltip.gameObject, 0.3f, 0).onFinished, () => tooltip.gameObject.SetActive(false), true);
             // Both labels are hidden on exit, so the next hover shows exactly one.
             closeLabelBody.gameObject.SetActive(false);
             openLabelBody.gameObject.SetActive(false);

@@ -30,7 +30,7 @@ public class TeamSelectionScreenTutorial : MonoBehaviour {
 
             yield return new WaitForSeconds(7.0f);
 
-            popup.SetMessage(ScriptLocalization.Get("Tutorial_StepText_08") + ScriptLocalization.Get("\nTutorial_StepText_08_1"));
+            popup.SetMessage(ScriptLocalization.Get("Tutorial_StepText_08") + "\n" + ScriptLocalization.Get("Tutorial_StepText_08_1"));
 
             yield return new WaitForSeconds(6.0f);
 
@@ -38,7 +38,7 @@ public class TeamSelectionScreenTutorial : MonoBehaviour {
 
             yield return new WaitForSeconds(7.0f);
 
-            popup.SetMessage(ScriptLocalization.Get("Tutorial_StepText_10") + ScriptLocalization.Get("\nTutorial_StepText_10_1"));
+            popup.SetMessage(ScriptLocalization.Get("Tutorial_StepText_10") + "\n" + ScriptLocalization.Get("Tutorial_StepText_10_1"));
 
             yield return new WaitForSeconds(8.0f);
 
@@ -48,7 +48,7 @@ public class TeamSelectionScreenTutorial : MonoBehaviour {
             // for this step.
             UserProfile.TutorialStep = 2;
             _currentStep = 2;
-            popup = Utilities.CreateTutorialPopup(ScriptLocalization.Get("Tutorial_StepText_11") + ScriptLocalization.Get("\nTutorial_StepText_11_1"), new Vector3(-100, 0, 1));
+            popup = Utilities.CreateTutorialPopup(ScriptLocalization.Get("Tutorial_StepText_11") + "\n" + ScriptLocalization.Get("Tutorial_StepText_11_1"), new Vector3(-100, 0, 1));
 			popup.ShowArrow = true;
 
 			yield return new WaitForSeconds( 6.0f );
@@ -138,7 +138,7 @@ public class TeamSelectionScreenTutorial : MonoBehaviour {
 
         yield return new WaitForSeconds(4);
 
-        popup.SetMessage(ScriptLocalization.Get("Tutorial_StepText_15") + ScriptLocalization.Get("\nTutorial_StepText_15_1") + ScriptLocalization.Get("Tutorial_StepText_16"));
+        popup.SetMessage(ScriptLocalization.Get("Tutorial_StepText_15") + "\n" + ScriptLocalization.Get("Tutorial_StepText_15_1") + ScriptLocalization.Get("Tutorial_StepText_16"));
 
         yield return new WaitForSeconds(7);
 

@@ -89,9 +89,8 @@ public class TutorialMessage : MonoBehaviour
             typWrScr.ResetToBeginning();
         }
 
-        // Chooses the sound by the arrow component's enabled flag, not by whether its object is
-        // active.
-        GetComponent<AudioSource>().clip = arrow.enabled ? tutorialSound : hintSound;
+        // Chooses the sound by whether the arrow is shown (ShowArrow toggles its object).
+        GetComponent<AudioSource>().clip = arrow.gameObject.activeSelf ? tutorialSound : hintSound;
         GetComponent<AudioSource>().Play();
     }
 

@@ -151,6 +151,52 @@ public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
     }
 
     [Fact]
+    public void HubTutorialPromptsTranslateEachLineAndPlayTheHintSoundWithoutArrow()
+    {
+        Login("lexicon");
+        var sources = (Dictionary<string, Dictionary<string, string>>)typeof(I2.Loc.LocalizationManager)
+            .GetField("Source", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        sources[I2.Loc.LocalizationManager.CurrentLanguage] = new Dictionary<string, string> {
+            ["Tutorial_StepText_06_1"] = "Open it.", ["Tutorial_StepText_40_1"] = "Back to it.", ["Tutorial_StepText_45"] = "Buy one." };
+        try
+        {
+            string Prompt(int step, string wait) { UserProfile.TutorialStep = step; return Run("load hub", "wait " + wait, "show"); }
+            Assert.Contains("Tutorial_StepText_05\\nTutorial_StepText_06\\nOpen it.", Prompt(1, "1"));
+            Assert.Contains("Tutorial_StepText_40\\nBack to it.", Prompt(18, "1"));
+            Prompt(19, "1");
+            var popup = UnityEngine.Object.FindObjectOfType<TutorialMessage>();
+            Assert.Same(popup.hintSound, popup.GetComponent<AudioSource>().clip);   // no arrow on this message
+            Assert.Contains("Tutorial_StepText_44\\nBuy one.", Run("wait 5", "show"));
+        }
+        finally { sources.Remove(I2.Loc.LocalizationManager.CurrentLanguage); }
+    }
+
+    [Fact]
+    public void HoverTooltipsHideWhenThePointerLeavesAFrameWhoseSpriteWasCleared()
+    {
+        HostCommands.Start("login");
+        var frame = new GameObject("frame");
+        var sprite = frame.AddComponent<UI2DSprite>();
+        sprite.sprite2D = Sprite.Create(null, default, default);
+        var info = frame.AddComponent<InfoController>();
+        var configs = frame.AddComponent<InfoControllerConfigs>();
+        info.tooltip = new GameObject("tooltip").transform;
+        configs.tooltip = new GameObject("configTooltip").transform;
+        configs.closeLabelBody = new GameObject("close").transform;
+        configs.openLabelBody = new GameObject("open").transform;
+        configs.windowConfig = new GameObject("window").transform;
+        info.OnHover(true);
+        configs.OnHover(true);
+        sprite.sprite2D = null;
+        info.OnHover(false);
+        configs.OnHover(false);
+        Run("wait 0.5");
+        Assert.False(info.tooltip.gameObject.activeSelf);
+        Assert.False(configs.tooltip.gameObject.activeSelf);
+        Assert.False(configs.closeLabelBody.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void StoresHubLeadsToRobotStorePackOpeningDeckStoreAndBack()
     {
         Login("tester", "tester");
