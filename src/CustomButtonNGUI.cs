@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Button driven by NGUI's OnHover, OnPress and OnClick messages. It swaps the UI2DSprite's sprite,
-/// fades an optional tooltip and sets cursors. While _enabled is false it ignores all input.
+/// fades an optional tooltip and sets cursors. While _enabled is false it ignores all input but the pointer leaving.
 /// </summary>
 public class CustomButtonNGUI : MonoBehaviour
 {
@@ -158,9 +158,9 @@ public class CustomButtonNGUI : MonoBehaviour
 
 	void OnHover (bool isOver)
 	{
-		if (!_enabled) return;
+		if (!_enabled && isOver) return;
 
-        SetSprite(isOver ? overSprite : origSprite);
+        SetSprite(isOver ? overSprite : _enabled ? origSprite : disabledSprite);
 
 		if(toolTip != null)
 		{

@@ -138,6 +138,8 @@ public class DoorController : MonoBehaviour {
 	{
 		if( doorOpen )
 		{
+			// An opening or closing still running stops, so its tweens do not fight this close.
+			StopAllCoroutines();
 			StartCoroutine( CloseDoorPlay() );
 			// Clicking is blocked as soon as closing begins, not when it ends.
 			difficulty.GetComponent<BoxCollider2D>().size = new Vector2( 0.001f, 0.001f );

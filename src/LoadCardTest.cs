@@ -49,10 +49,9 @@ public class LoadCardTest : MonoBehaviour {
         currentCardID++;
         while (!cardsLocalDatabase.ContainsItemID(currentCardID)) {
             currentCardID++;
-            // Wraps modulo the Id of the last database entry; if the last entry has the highest
-            // Id, an ID of 120 with a last Id of 120 becomes 0 and the search continues from
-            // there.
-            currentCardID = currentCardID % cardsLocalDatabase.content[cardsLocalDatabase.content.Count - 1].Id;
+            // Wraps past the Id of the last database entry (the highest) back to 1, so an ID of 120
+            // with a last Id of 120 is still checked.
+            currentCardID = currentCardID % (cardsLocalDatabase.content[cardsLocalDatabase.content.Count - 1].Id + 1);
         }
 
 		// Written into the field because LoadCard reads its ID from the text.

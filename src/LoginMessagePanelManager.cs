@@ -28,6 +28,7 @@ public class LoginMessagePanelManager : MonoBehaviour
         // Runs only after the download finishes, so the sprite replaces whatever was shown until
         // then.
         this.spriteThumbnail.sprite2D = www.texture.ToSprite();
+        www.Dispose();
     }
 
     public void LoadSeeMoreURL()

@@ -26,7 +26,7 @@ public class TESTButtons : MonoBehaviour {
 		yield return new WaitForSeconds(seconds);
 
 		// Checked because the popup may have been closed before the wait ends.
-		if(popUp.gameObject != null){
+		if(popUp != null){
 			Destroy(popUp.gameObject);
 		}
 	}

@@ -385,8 +385,8 @@ public class TrainingManager : MonoBehaviour {
         currentCardID++;
         while (!cardsLocalDatabase.ContainsItemID(currentCardID)) {
             currentCardID++;
-            // Wraps modulo the last entry's Id, as in LoadCardTest.
-            currentCardID = currentCardID % cardsLocalDatabase.content[cardsLocalDatabase.content.Count - 1].Id;
+            // Wraps past the last entry's Id back to 1, as in LoadCardTest.
+            currentCardID = currentCardID % (cardsLocalDatabase.content[cardsLocalDatabase.content.Count - 1].Id + 1);
         }
 
 		inputField.value = currentCardID.ToString();

@@ -32,12 +32,13 @@ namespace UnityEngine
     }
 
     /// <summary>Fetches the url with HttpClient.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         static readonly HttpClient http = new HttpClient();
         readonly Task<byte[]> task;
         public WWW(string url) { task = Task.Run(() => http.GetByteArrayAsync(url)); }
         public override bool keepWaiting => !task.IsCompleted;
         public Texture2D texture => new Texture2D();
+        public void Dispose() { }
     }
 }
