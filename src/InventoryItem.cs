@@ -706,8 +706,9 @@ public class InventoryItem : MonoBehaviour
     private void RemoveThirdRune()
     {
         // Only type IDs from 1501 to 1521 inclusive take part in the third-rune cleanup; every
-        // other card returns before any equipped card is touched.
-        if (myInventoryCard.TypeId < 1501 || myInventoryCard.TypeId > 1521)
+        // other card, and a device sent back while the robot still holds another device, returns
+        // before any equipped card is touched.
+        if (myInventoryCard.TypeId < 1501 || myInventoryCard.TypeId > 1521 || ProfileSlotsManager.Instance.RobotContainsDeviceCard)
             return;
 
         RobotProperties pRobot =

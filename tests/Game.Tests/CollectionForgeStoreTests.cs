@@ -189,8 +189,11 @@ public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFix
         // A saved robot comes back whole: the device's third rune (1501, Fire) lets Fire card 319 in.
         UserProfile.RobotsConfiguration[1].LegsCardID = "t36";
         UserProfile.RobotsConfiguration[1].RightArmCardID = "t18";
+        UserProfile.Cards["x2"] = new InventoryCard { Id = "x2", TypeId = 1502, PartProperties = new Dictionary<string, int>() };
         HostCommands.Start("inventory");
         Assert.True(InSlot(Run("wait 1", "show"), "t18"));
+        // A second device dropped anywhere goes back to the list and leaves the first one's rune and cards.
+        Assert.True(InSlot(Run("call UIButton@robotFilters5.OnClick", "call InventoryItem@[x2].OnDragStart", "call InventoryItem@[x2].OnDragEnd", "wait 1", "show"), "t18"));
     }
 
     [Fact]
