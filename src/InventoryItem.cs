@@ -638,6 +638,11 @@ public class InventoryItem : MonoBehaviour
 
             SetCardActive(true);
         }
+        else if (myInventoryCard.TypeProperties.Type == CardTypes.DEVICE)
+        {
+            // The device was not equipped, so the third rune set above is taken back.
+            ProfileSlotsManager.Instance.RobotThirdRune(myInventoryCard, false);
+        }
     }
 
     public void SetItemInScrollview()

@@ -190,10 +190,17 @@ public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFix
         UserProfile.RobotsConfiguration[1].LegsCardID = "t36";
         UserProfile.RobotsConfiguration[1].RightArmCardID = "t18";
         UserProfile.Cards["x2"] = new InventoryCard { Id = "x2", TypeId = 1502, PartProperties = new Dictionary<string, int>() };
+        UserProfile.Cards["x4"] = new InventoryCard { Id = "x4", TypeId = 485, Slot = SlotTypes.LEGS, PartProperties = new Dictionary<string, int>() };
         HostCommands.Start("inventory");
         Assert.True(InSlot(Run("wait 1", "show"), "t18"));
         // A second device dropped anywhere goes back to the list and leaves the first one's rune and cards.
         Assert.True(InSlot(Run("call UIButton@robotFilters5.OnClick", "call InventoryItem@[x2].OnDragStart", "call InventoryItem@[x2].OnDragEnd", "wait 1", "show"), "t18"));
+
+        // A device that finds no free slot leaves no third rune behind.
+        UserProfile.RobotsConfiguration[1].LegsCardID = "x4";
+        UserProfile.RobotsConfiguration[1].RightArmCardID = "t4";
+        HostCommands.Start("inventory");
+        Assert.DoesNotContain("runeThirdFrame", Run("wait 1", "call UIButton@robotFilters5.OnClick", "call InventoryItem@[t36].OnDoubleClick", "wait 1", "show"));
     }
 
     [Fact]
