@@ -61,12 +61,12 @@ public class InventorySceneManager : MonoBehaviour
                 {
                     popup.DisablePopup();
                     popup = Utilities.CreateCenterPopup(I2.Loc.ScriptLocalization.Get("Error"), PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
-                    break;
+                    yield break;
                 }
             }
 
-			// Reached even when a robot save failed and the loop broke, so the scene still changes
-			// after the error popup.
+			// Reached only when every robot was saved; a failed save stays on this screen, so the
+			// player can try again.
 			LoadLevelManager.LoadScene(true, "hub", 0.5f);
         }
         else

@@ -107,6 +107,12 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
         show = Open("inventory") + Run("call ProfileSlotsManager.BackpackTab_OnClick", "show");
         Assert.Contains("Robot_Tab - Ragnar/slots1/Item - Name: [Item_429_Name] - UniqueID: [t35]", show);
         Assert.Contains("backpackSlotsWindow/slots5/Item - Name: [Item_112_Name] - UniqueID: [t25]", show);
+
+        // A robot save that the server refuses (it knows no robot 4 of tester's) keeps the player here to try again.
+        UserProfile.RobotsConfiguration[4] = new RobotConfiguration(4, false) { HeadCardID = "t1", ChestCardID = "t2", LeftArmCardID = "t3", RightArmCardID = "t4", LegsCardID = "t5" };
+        show = Run("call InventorySceneManager.BackButton_OnClick", "wait 3", "show");
+        Assert.StartsWith("scene: inventory", show);
+        Assert.Contains("messageLabel: Error", show);
     }
 
     [Fact]
