@@ -58,6 +58,7 @@ public class StoreRobotManager : MonoBehaviour
         robot.Properties = robotProperty;
         robot.transform.parent = RobotContainer.transform;
         robot.transform.localPosition = robotPosition;
+        robot.transform.localScale = robotScale;
         // The model's own collider is turned off so the slot's collider gets the clicks.
         if (robot.gameObject.GetComponent<Collider2D>() != null) robot.gameObject.GetComponent<Collider2D>().enabled = false;
     }

@@ -152,6 +152,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
     {
         var show = Open("robot_store") + Run("wait 1", "show");
         Assert.Equal(new[] { "Freya", "Freya gold skin", "SOON" }, Shown(show, @"ScreenRobots\d/Name: (.+)").TakeLast(3));
+        Assert.Equal(new Vector3(32, 32, 1), GameObject.Find("ScreenRobots1").GetComponent<StoreRobotManager>().RobotContainer.transform.GetChild(0).localScale);
         Assert.Equal(new[] { "Freya", "SOON", "SOON" }, Shown(Run("call RobotStoreSceneManager.OnFilterHeroesClick", "show"), @"ScreenRobots\d/Name: (.+)"));
         Assert.Equal("SOON", Shown(Run("set RobotStoreSceneManager.Input.value gold", "call RobotStoreSceneManager.OnInputChange", "show"), @"ScreenRobots1/Name: (.+)")[0]);
         show = Run("set RobotStoreSceneManager.Input.value", "call RobotStoreSceneManager.OnInputChange", "call StoreRobotManager@ScreenRobots1.OnClick", "wait 2",
