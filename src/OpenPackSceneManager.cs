@@ -495,6 +495,7 @@ public class OpenPackSceneManager : MonoBehaviour
         //Finished and server is not ok
         if (!serverOk)
         {
+            runAnimation = false;
             string popupMessage = I2.Loc.ScriptLocalization.Get("error_opening_pack");
             PopupMessage popup = Utilities.CreateCenterPopup(popupMessage, PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL);
 			popup.OnOKEvent += new Action(popup_OnOKEvent);

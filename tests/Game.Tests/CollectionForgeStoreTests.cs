@@ -134,6 +134,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
 
         OpenPackSceneManager.Instance.OpenPack(new Pack { ID = "none", Type = PackTypes.Odin });
         Assert.Contains("messageLabel: error_opening_pack", Run("wait 6", "show"));
+        Assert.Contains("= False", Run("show OpenPackSceneManager.runAnimation")); // the processing animations stop
     }
 
     [Fact]
