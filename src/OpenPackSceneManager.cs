@@ -112,12 +112,13 @@ public class OpenPackSceneManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Started when the Odin filter is chosen during the tutorial; it closes the previous hint and
-    /// shows two arrow hints.
+    /// Started when the Odin filter is chosen during the tutorial; it closes the previous hint, if
+    /// this visit showed one, and shows two arrow hints.
     /// </summary>
     private IEnumerator PlayTutorial2()
     {
-        popup.DisableMessage();
+        if (popup != null)
+            popup.DisableMessage();
         yield return new WaitForSeconds(2);
 
         popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_51"), new Vector3(52, -150, 1));
@@ -136,7 +137,8 @@ public class OpenPackSceneManager : MonoBehaviour
     /// </summary>
     private IEnumerator PlayTutorial3()
     {
-        popup.DisableMessage();
+        if (popup != null)
+            popup.DisableMessage();
         yield return new WaitForSeconds(2);
         popup = Utilities.CreateTutorialPopup(I2.Loc.ScriptLocalization.Get("Tutorial_StepText_53"), new Vector3(0, 0, 1));
     }

@@ -135,6 +135,10 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
         OpenPackSceneManager.Instance.OpenPack(new Pack { ID = "none", Type = PackTypes.Odin });
         Assert.Contains("messageLabel: error_opening_pack", Run("wait 6", "show"));
         Assert.Contains("= False", Run("show OpenPackSceneManager.runAnimation")); // the processing animations stop
+
+        UserProfile.TutorialStep = 21; // the screen opened again during its tutorial step
+        HostCommands.Start("open_pack");
+        Assert.Contains("Tutorial_StepText_51", Run("wait 1", "call OpenPackSceneManager.OnFilterOdinClick", "wait 3", "show"));
     }
 
     [Fact]
