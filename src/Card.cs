@@ -3,8 +3,8 @@ using TMPro;
 
 /// <summary>
 /// Fills a card's sprites and labels from its card properties and optionally plays an entrance
-/// tween on the image. Rune frames deactivated for NONE are never reactivated here, so a reused
-/// card keeps them hidden.
+/// tween on the image. Rune frames are hidden for NONE and shown again for a rune, so a reused
+/// card shows the runes of the card it now holds.
 /// </summary>
 public class Card : MonoBehaviour
 {
@@ -92,6 +92,7 @@ public class Card : MonoBehaviour
         else
         {
             runeMain_frame.sprite = RunesList.Instance.GetRuneSprite(cardProperties.RuneMain);
+            runeMain_frame.gameObject.SetActive(true);
             runeMain_frame.gameObject.GetComponent<Hint>().SetKey(cardProperties.RuneMain);
         }
         if (cardProperties.RuneSecondary == Runes.None)
@@ -102,6 +103,7 @@ public class Card : MonoBehaviour
         else
         {
             runeSecondary_frame.sprite = RunesList.Instance.GetRuneSprite(cardProperties.RuneSecondary);
+            runeSecondary_frame.gameObject.SetActive(true);
             runeSecondary_frame.gameObject.GetComponent<Hint>().SetKey(cardProperties.RuneSecondary);
         }
 
