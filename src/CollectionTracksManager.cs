@@ -95,6 +95,10 @@ public class CollectionTracksManager : MonoBehaviour {
 
         LastTrack.transform.localPosition = MainTrack.transform.localPosition + new Vector3(TrackWidth, 0);
 
+        // A slide still running would carry the row on to its old target.
+        TweenPosition slide = GetComponent<TweenPosition>();
+        if (slide != null)
+            slide.enabled = false;
         transform.localPosition = InitialPosition;
         moves = 0;
     }
