@@ -152,8 +152,11 @@ public class ItemButton : MonoBehaviour {
 
     void OnClick()
     {
-        TweenAlpha.Begin(simpleToolTip.gameObject, duration, 0);
-        simpleToolTip.gameObject.SetActive(false);
+        if (simpleToolTip != null)
+        {
+            TweenAlpha.Begin(simpleToolTip.gameObject, duration, 0);
+            simpleToolTip.gameObject.SetActive(false);
+        }
 
         gameObject.SetActive(false);
     }
