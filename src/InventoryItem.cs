@@ -497,7 +497,10 @@ public class InventoryItem : MonoBehaviour
         // NGUI also sends OnClick at the end of a drag, so the drag is finished here and the click
         // is not handled as a selection.
         if (dragClicked)
+        {
             OnDragEnd();
+            return;
+        }
 
         if (dragClicked || wasSimpleClicked)
             return;
