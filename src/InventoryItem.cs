@@ -497,7 +497,10 @@ public class InventoryItem : MonoBehaviour
         // NGUI also sends OnClick at the end of a drag, so the drag is finished here and the click
         // is not handled as a selection.
         if (dragClicked)
+        {
             OnDragEnd();
+            return;
+        }
 
         if (dragClicked || wasSimpleClicked)
             return;
@@ -638,6 +641,11 @@ public class InventoryItem : MonoBehaviour
 
             SetCardActive(true);
         }
+        else if (myInventoryCard.TypeProperties.Type == CardTypes.DEVICE)
+        {
+            // The device was not equipped, so the third rune set above is taken back.
+            ProfileSlotsManager.Instance.RobotThirdRune(myInventoryCard, false);
+        }
     }
 
     public void SetItemInScrollview()
@@ -706,8 +714,9 @@ public class InventoryItem : MonoBehaviour
     private void RemoveThirdRune()
     {
         // Only type IDs from 1501 to 1521 inclusive take part in the third-rune cleanup; every
-        // other card returns before any equipped card is touched.
-        if (myInventoryCard.TypeId < 1501 || myInventoryCard.TypeId > 1521)
+        // other card, and a device sent back while the robot still holds another device, returns
+        // before any equipped card is touched.
+        if (myInventoryCard.TypeId < 1501 || myInventoryCard.TypeId > 1521 || ProfileSlotsManager.Instance.RobotContainsDeviceCard)
             return;
 
         RobotProperties pRobot =

@@ -107,6 +107,12 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
         show = Open("inventory") + Run("call ProfileSlotsManager.BackpackTab_OnClick", "show");
         Assert.Contains("Robot_Tab - Ragnar/slots1/Item - Name: [Item_429_Name] - UniqueID: [t35]", show);
         Assert.Contains("backpackSlotsWindow/slots5/Item - Name: [Item_112_Name] - UniqueID: [t25]", show);
+
+        // A robot save that the server refuses (it knows no robot 4 of tester's) keeps the player here to try again.
+        UserProfile.RobotsConfiguration[4] = new RobotConfiguration(4, false) { HeadCardID = "t1", ChestCardID = "t2", LeftArmCardID = "t3", RightArmCardID = "t4", LegsCardID = "t5" };
+        show = Run("call InventorySceneManager.BackButton_OnClick", "wait 3", "show");
+        Assert.StartsWith("scene: inventory", show);
+        Assert.Contains("messageLabel: Error", show);
     }
 
     [Fact]
@@ -128,6 +134,11 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
 
         OpenPackSceneManager.Instance.OpenPack(new Pack { ID = "none", Type = PackTypes.Odin });
         Assert.Contains("messageLabel: error_opening_pack", Run("wait 6", "show"));
+        Assert.Contains("= False", Run("show OpenPackSceneManager.runAnimation")); // the processing animations stop
+
+        UserProfile.TutorialStep = 21; // the screen opened again during its tutorial step
+        HostCommands.Start("open_pack");
+        Assert.Contains("Tutorial_StepText_51", Run("wait 1", "call OpenPackSceneManager.OnFilterOdinClick", "wait 3", "show"));
     }
 
     [Fact]
@@ -146,6 +157,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
     {
         var show = Open("robot_store") + Run("wait 1", "show");
         Assert.Equal(new[] { "Freya", "Freya gold skin", "SOON" }, Shown(show, @"ScreenRobots\d/Name: (.+)").TakeLast(3));
+        Assert.Equal(new Vector3(32, 32, 1), GameObject.Find("ScreenRobots1").GetComponent<StoreRobotManager>().RobotContainer.transform.GetChild(0).localScale);
         Assert.Equal(new[] { "Freya", "SOON", "SOON" }, Shown(Run("call RobotStoreSceneManager.OnFilterHeroesClick", "show"), @"ScreenRobots\d/Name: (.+)"));
         Assert.Equal("SOON", Shown(Run("set RobotStoreSceneManager.Input.value gold", "call RobotStoreSceneManager.OnInputChange", "show"), @"ScreenRobots1/Name: (.+)")[0]);
         show = Run("set RobotStoreSceneManager.Input.value", "call RobotStoreSceneManager.OnInputChange", "call StoreRobotManager@ScreenRobots1.OnClick", "wait 2",
@@ -189,8 +201,18 @@ public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFix
         // A saved robot comes back whole: the device's third rune (1501, Fire) lets Fire card 319 in.
         UserProfile.RobotsConfiguration[1].LegsCardID = "t36";
         UserProfile.RobotsConfiguration[1].RightArmCardID = "t18";
+        UserProfile.Cards["x2"] = new InventoryCard { Id = "x2", TypeId = 1502, PartProperties = new Dictionary<string, int>() };
+        UserProfile.Cards["x4"] = new InventoryCard { Id = "x4", TypeId = 485, Slot = SlotTypes.LEGS, PartProperties = new Dictionary<string, int>() };
         HostCommands.Start("inventory");
         Assert.True(InSlot(Run("wait 1", "show"), "t18"));
+        // A second device dropped anywhere goes back to the list and leaves the first one's rune and cards.
+        Assert.True(InSlot(Run("call UIButton@robotFilters5.OnClick", "call InventoryItem@[x2].OnDragStart", "call InventoryItem@[x2].OnDragEnd", "wait 1", "show"), "t18"));
+
+        // A device that finds no free slot leaves no third rune behind.
+        UserProfile.RobotsConfiguration[1].LegsCardID = "x4";
+        UserProfile.RobotsConfiguration[1].RightArmCardID = "t4";
+        HostCommands.Start("inventory");
+        Assert.DoesNotContain("runeThirdFrame", Run("wait 1", "call UIButton@robotFilters5.OnClick", "call InventoryItem@[t36].OnDoubleClick", "wait 1", "show"));
     }
 
     [Fact]
