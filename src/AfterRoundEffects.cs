@@ -38,10 +38,10 @@ public class AfterRoundEffects
             // Sand storm takes away one sixteenth of each active robot's BuffDurability, for
             // example 32 gives -2. It is queued for the robot's current round and not applied
             // here.
-            var amount = (float)targetRobot.BuffDurability * 0.0625f;
+            var amount = targetRobot.BuffDurability * 0.0625f;
             targetRobot.AddPendingAction(targetRobot.Rounds, string.Format("{0}:{1}", "dur", -amount));
             targetRobot = BattleManagerInstance.enemyTeam.currentRobot;
-            amount = (float)targetRobot.BuffDurability * 0.0625f;
+            amount = targetRobot.BuffDurability * 0.0625f;
             targetRobot.AddPendingAction(targetRobot.Rounds, string.Format("{0}:{1}", "dur", -amount));
             hasEffectApplied = true;
         }
