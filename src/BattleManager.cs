@@ -898,8 +898,7 @@ public class BattleManager : MonoBehaviour
         }
         else
         {
-            BattleParticleEffect battleEffect = PrefabsInstantiator.Instance.NewBattleParticleEffect(effectType, targetTransform.position, targetTransform.rotation);
-            return battleEffect;
+            return PrefabsInstantiator.Instance.NewBattleParticleEffect(effectType, targetTransform.position, targetTransform.rotation);
         }
     }
 
@@ -919,8 +918,7 @@ public class BattleManager : MonoBehaviour
 
             if(effectPrefab != null)
             {
-                BattleParticleEffect battleEffect = effectPrefab.GetComponent<BattleParticleEffect>();
-                return battleEffect.positionType;
+                return effectPrefab.GetComponent<BattleParticleEffect>().positionType;
             }
             else
             {

@@ -104,9 +104,7 @@ public class BattleManagerGUI : MonoBehaviour {
     /// </summary>
     public void Init()
     {
-        Robot robot = BattleManagerInstance.localTeam.currentRobot;
-
-        userMenuManager.SetTargetRobot(robot);
+        userMenuManager.SetTargetRobot(BattleManagerInstance.localTeam.currentRobot);
 
         SubscribeEvents();
 
@@ -198,8 +196,7 @@ public class BattleManagerGUI : MonoBehaviour {
         // current state, since no state-change event may follow.
         BattleManagerInstance.localTeam.OnRobotChange += () =>
         {
-            Robot robot = BattleManagerInstance.localTeam.currentRobot;
-            userMenuManager.SetTargetRobot(robot);
+            userMenuManager.SetTargetRobot(BattleManagerInstance.localTeam.currentRobot);
             HandleOnMovementStateChange(BattleManagerInstance.localTeam.CurrentMovementState);
         };
 

@@ -14,7 +14,6 @@ public class BattleSceneTutorial : MonoBehaviour {
 	{	
 		DeactivateAll();
 		
-		Player p = UserProfile.LocalPlayer;
 		checkOpenPopup();
 
         

@@ -373,8 +373,7 @@ public static class Calculator
     /// <param name="second">Second movemement used in this round</param>
     public static bool DoAfterRoundEffects(MovementContainer first, MovementContainer second)
     {
-        bool climateEffect = AfterRoundEffects.DoClimateEffects(first.SenderRobot.MyTeam, second.SenderRobot.MyTeam);
-        return climateEffect;
+        return AfterRoundEffects.DoClimateEffects(first.SenderRobot.MyTeam, second.SenderRobot.MyTeam);
     }
 
     /// <summary>Do all robot pending actions of an specific robot </summary>

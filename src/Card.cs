@@ -66,10 +66,8 @@ public class Card : MonoBehaviour
 		}
     }
 
-    public void SetCardDetails_LocalDatabase(CardProperties itemProperties, bool animate = true)
+    public void SetCardDetails_LocalDatabase(CardProperties cardProperties, bool animate = true)
     {
-        CardProperties cardProperties = itemProperties;
-
         // A null icon or image leaves whatever sprite the frame already had, so a reused card can
         // show the previous card's art.
         if (cardProperties.Icon != null)
