@@ -243,7 +243,7 @@ public class BattleManagerGUI : MonoBehaviour {
         {
             userMenuManager.Enable_AttackButtons();
 
-            List<RobotPart> oks = BattleManagerInstance.localTeam.currentRobot.GetRobotCardsOfAttack();
+            List<RobotPart> attackParts = BattleManagerInstance.localTeam.currentRobot.GetRobotCardsOfAttack();
 
             // All buttons are hidden first so that stale parts from a previous robot don't stay
             // visible. Parts beyond the number of buttons are dropped.
@@ -252,12 +252,12 @@ public class BattleManagerGUI : MonoBehaviour {
                 ab.gameObject.SetActive(false);
             }
 
-            for (int i = 0; i < oks.Count; i++)
+            for (int i = 0; i < attackParts.Count; i++)
             {
                 if (i < attackButtons.Length)
                 {
                     attackButtons[i].gameObject.SetActive(true);
-                    attackButtons[i].SetRobotPart(oks[i]);
+                    attackButtons[i].SetRobotPart(attackParts[i]);
                 }
             }
         }

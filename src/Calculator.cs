@@ -395,7 +395,7 @@ public static class Calculator
 
         // Set only by a "secondary_status" entry and then passed to the delayed movement below. It
         // is 1 if the robot was leaving OutOfField or ConcentratingPower, otherwise 0.
-        float multiplier = 0f;
+        float delay = 0f;
 
         if (robot.PendingActions.ContainsKey(robot.Rounds))
         {
@@ -406,7 +406,7 @@ public static class Calculator
             foreach (string item in effects)
             {
                 var properties = item.Split(':');
-                var listOfEffects = properties[0];
+                var effectName = properties[0];
                 // A fractional value such as "-2.5", which the sand storm can produce, is cut to
                 // its whole part.
                 var amount = (int)float.Parse(properties[1]);
@@ -426,7 +426,7 @@ public static class Calculator
                 }
                 else
                 {
-                    switch (listOfEffects)
+                    switch (effectName)
                     {
                         case "bmob":
                             {
@@ -478,10 +478,10 @@ public static class Calculator
                                 {
                                     case RobotStatus.OutOfField:
                                     case RobotStatus.ConcentratingPower:
-                                        multiplier = 1f;
+                                        delay = 1f;
                                         break;
                                     default:
-                                        multiplier = 0f;
+                                        delay = 0f;
                                         break;
                                 }
                                 robot.SecondaryStatus = (RobotStatus)amount;
@@ -529,17 +529,17 @@ public static class Calculator
                 case MovementContainer.MovementTypes.ATTACK:
                     {
 
-                        BattleManagerInstance.DoAttackEffect(currentMovement, multiplier);
+                        BattleManagerInstance.DoAttackEffect(currentMovement, delay);
 
                         break;
                     }
                 case MovementContainer.MovementTypes.ITEM:
                     {
-                        BattleManagerInstance.DoItemEffect(currentMovement, multiplier);
+                        BattleManagerInstance.DoItemEffect(currentMovement, delay);
                         break;
                     }
             }
-            // The delayed move runs after the status entries, so it sees the multiplier they set.
+            // The delayed move runs after the status entries, so it sees the delay they set.
             DamageLabelManager.Instance.AddLabel(robot, currentMovement.Name, Color.cyan, DamageLabel.Directions.NONE);
             robot.PendingMovements.Remove(robot.Rounds);
         }

@@ -154,8 +154,8 @@ public class CardDetailsManager : MonoBehaviour
             if (!string.IsNullOrEmpty(popupTextType))
             {
                 // Builds a localization key such as "Weapon_Popup_Description".
-                string idFile = popupTextType + "_Popup_Description";
-                string popUpText = ScriptLocalization.Get(idFile);
+                string popupTerm = popupTextType + "_Popup_Description";
+                string popUpText = ScriptLocalization.Get(popupTerm);
                 DescriptionPopUp.gameObject.SetActive(true);
                 DescriptionPopUp.text = popUpText;
             }
