@@ -103,12 +103,12 @@ public class CardsDeckManager : MonoBehaviour {
 			finalAnimationRotation += rotation;
 
 			if (finalAnimationRotation > 85.0f && finalAnimationRotation < 95.0f && !faisca2Played) {
-				(faisca2.GetComponent<ParticleSystem> () as ParticleSystem).Play();
+				faisca2.GetComponent<ParticleSystem> ().Play();
 				Destroy (faisca2, 1.0f);
 				faisca2Played = true;
 			}
 			if (finalAnimationRotation > 265.0f && finalAnimationRotation < 275.0f && !faisca3Played) {
-				(faisca3.GetComponent<ParticleSystem> () as ParticleSystem).Play();
+				faisca3.GetComponent<ParticleSystem> ().Play();
 				Destroy (faisca3, 1.0f);
 				faisca3Played = true;
 			}

@@ -59,7 +59,7 @@ public class CollectionTracksManager : MonoBehaviour {
     /// track's; the main track is never part of Tracks.
     /// </summary>
     public List<GameObject> InstantiateNewTrack() {
-        GameObject newTrack = Instantiate(TrackPrefab) as GameObject;
+        GameObject newTrack = Instantiate(TrackPrefab);
         newTrack.transform.parent = transform;
         newTrack.transform.localPosition = LastTrack.transform.localPosition;
         newTrack.transform.localScale = LastTrack.transform.localScale;

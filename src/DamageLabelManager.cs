@@ -17,7 +17,7 @@ public class DamageLabelManager : MonoBehaviour
 
     void AddLabel (string text, Color color, Vector3 worldPosition, DamageLabel.Directions direction = DamageLabel.Directions.NONE)
     {
-        GameObject obj = (GameObject)Instantiate (label_prefab, worldPosition, Quaternion.identity);
+        GameObject obj = Instantiate (label_prefab, worldPosition, Quaternion.identity);
         DamageLabel labelGen = obj.GetComponent<DamageLabel>();
         labelGen.transform.SetParent(this.transform);
         labelGen.SetLabel(text, color, worldPosition, direction);
