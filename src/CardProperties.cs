@@ -47,8 +47,7 @@ public class CardProperties : ICloneable
     {
         // Shallow copy: a BoostProperties dictionary that was already built is shared with the
         // clone.
-        CardProperties cardProperties = (CardProperties)this.MemberwiseClone();
-        return cardProperties;
+        return this.MemberwiseClone();
     }
 
     #region Encapsulation
@@ -103,8 +102,7 @@ public class CardProperties : ICloneable
             // Has no fallback, unlike Name and Description, so a missing translation is returned
             // as it is.
             string termName = "Item_" + Id + "_Warning";
-            string localizedWarning = I2.Loc.ScriptLocalization.Get(termName);
-            _warning = localizedWarning;
+            _warning = I2.Loc.ScriptLocalization.Get(termName);
             return _warning; }
         set { _warning = value; }
     }

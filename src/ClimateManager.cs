@@ -128,8 +128,7 @@ public class ClimateManager : MonoBehaviour
             // all.
             foreach(Climates c in ClimatesDict.Keys)
             {
-                bool activeState = (c == _current);
-                if (activeState)
+                if (c == _current)
                     ClimatesDict[c].Play();
                 else
                 {
