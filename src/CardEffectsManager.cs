@@ -115,7 +115,7 @@ public class CardEffectsManager : MonoBehaviour {
         }
         // ID 0 is never executed; IDs outside every band keep the type of the copied database
         // entry and take the item path unless it is a skill.
-        if ((int)effectType != 0) {
+        if (effectType != EffectTypes.None) {
             if (cardProperties.Type == CardTypes.SKILL) {
                 // The target slot is random, so repeating one skill can hit a different part each
                 // time.

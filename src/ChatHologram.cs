@@ -62,13 +62,13 @@ public class ChatHologram : MonoBehaviour
         switch (player.Class)
         {
             case PlayerClasses.Human:
-                return player.Sex == 0 ? humanMaleSprite : humanFemaleSprite;
+                return player.Sex == PlayerSexes.Male ? humanMaleSprite : humanFemaleSprite;
 
             case PlayerClasses.Dwarf:
-                return player.Sex == 0 ? dwarfMaleSprite : dwarfFemaleSprite;
+                return player.Sex == PlayerSexes.Male ? dwarfMaleSprite : dwarfFemaleSprite;
 
             case PlayerClasses.Elf:
-                return player.Sex == 0 ? elfMaleSprite : elfFemaleSprite;
+                return player.Sex == PlayerSexes.Male ? elfMaleSprite : elfFemaleSprite;
         }
 
         return humanMaleSprite;
