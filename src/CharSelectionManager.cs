@@ -74,11 +74,11 @@ public class CharSelectionManager : MonoBehaviour
 		private void Start (){
 				FadeManager.FadeIn(1f,Color.black);
 
-				UIButton btn_Gender = Btn_Male.GetComponent(typeof(UIButton)) as UIButton;
-				btn_Gender.isEnabled = false;
+				UIButton maleButton = Btn_Male.GetComponent(typeof(UIButton)) as UIButton;
+				maleButton.isEnabled = false;
 
-				UIButton btn_r = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r.isEnabled = false;
+				UIButton elfButton = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
+				elfButton.isEnabled = false;
 		}
 
         public void OpenStore(){
@@ -204,23 +204,23 @@ public class CharSelectionManager : MonoBehaviour
 		public void SelectElf(){
 				Character_Race = PlayerClasses.Elf;
 
-				UIButton btn_r = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r.isEnabled = false;
+				UIButton elfButton = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
+				elfButton.isEnabled = false;
 				
-				UIButton btn_r2 = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r2.isEnabled = true;
+				UIButton humanButton = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
+				humanButton.isEnabled = true;
 				
-				UIButton btn_r3 = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r3.isEnabled = true;
+				UIButton dwarfButton = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
+				dwarfButton.isEnabled = true;
 				
-				UI2DSprite btn_1 = Lbl_Elf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_1.sprite2D = spt_Elf_high;
+				UI2DSprite elfLabelSprite = Lbl_Elf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				elfLabelSprite.sprite2D = spt_Elf_high;
 				
-				UI2DSprite btn_2 = Lbl_Human.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_2.sprite2D = spt_Human_normal;
+				UI2DSprite humanLabelSprite = Lbl_Human.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				humanLabelSprite.sprite2D = spt_Human_normal;
 				
-				UI2DSprite btn_3 = Lbl_Dwarf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_3.sprite2D = spt_Dwarf_normal;
+				UI2DSprite dwarfLabelSprite = Lbl_Dwarf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				dwarfLabelSprite.sprite2D = spt_Dwarf_normal;
 
 
 				// Called after the button and label state is set so the portrait matches the new
@@ -232,23 +232,23 @@ public class CharSelectionManager : MonoBehaviour
 		public void SelectDwarf(){
 				Character_Race = PlayerClasses.Dwarf;
 
-				UIButton btn_r = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r.isEnabled = true;
+				UIButton elfButton = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
+				elfButton.isEnabled = true;
 				
-				UIButton btn_r2 = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r2.isEnabled = true;
+				UIButton humanButton = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
+				humanButton.isEnabled = true;
 				
-				UIButton btn_r3 = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r3.isEnabled = false;
+				UIButton dwarfButton = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
+				dwarfButton.isEnabled = false;
 				
-				UI2DSprite btn_1 = Lbl_Elf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_1.sprite2D = spt_Elf_normal;
+				UI2DSprite elfLabelSprite = Lbl_Elf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				elfLabelSprite.sprite2D = spt_Elf_normal;
 				
-				UI2DSprite btn_2 = Lbl_Human.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_2.sprite2D = spt_Human_normal;
+				UI2DSprite humanLabelSprite = Lbl_Human.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				humanLabelSprite.sprite2D = spt_Human_normal;
 				
-				UI2DSprite btn_3 = Lbl_Dwarf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_3.sprite2D = spt_Dwarf_high;
+				UI2DSprite dwarfLabelSprite = Lbl_Dwarf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				dwarfLabelSprite.sprite2D = spt_Dwarf_high;
 
 				// This portrait assignment is overwritten by ChangeCharacter right after.
 				UI2DSprite spr = Selected_Char.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
@@ -266,23 +266,23 @@ public class CharSelectionManager : MonoBehaviour
 		public void SelectHuman(){
 				Character_Race = PlayerClasses.Human;
 				
-				UIButton btn_r = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r.isEnabled = true;
+				UIButton elfButton = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
+				elfButton.isEnabled = true;
 				
-				UIButton btn_r2 = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r2.isEnabled = false;
+				UIButton humanButton = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
+				humanButton.isEnabled = false;
 				
-				UIButton btn_r3 = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r3.isEnabled = true;
+				UIButton dwarfButton = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
+				dwarfButton.isEnabled = true;
 				
-				UI2DSprite btn_1 = Lbl_Elf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_1.sprite2D = spt_Elf_normal;
+				UI2DSprite elfLabelSprite = Lbl_Elf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				elfLabelSprite.sprite2D = spt_Elf_normal;
 				
-				UI2DSprite btn_2 = Lbl_Human.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_2.sprite2D = spt_Human_high;
+				UI2DSprite humanLabelSprite = Lbl_Human.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				humanLabelSprite.sprite2D = spt_Human_high;
 				
-				UI2DSprite btn_3 = Lbl_Dwarf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
-				btn_3.sprite2D = spt_Dwarf_normal;
+				UI2DSprite dwarfLabelSprite = Lbl_Dwarf.GetComponent(typeof(UI2DSprite)) as UI2DSprite;
+				dwarfLabelSprite.sprite2D = spt_Dwarf_normal;
 				
 				ChangeCharacter();
 		}
@@ -295,45 +295,45 @@ public class CharSelectionManager : MonoBehaviour
 		public void SelectGender_Male(){
 				Character_Gender = PlayerSexes.Male;
 				
-				UIButton btn_Gender = Btn_Male.GetComponent(typeof(UIButton)) as UIButton;
-				btn_Gender.isEnabled = false;
+				UIButton maleButton = Btn_Male.GetComponent(typeof(UIButton)) as UIButton;
+				maleButton.isEnabled = false;
 				
-				UIButton btn_Gender2 = Btn_Female.GetComponent(typeof(UIButton)) as UIButton;
-				btn_Gender2.isEnabled = true;
+				UIButton femaleButton = Btn_Female.GetComponent(typeof(UIButton)) as UIButton;
+				femaleButton.isEnabled = true;
 
 				
 
 				
-				UIButton btn_r = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r.normalSprite2D = spt_Elf_Male;
+				UIButton elfButton = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
+				elfButton.normalSprite2D = spt_Elf_Male;
 				
-				UIButton btn_r2 = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r2.normalSprite2D = spt_Human_Male;
+				UIButton humanButton = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
+				humanButton.normalSprite2D = spt_Human_Male;
 				
-				UIButton btn_r3 = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r3.normalSprite2D = spt_Dwarf_Male;
+				UIButton dwarfButton = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
+				dwarfButton.normalSprite2D = spt_Dwarf_Male;
 				ChangeCharacter();
 		}
 
 		public void SelectGender_Female(){
 				Character_Gender = PlayerSexes.Female;
 				
-				UIButton btn_Gender = Btn_Female.GetComponent(typeof(UIButton)) as UIButton;
-				btn_Gender.isEnabled = false;
+				UIButton femaleButton = Btn_Female.GetComponent(typeof(UIButton)) as UIButton;
+				femaleButton.isEnabled = false;
 				
-				UIButton btn_Gender2 = Btn_Male.GetComponent(typeof(UIButton)) as UIButton;
-				btn_Gender2.isEnabled = true;
+				UIButton maleButton = Btn_Male.GetComponent(typeof(UIButton)) as UIButton;
+				maleButton.isEnabled = true;
 				
 
 				
-				UIButton btn_r = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r.normalSprite2D = spt_Elf_Female;
+				UIButton elfButton = Btn_Elf.GetComponent(typeof(UIButton)) as UIButton;
+				elfButton.normalSprite2D = spt_Elf_Female;
 				
-				UIButton btn_r2 = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r2.normalSprite2D = spt_Human_Female;
+				UIButton humanButton = Btn_Human.GetComponent(typeof(UIButton)) as UIButton;
+				humanButton.normalSprite2D = spt_Human_Female;
 				
-				UIButton btn_r3 = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
-				btn_r3.normalSprite2D = spt_Dwarf_Female;
+				UIButton dwarfButton = Btn_Dwarf.GetComponent(typeof(UIButton)) as UIButton;
+				dwarfButton.normalSprite2D = spt_Dwarf_Female;
 				
 				ChangeCharacter();
 		}
