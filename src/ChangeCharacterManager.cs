@@ -18,12 +18,12 @@ public class ChangeCharacterManager : MonoBehaviour {
     }
 
     void SetCharacterActive(int index) {
-        foreach (GameObject obj in characters) {
+        foreach (GameObject character in characters) {
             // Only active objects get their shadow hidden, since an inactive character's shadow is
             // already off.
-            if (obj.activeSelf) {
-                obj.GetComponentInChildren<RobotShadowManager>().myShadow.gameObject.SetActive(false);
-                obj.SetActive(false);
+            if (character.activeSelf) {
+                character.GetComponentInChildren<RobotShadowManager>().myShadow.gameObject.SetActive(false);
+                character.SetActive(false);
             }
         }
         characters[index].SetActive(true);

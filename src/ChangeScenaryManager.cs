@@ -27,8 +27,8 @@ public class ChangeScenaryManager : MonoBehaviour {
     }
 
     void UpdateScenary() {
-        foreach (GameObject obj in scenaryList) {
-            obj.SetActive(false);
+        foreach (GameObject scenary in scenaryList) {
+            scenary.SetActive(false);
         }
         scenaryList[scenaryIndex].SetActive(true);
         if (ScenaryNameLabel != null)

@@ -104,18 +104,18 @@ public class CollectionTracksManager : MonoBehaviour {
     }
 
     public List<GameObject> CardContainers() {
-        List<GameObject> mainTrackContainers = new List<GameObject>();
+        List<GameObject> containers = new List<GameObject>();
         foreach (Transform container in MainTrack.transform) {
-            mainTrackContainers.Add(container.gameObject);
+            containers.Add(container.gameObject);
         }
 
         foreach (var track in Tracks) {
             foreach (Transform container in track.transform) {
-                mainTrackContainers.Add(container.gameObject);
+                containers.Add(container.gameObject);
             }
         }
 
-        return mainTrackContainers;
+        return containers;
     }
 
     /// <summary>

@@ -215,9 +215,9 @@ public class ConfigurationsManager : MonoBehaviour
     {
         bool isWindowMode = UIToggle.current.value;
 
-        string[] splitedChar = { " x " };
+        string[] separator = { " x " };
         // Expects "width x height"; a value without " x " or with non-numeric parts throws here.
-        string[] strResolution = resolutionPopuplist.value.Split(splitedChar, System.StringSplitOptions.None);
+        string[] strResolution = resolutionPopuplist.value.Split(separator, System.StringSplitOptions.None);
         string width = strResolution[0];
         string height = strResolution[1];
         StartCoroutine(SetScreenResolution_Routine(int.Parse(width), int.Parse(height), isWindowMode));
@@ -227,8 +227,8 @@ public class ConfigurationsManager : MonoBehaviour
     {
         string strResolution = UIPopupList.current.value;
 
-        string[] splitedChar = { " x "};
-        string[] strResolutions = strResolution.Split(splitedChar, System.StringSplitOptions.None);
+        string[] separator = { " x "};
+        string[] strResolutions = strResolution.Split(separator, System.StringSplitOptions.None);
         string width = strResolutions[0];
         string height = strResolutions[1];
 
@@ -262,10 +262,10 @@ public class ConfigurationsManager : MonoBehaviour
     {
         float val = UIProgressBar.current.value;
         MusicAudioSouce.CurrentVolume = val;
-        MusicAudioSouce[] tmp = (MusicAudioSouce[])GameObject.FindObjectsOfType(typeof(MusicAudioSouce));
-        foreach (MusicAudioSouce obj in tmp)
+        MusicAudioSouce[] musicSources = (MusicAudioSouce[])GameObject.FindObjectsOfType(typeof(MusicAudioSouce));
+        foreach (MusicAudioSouce musicSource in musicSources)
         {
-            obj.SetVolume();
+            musicSource.SetVolume();
         }
         SaveConfigs();
     }
@@ -276,10 +276,10 @@ public class ConfigurationsManager : MonoBehaviour
 
         FXAudioSource.CurrentVolume = val;
         NGUITools.soundVolume = FXAudioSource.CurrentVolume;
-        FXAudioSource[] tmp = (FXAudioSource[])GameObject.FindObjectsOfType(typeof(FXAudioSource));
-        foreach (FXAudioSource obj in tmp)
+        FXAudioSource[] fxSources = (FXAudioSource[])GameObject.FindObjectsOfType(typeof(FXAudioSource));
+        foreach (FXAudioSource fxSource in fxSources)
         {
-            obj.SetVolume();
+            fxSource.SetVolume();
         }
         SaveConfigs();
     }

@@ -125,8 +125,8 @@ public class DamageCalculator
         // Crit chance grows 5 points per critical buff; the test uses <=, so with no buff rolls
         // 0..5 crit, which is 6 in 100.
         int baseCriticalRate = 5 + (5 * movement.SenderRobot.BuffCriticalHit);
-        int criticalRate = UnityEngine.Random.Range(0, 100);
-        if (criticalRate <= baseCriticalRate)
+        int criticalRoll = UnityEngine.Random.Range(0, 100);
+        if (criticalRoll <= baseCriticalRate)
         {
             criticalHit = 2;
         }

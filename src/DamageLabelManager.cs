@@ -17,8 +17,8 @@ public class DamageLabelManager : MonoBehaviour
 
     void AddLabel (string text, Color color, Vector3 worldPosition, DamageLabel.Directions direction = DamageLabel.Directions.NONE)
     {
-        GameObject obj = Instantiate (label_prefab, worldPosition, Quaternion.identity);
-        DamageLabel labelGen = obj.GetComponent<DamageLabel>();
+        GameObject labelObject = Instantiate (label_prefab, worldPosition, Quaternion.identity);
+        DamageLabel labelGen = labelObject.GetComponent<DamageLabel>();
         labelGen.transform.SetParent(this.transform);
         labelGen.SetLabel(text, color, worldPosition, direction);
     }
