@@ -88,16 +88,16 @@ public class HUDTeamManager : MonoBehaviour
 		currentRobotLifebar.GetComponent<UISliderTweener>().TweenSliderValue(firstRobot.NormalizedEnergy);
 
 		currentRobotAttackTypeASprite.sprite2D = RunesList.Instance.GetRuneSprite(firstRobot.Properties.Rune_Main);
-        string localizedRuneName = "Rune_" + firstRobot.Properties.Rune_Main.ToString().ToPascalCase();
+        string runeNameTerm = "Rune_" + firstRobot.Properties.Rune_Main.ToString().ToPascalCase();
         // Setting the I2 term keeps the tooltip title correct after a language change, and the
         // direct text assignment shows the localized name at once.
-        currentRobotAttackTypeASprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.GetComponent<Localize>().SetTerm(localizedRuneName, null);
-        currentRobotAttackTypeASprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.text = ScriptLocalization.Get(localizedRuneName);
+        currentRobotAttackTypeASprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.GetComponent<Localize>().SetTerm(runeNameTerm, null);
+        currentRobotAttackTypeASprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.text = ScriptLocalization.Get(runeNameTerm);
 
 		currentRobotAttackTypeBSprite.sprite2D = RunesList.Instance.GetRuneSprite(firstRobot.Properties.Rune_Secondary);
-        string localizedSecondaryRuneName = "Rune_" + firstRobot.Properties.Rune_Secondary.ToString().ToPascalCase();
-        currentRobotAttackTypeBSprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.GetComponent<Localize>().SetTerm(localizedSecondaryRuneName, null);
-        currentRobotAttackTypeBSprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.text = ScriptLocalization.Get(localizedSecondaryRuneName);
+        string secondaryRuneNameTerm = "Rune_" + firstRobot.Properties.Rune_Secondary.ToString().ToPascalCase();
+        currentRobotAttackTypeBSprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.GetComponent<Localize>().SetTerm(secondaryRuneNameTerm, null);
+        currentRobotAttackTypeBSprite.GetComponent<InfoController>().tooltip.GetComponent<CommonTooltip>().title_label.text = ScriptLocalization.Get(secondaryRuneNameTerm);
 
         BattleManagerGUIInstance.UpdateRobotState (firstRobot);
         BattleManagerGUIInstance.UpdateRobotBuffs (firstRobot);

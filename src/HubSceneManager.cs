@@ -53,9 +53,9 @@ public class HubSceneManager : MonoBehaviour
     /// <summary>
     /// The button passes in the popup manager, so the hub does not need its own reference to it.
     /// </summary>
-    public void OpenMissions(StatisticsPopupManager go)
+    public void OpenMissions(StatisticsPopupManager popupManager)
     {
-        go.Load();
+        popupManager.Load();
     }
 
     private void Start()

@@ -224,9 +224,9 @@ public class InventoryItem : MonoBehaviour
         switch (state)
         {
             case States.IN_DRAG_MODE:
-                Vector2 mouseTransform = Utilities.GetMousePosition();
+                Vector2 mousePosition = Utilities.GetMousePosition();
 
-                transform.localPosition = new Vector3(mouseTransform.x, mouseTransform.y, 0);
+                transform.localPosition = new Vector3(mousePosition.x, mousePosition.y, 0);
                 break;
         }
     }
@@ -301,7 +301,7 @@ public class InventoryItem : MonoBehaviour
             return;
 
         //1. Check if this item was released on the ScrollView
-        Vector2 mouseTransform = Utilities.GetMousePosition();
+        Vector2 mousePosition = Utilities.GetMousePosition();
 
         InventoryCard iCard = myInventoryCard;
         // A second device is never accepted: while the robot already has one, the drag always ends
@@ -315,7 +315,7 @@ public class InventoryItem : MonoBehaviour
         //2a. Check if this item was released on the ProfileSlots
         foreach (ProfileSlot slot in ProfileSlotsManager.Instance.GetCurrentRobotTab().slots)
         {
-            bool isDragableWidget = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mouseTransform);
+            bool isUnderCursor = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mousePosition);
             bool isDroppableWidget = false;
 
             switch (iCard.TypeProperties.Type)
@@ -355,7 +355,7 @@ public class InventoryItem : MonoBehaviour
             // A slot accepts the drop only when the cursor is inside its rectangle, the card type
             // matches the slot type, the slot is free and the rune rules pass. The first slot in
             // list order that meets all of these wins.
-            if (isDragableWidget && isDroppableWidget && !slot.IsOcuppied && CanEquip)
+            if (isUnderCursor && isDroppableWidget && !slot.IsOcuppied && CanEquip)
             {
                 SetItemInProfileSlot(slot, false);
                 return;
@@ -365,11 +365,11 @@ public class InventoryItem : MonoBehaviour
         //2b. Check if this item was released on the BACKPACK ProfileSlots
         foreach (ProfileSlot slot in ProfileSlotsManager.Instance.backpackSlotsWindow.slots)
         {
-            bool isDragableWidget = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mouseTransform);
+            bool isUnderCursor = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mousePosition);
             bool isDroppableWidget = iCard.TypeProperties.Type == CardTypes.ITEM;
 
             // Backpack slots take only ITEM cards and skip the rune check.
-            if (isDragableWidget && isDroppableWidget && !slot.IsOcuppied)
+            if (isUnderCursor && isDroppableWidget && !slot.IsOcuppied)
             {
                 SetItemInProfileSlot(slot, false);
                 return;
