@@ -402,15 +402,13 @@ public class ForgeSceneManager : MonoBehaviour
 			}
 		}
 		
-		InventoryCard card = new InventoryCard()
+		return new InventoryCard()
 		{
 			Id = Guid.NewGuid().ToString(),
 			TypeId = itemID,
 			Rarity = rarity,
 			Slot = slotType
 		};
-
-		return card;
 	}
 	
 	private IEnumerator OkCoroutine()

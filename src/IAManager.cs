@@ -84,7 +84,7 @@ public static class IAManager
         // The item's type id is needed to look up its name and effect in the database.
         CardProperties cardProperties = DatabaseList.Instance.itemsDatabase.GetItemByID(itemCard.TypeId);
 
-        MovementContainer movementContainer = new MovementContainer
+        return new MovementContainer
         {
             Type = MovementContainer.MovementTypes.ITEM,
             SenderRobot = aiRobot,
@@ -96,8 +96,6 @@ public static class IAManager
                 Receiver = playerRobot
             }
         };
-
-        return movementContainer;
     }
 
     static MovementContainer Get_AttackMovement(Robot aiRobot, Robot playerRobot)
@@ -143,24 +141,22 @@ public static class IAManager
 
         if (reserveRobot != null)
         {
-            MovementContainer movementContainer = new MovementContainer
+            return new MovementContainer
             {
                 Type = MovementContainer.MovementTypes.ROBOT_CHANGE,
                 SenderRobot = reserveRobot,
             };
-            return movementContainer;
         }
         return null;
     }
 
 	static MovementContainer Get_PassturnMovement(Robot aiRobot)
 	{
-        MovementContainer movementContainer = new MovementContainer
+        return new MovementContainer
         {
             Type = MovementContainer.MovementTypes.PASS_TURN,
             SenderRobot = aiRobot,
         };
-        return movementContainer;
     }
 	#endregion
 }

@@ -424,13 +424,11 @@ public class InventoryItem : MonoBehaviour
         // This builds a rectangle centred on the widget's local position. It is only valid when
         // the slot widget and the mouse position share the same space and the widget pivot is at
         // its centre.
-        Rect r = new Rect(
+        return new Rect(
             widget.transform.localPosition.x - widget.width / 2,
             widget.transform.localPosition.y - widget.height / 2,
             widget.width,
             widget.height);
-
-        return r;
     }
 
 
