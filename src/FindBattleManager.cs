@@ -349,7 +349,7 @@ public class FindBattleManager : MonoBehaviour
         if (SessionManager.Logged)
         {
             string popupMessage = ScriptLocalization.Get("Exiting");
-            PopupMessage popup = Utilities.CreateCenterPopup(popupMessage, PopupMessage.Type.MESSAGE_WITHOUT_BUTTON, PopupMessage.InfoType.SUCCESS);
+            Utilities.CreateCenterPopup(popupMessage, PopupMessage.Type.MESSAGE_WITHOUT_BUTTON, PopupMessage.InfoType.SUCCESS);
             ServerManager server = new ServerManager();
             yield return server.LeaveMatch();
         } 

@@ -488,7 +488,7 @@ public class ForgeSceneManager : MonoBehaviour
 			}
 			else if (server.Result.ErrorCode == ServerErrorCode.NotEnoughFragments)
 			{
-				PopupMessage popUp = Utilities.CreateLCDPopup("Fragmentos Insuficientes",
+				Utilities.CreateLCDPopup("Fragmentos Insuficientes",
 														   PopupMessage.Type.MESSAGE_OK_BUTTON,
 														   PopupMessage.InfoType.FAIL,
 														   PopupMessage.IconType.EXCLAMATION);
@@ -671,7 +671,7 @@ public class ForgeSceneManager : MonoBehaviour
 		
 		if (UserProfile.Fragments < cost)
 		{
-			PopupMessage popUp = Utilities.CreateLCDPopup("Fragmentos Insuficientes",
+			Utilities.CreateLCDPopup("Fragmentos Insuficientes",
 														   PopupMessage.Type.MESSAGE_OK_BUTTON,
 														   PopupMessage.InfoType.FAIL,
 														   PopupMessage.IconType.EXCLAMATION);

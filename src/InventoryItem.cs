@@ -665,7 +665,7 @@ public class InventoryItem : MonoBehaviour
 
         TweenPosition tPosition = TweenPosition.Begin(gameObject, inScrollviewAnimTime, origPositionInScrollview);
         TweenWidth tWidth = TweenWidth.Begin(myWidget, inScrollviewAnimTime, (int)inScroll_Scale.x);
-        TweenHeight tHeight = TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)inScroll_Scale.y);
+        TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)inScroll_Scale.y);
 
         EventDelegate.Add(tPosition.onFinished, delegate
         {
@@ -768,7 +768,7 @@ public class InventoryItem : MonoBehaviour
         }
 
         TweenWidth tWidth = TweenWidth.Begin(myWidget, inScrollviewAnimTime, (int)outScrollViewScale.x);
-        TweenHeight tHeight = TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)outScrollViewScale.y);
+        TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)outScrollViewScale.y);
 
         // Only the last member of a group refreshes the filter here; the other branch of
         // OnDragStart refreshes texts and usability through the first item instead.
@@ -828,7 +828,7 @@ public class InventoryItem : MonoBehaviour
 
         TweenPosition tPosition = TweenPosition.Begin(gameObject, timeFinal, Vector3.zero);
         TweenWidth tWidth = TweenWidth.Begin(myWidget, timeFinal, (int)inSlot_Scale.x);
-        TweenHeight tHeight = TweenHeight.Begin(myWidget, timeFinal, (int)inSlot_Scale.y);
+        TweenHeight.Begin(myWidget, timeFinal, (int)inSlot_Scale.y);
 
         // dragClicked is captured now because OnDragEnd clears it before this tween finishes.
         bool canPlaySound = dragClicked;
