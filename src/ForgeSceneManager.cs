@@ -402,15 +402,13 @@ public class ForgeSceneManager : MonoBehaviour
 			}
 		}
 		
-		InventoryCard card = new InventoryCard()
+		return new InventoryCard()
 		{
 			Id = Guid.NewGuid().ToString(),
 			TypeId = itemID,
 			Rarity = rarity,
 			Slot = slotType
 		};
-
-		return card;
 	}
 	
 	private IEnumerator OkCoroutine()
@@ -490,7 +488,7 @@ public class ForgeSceneManager : MonoBehaviour
 			}
 			else if (server.Result.ErrorCode == ServerErrorCode.NotEnoughFragments)
 			{
-				PopupMessage popUp = Utilities.CreateLCDPopup("Fragmentos Insuficientes",
+				Utilities.CreateLCDPopup("Fragmentos Insuficientes",
 														   PopupMessage.Type.MESSAGE_OK_BUTTON,
 														   PopupMessage.InfoType.FAIL,
 														   PopupMessage.IconType.EXCLAMATION);
@@ -673,7 +671,7 @@ public class ForgeSceneManager : MonoBehaviour
 		
 		if (UserProfile.Fragments < cost)
 		{
-			PopupMessage popUp = Utilities.CreateLCDPopup("Fragmentos Insuficientes",
+			Utilities.CreateLCDPopup("Fragmentos Insuficientes",
 														   PopupMessage.Type.MESSAGE_OK_BUTTON,
 														   PopupMessage.InfoType.FAIL,
 														   PopupMessage.IconType.EXCLAMATION);

@@ -224,9 +224,9 @@ public class InventoryItem : MonoBehaviour
         switch (state)
         {
             case States.IN_DRAG_MODE:
-                Vector2 mouseTransform = Utilities.GetMousePosition();
+                Vector2 mousePosition = Utilities.GetMousePosition();
 
-                transform.localPosition = new Vector3(mouseTransform.x, mouseTransform.y, 0);
+                transform.localPosition = new Vector3(mousePosition.x, mousePosition.y, 0);
                 break;
         }
     }
@@ -301,7 +301,7 @@ public class InventoryItem : MonoBehaviour
             return;
 
         //1. Check if this item was released on the ScrollView
-        Vector2 mouseTransform = Utilities.GetMousePosition();
+        Vector2 mousePosition = Utilities.GetMousePosition();
 
         InventoryCard iCard = myInventoryCard;
         // A second device is never accepted: while the robot already has one, the drag always ends
@@ -315,7 +315,7 @@ public class InventoryItem : MonoBehaviour
         //2a. Check if this item was released on the ProfileSlots
         foreach (ProfileSlot slot in ProfileSlotsManager.Instance.GetCurrentRobotTab().slots)
         {
-            bool isDragableWidget = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mouseTransform);
+            bool isUnderCursor = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mousePosition);
             bool isDroppableWidget = false;
 
             switch (iCard.TypeProperties.Type)
@@ -355,7 +355,7 @@ public class InventoryItem : MonoBehaviour
             // A slot accepts the drop only when the cursor is inside its rectangle, the card type
             // matches the slot type, the slot is free and the rune rules pass. The first slot in
             // list order that meets all of these wins.
-            if (isDragableWidget && isDroppableWidget && !slot.IsOcuppied && CanEquip)
+            if (isUnderCursor && isDroppableWidget && !slot.IsOcuppied && CanEquip)
             {
                 SetItemInProfileSlot(slot, false);
                 return;
@@ -365,11 +365,11 @@ public class InventoryItem : MonoBehaviour
         //2b. Check if this item was released on the BACKPACK ProfileSlots
         foreach (ProfileSlot slot in ProfileSlotsManager.Instance.backpackSlotsWindow.slots)
         {
-            bool isDragableWidget = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mouseTransform);
+            bool isUnderCursor = GetWidgetRect(slot.GetComponent<UIWidget>()).Contains(mousePosition);
             bool isDroppableWidget = iCard.TypeProperties.Type == CardTypes.ITEM;
 
             // Backpack slots take only ITEM cards and skip the rune check.
-            if (isDragableWidget && isDroppableWidget && !slot.IsOcuppied)
+            if (isUnderCursor && isDroppableWidget && !slot.IsOcuppied)
             {
                 SetItemInProfileSlot(slot, false);
                 return;
@@ -424,13 +424,11 @@ public class InventoryItem : MonoBehaviour
         // This builds a rectangle centred on the widget's local position. It is only valid when
         // the slot widget and the mouse position share the same space and the widget pivot is at
         // its centre.
-        Rect r = new Rect(
+        return new Rect(
             widget.transform.localPosition.x - widget.width / 2,
             widget.transform.localPosition.y - widget.height / 2,
             widget.width,
             widget.height);
-
-        return r;
     }
 
 
@@ -667,7 +665,7 @@ public class InventoryItem : MonoBehaviour
 
         TweenPosition tPosition = TweenPosition.Begin(gameObject, inScrollviewAnimTime, origPositionInScrollview);
         TweenWidth tWidth = TweenWidth.Begin(myWidget, inScrollviewAnimTime, (int)inScroll_Scale.x);
-        TweenHeight tHeight = TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)inScroll_Scale.y);
+        TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)inScroll_Scale.y);
 
         EventDelegate.Add(tPosition.onFinished, delegate
         {
@@ -770,7 +768,7 @@ public class InventoryItem : MonoBehaviour
         }
 
         TweenWidth tWidth = TweenWidth.Begin(myWidget, inScrollviewAnimTime, (int)outScrollViewScale.x);
-        TweenHeight tHeight = TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)outScrollViewScale.y);
+        TweenHeight.Begin(myWidget, inScrollviewAnimTime, (int)outScrollViewScale.y);
 
         // Only the last member of a group refreshes the filter here; the other branch of
         // OnDragStart refreshes texts and usability through the first item instead.
@@ -830,7 +828,7 @@ public class InventoryItem : MonoBehaviour
 
         TweenPosition tPosition = TweenPosition.Begin(gameObject, timeFinal, Vector3.zero);
         TweenWidth tWidth = TweenWidth.Begin(myWidget, timeFinal, (int)inSlot_Scale.x);
-        TweenHeight tHeight = TweenHeight.Begin(myWidget, timeFinal, (int)inSlot_Scale.y);
+        TweenHeight.Begin(myWidget, timeFinal, (int)inSlot_Scale.y);
 
         // dragClicked is captured now because OnDragEnd clears it before this tween finishes.
         bool canPlaySound = dragClicked;
