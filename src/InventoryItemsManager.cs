@@ -104,9 +104,9 @@ public class InventoryItemsManager : MonoBehaviour
     #region Public Methods
     public void ChangeItemToSlot(string uniqueID, ProfileSlot slot)
     {
-        InventoryItem profedRobotCard = GetItemByUniqueID(uniqueID);
+        InventoryItem item = GetItemByUniqueID(uniqueID);
 
-        if (profedRobotCard == null)
+        if (item == null)
         {
             Debug.LogError("Erro na lista de cartas do jogador");
             return;
@@ -114,9 +114,9 @@ public class InventoryItemsManager : MonoBehaviour
 
         // Backpack slots skip the rune check. A robot-slot card that fails CanEquip is left where
         // it is, without any error.
-        if (slot.slotType.ToString().Contains("BACKPACK") || profedRobotCard.CanEquip)
+        if (slot.slotType.ToString().Contains("BACKPACK") || item.CanEquip)
         {
-            profedRobotCard.SetItemInProfileSlot(slot, false);
+            item.SetItemInProfileSlot(slot, false);
         }
     }
 

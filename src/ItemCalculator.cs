@@ -158,18 +158,18 @@ public static class ItemCalculator
 	private static void RestoreEnergy(Robot robot, float amount)
 	{
 		// Restores a share of maximum energy: 50% of 200 gives 100, or 125 in sun.
-		float num = robot.Configuration.MaxEnergy * (amount / 100F);
+		float energy = robot.Configuration.MaxEnergy * (amount / 100F);
 		switch (ClimateManager.Instance.Current)
 		{
 			case Climates.DARKNESS:
-				num -= num * 0.25F;
+				energy -= energy * 0.25F;
 				break;
 			case Climates.MOONLIGHT:
 			case Climates.SUNNY:
-				num += num * 0.25F;
+				energy += energy * 0.25F;
 				break;
 		}
-		robot.CurrentEnergy += num;
+		robot.CurrentEnergy += energy;
 		// Clamped to maximum energy, as each part is below.
 		if (robot.CurrentEnergy > robot.Configuration.MaxEnergy)
 		{
@@ -181,21 +181,21 @@ public static class ItemCalculator
 	private static void RestoreAllPiecesEnergy(Robot robot, float amount)
 	{
 		// Flat amount added to every part up to its maximum, changed by ±25% by the climate.
-		float num = amount;
+		float energy = amount;
 		switch (ClimateManager.Instance.Current)
 		{
 			case Climates.DARKNESS:
-				num -= num * 0.25F;
+				energy -= energy * 0.25F;
 				break;
 			case Climates.MOONLIGHT:
 			case Climates.SUNNY:
-				num += num * 0.25F;
+				energy += energy * 0.25F;
 				break;
 		}
-		robot.headPart.CurrentEnergy = Math.Min(robot.headPart.CurrentEnergy + num, robot.headPart.Configuration.MaxEnergy);
-		robot.chestPart.CurrentEnergy = Math.Min(robot.chestPart.CurrentEnergy + num, robot.chestPart.Configuration.MaxEnergy);
-		robot.leftArmPart.CurrentEnergy = Math.Min(robot.leftArmPart.CurrentEnergy + num, robot.leftArmPart.Configuration.MaxEnergy);
-		robot.rightArmPart.CurrentEnergy = Math.Min(robot.rightArmPart.CurrentEnergy + num, robot.rightArmPart.Configuration.MaxEnergy);
-		robot.legsPart.CurrentEnergy = Math.Min(robot.legsPart.CurrentEnergy + num, robot.legsPart.Configuration.MaxEnergy);
+		robot.headPart.CurrentEnergy = Math.Min(robot.headPart.CurrentEnergy + energy, robot.headPart.Configuration.MaxEnergy);
+		robot.chestPart.CurrentEnergy = Math.Min(robot.chestPart.CurrentEnergy + energy, robot.chestPart.Configuration.MaxEnergy);
+		robot.leftArmPart.CurrentEnergy = Math.Min(robot.leftArmPart.CurrentEnergy + energy, robot.leftArmPart.Configuration.MaxEnergy);
+		robot.rightArmPart.CurrentEnergy = Math.Min(robot.rightArmPart.CurrentEnergy + energy, robot.rightArmPart.Configuration.MaxEnergy);
+		robot.legsPart.CurrentEnergy = Math.Min(robot.legsPart.CurrentEnergy + energy, robot.legsPart.Configuration.MaxEnergy);
 	}
 }

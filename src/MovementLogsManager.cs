@@ -87,17 +87,17 @@ public class MovementLogsManager : MonoBehaviour
 	
 	void DisableLocalLogsDescriptions()
 	{
-		foreach (MovementLog obj in localMovementLogsList)
+		foreach (MovementLog log in localMovementLogsList)
 		{
-			obj.SetDescriptionActive(false);
+			log.SetDescriptionActive(false);
 		}
 	}
 	
 	void DisableRemoteLogsDescriptions()
 	{
-		foreach (MovementLog obj in remoteMovementLogsList)
+		foreach (MovementLog log in remoteMovementLogsList)
 		{
-			obj.SetDescriptionActive(false);
+			log.SetDescriptionActive(false);
 		}
 	}
 

@@ -113,15 +113,15 @@ public class ProfileSlotsManager : MonoBehaviour
         robotSlotsWindowsList = new List<SlotsWindow>();
         foreach (RobotProperties robot in playerRobotsList)
         {
-            SlotsWindow obj = (GameObject.Instantiate(robotSlotsWindow_Prefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<SlotsWindow>();
-            robotSlotsWindowsList.Add(obj);
-            obj.transform.SetParent(robotSlotsWindow_Parent.transform, false);
-            obj.gameObject.name = "Robot_Tab - " + robot.Name.ToString();
+            SlotsWindow window = (GameObject.Instantiate(robotSlotsWindow_Prefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<SlotsWindow>();
+            robotSlotsWindowsList.Add(window);
+            window.transform.SetParent(robotSlotsWindow_Parent.transform, false);
+            window.gameObject.name = "Robot_Tab - " + robot.Name.ToString();
 
             // Runs for currentRobotIndex, not for the robot just created, so every pass shows the
             // same robot's details.
             SetRobotDetails();
-            obj.gameObject.SetActive(false);
+            window.gameObject.SetActive(false);
         }
 
         // The prefab is a scene object that gets cloned; destroying it keeps it out of the slot
