@@ -38,9 +38,9 @@ public class MovementLog : MonoBehaviour
         myDescription = description;
     }
 
-    public void SetCard(InventoryCard p_myCard)
+    public void SetCard(InventoryCard card)
     {
-        myCard = p_myCard;
+        myCard = card;
     }
 	//Hover Message begin
 	void OnHover (bool isOver)

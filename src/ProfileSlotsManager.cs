@@ -538,16 +538,16 @@ public class ProfileSlotsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Card ids 1501 to 1521 each set one third rune, in a fixed order. Any other id, or valueCard
+    /// Card ids 1501 to 1521 each set one third rune, in a fixed order. Any other id, or equip
     /// false, clears the rune and hides its frame.
     /// </summary>
-    public void RobotThirdRune(InventoryCard iCard, bool valueCard)
+    public void RobotThirdRune(InventoryCard iCard, bool equip)
     {
         RobotProperties currentRobot = playerRobotsList[currentRobotIndex];
         int id = iCard.TypeId;
 
-        if (valueCard == true && id >= 1501 && id <= 1521){ // button equip
-            runeThirdFrame.gameObject.SetActive(valueCard);
+        if (equip == true && id >= 1501 && id <= 1521){ // button equip
+            runeThirdFrame.gameObject.SetActive(equip);
 
             switch(id)
             {
