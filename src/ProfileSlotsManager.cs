@@ -113,7 +113,7 @@ public class ProfileSlotsManager : MonoBehaviour
         robotSlotsWindowsList = new List<SlotsWindow>();
         foreach (RobotProperties robot in playerRobotsList)
         {
-            SlotsWindow window = (GameObject.Instantiate(robotSlotsWindow_Prefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<SlotsWindow>();
+            SlotsWindow window = GameObject.Instantiate(robotSlotsWindow_Prefab.gameObject, Vector3.zero, Quaternion.identity).GetComponent<SlotsWindow>();
             robotSlotsWindowsList.Add(window);
             window.transform.SetParent(robotSlotsWindow_Parent.transform, false);
             window.gameObject.name = "Robot_Tab - " + robot.Name.ToString();
