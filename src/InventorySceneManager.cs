@@ -38,7 +38,7 @@ public class InventorySceneManager : MonoBehaviour
 
     private void NotReady()
     {
-        PopupMessage popup = Utilities.CreateLCDPopup(I2.Loc.ScriptLocalization.Get("You_need_equip_your_team"), PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL, PopupMessage.IconType.EXCLAMATION);
+        Utilities.CreateLCDPopup(I2.Loc.ScriptLocalization.Get("You_need_equip_your_team"), PopupMessage.Type.MESSAGE_OK_BUTTON, PopupMessage.InfoType.FAIL, PopupMessage.IconType.EXCLAMATION);
     }
 
     /// <summary>

@@ -64,7 +64,7 @@ public class LoginSceneManager : MonoBehaviour
     private IEnumerator QuitGameCoroutine()
     {
         string popupMessage = I2.Loc.ScriptLocalization.Get("Exiting");
-        PopupMessage popup = Utilities.CreateCenterPopup(popupMessage, PopupMessage.Type.MESSAGE_WITHOUT_BUTTON, PopupMessage.InfoType.SUCCESS);
+        Utilities.CreateCenterPopup(popupMessage, PopupMessage.Type.MESSAGE_WITHOUT_BUTTON, PopupMessage.InfoType.SUCCESS);
 
         // The server is told about the logout only if a session was opened; the game quits after
         // that either way.

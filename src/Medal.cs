@@ -125,11 +125,10 @@ public class Medal : MonoBehaviour
 	{
 		// The rectangle is centred on the widget's local position, so the widget is assumed to use
 		// a centre pivot in the same space as the mouse position.
-		Rect widgetRect = new Rect(widget.transform.localPosition.x - widget.width / 2,
+		return new Rect(widget.transform.localPosition.x - widget.width / 2,
 							   		widget.transform.localPosition.y - widget.height / 2,
 							   		widget.width,
 							   		widget.height);
-		return widgetRect;
 	}
 
 	public void SetVisualRobotActive(bool value)

@@ -411,8 +411,6 @@ public class OpenPackSceneManager : MonoBehaviour
         StartCoroutine("AnimateCenterTitleLabel");
         StartCoroutine("AnimateProcessingLabel");
 
-        // Nothing reads this value.
-        float time = Time.time;
         string[] cards = null;
 
         ServerManager server = new ServerManager();
