@@ -429,7 +429,7 @@ public class OpenPackSceneManager : MonoBehaviour
             runAnimation = false;
             // Waits 4 s, the length of one processing cycle, so the animations can finish their
             // current cycle.
-            yield return new WaitForSeconds(4);
+            yield return new WaitForSeconds(processingTime);
 
             CenterTitle.sprite2D = sptOffCenterTitle;
             CenterTitleLabel.text = I2.Loc.ScriptLocalization.Get("Finished");
