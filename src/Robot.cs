@@ -516,13 +516,13 @@ public class Robot : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        Material ungit = new Material(Shader.Find("Sprites/Default"));
+        Material defaultMaterial = new Material(Shader.Find("Sprites/Default"));
         SpriteRenderer[] sprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
 
-        foreach (SpriteRenderer spriteRenderer1 in sprites)
+        foreach (SpriteRenderer spriteRenderer in sprites)
         {
-            spriteRenderer1.GetComponent<SpriteRenderer>().color =  Color.white;
-            spriteRenderer1.GetComponent<SpriteRenderer>().material = ungit;
+            spriteRenderer.GetComponent<SpriteRenderer>().color =  Color.white;
+            spriteRenderer.GetComponent<SpriteRenderer>().material = defaultMaterial;
 
         }
     }
@@ -984,13 +984,13 @@ public class Robot : MonoBehaviour
         transform.DeepSetActive("robotLight", true);
         transform.ChildSetActive("Offset/DeathBubble", false);
 
-        Material ungit = new Material(Shader.Find("Sprites/Default"));
-        EasySprite_DesintegrationFX[] sprites = gameObject.GetComponentsInChildren<EasySprite_DesintegrationFX>();
-        foreach (EasySprite_DesintegrationFX spriteRenderer in sprites)
+        Material defaultMaterial = new Material(Shader.Find("Sprites/Default"));
+        EasySprite_DesintegrationFX[] effects = gameObject.GetComponentsInChildren<EasySprite_DesintegrationFX>();
+        foreach (EasySprite_DesintegrationFX effect in effects)
         {
-            spriteRenderer.enabled = false;
-            spriteRenderer.GetComponent<SpriteRenderer>().color = Color.white;
-            spriteRenderer.GetComponent<SpriteRenderer>().material = ungit;
+            effect.enabled = false;
+            effect.GetComponent<SpriteRenderer>().color = Color.white;
+            effect.GetComponent<SpriteRenderer>().material = defaultMaterial;
         }
 
         SetRobotAsStatic(false);

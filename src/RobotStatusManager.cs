@@ -144,8 +144,8 @@ public class RobotStatusManager : MonoBehaviour
         }
         // Frost hides the fire sprites, and restoring them re-enables them regardless of any
         // earlier state.
-        var Particles2 = transform.GetComponentsInChildren<EasySprite_Fire>();
-        foreach (var Particle in Particles2)
+        var Fires = transform.GetComponentsInChildren<EasySprite_Fire>();
+        foreach (var Particle in Fires)
         {
             Particle.enabled = !value;
             Particle.GetComponent<SpriteRenderer>().enabled = !value;

@@ -61,8 +61,8 @@ public class RoundResult
 
         if (!string.IsNullOrEmpty(splittedMessage[8]))
         {
-            string[] bchangedArray = splittedMessage[8].Split('|');
-            foreach (string item in bchangedArray)
+            string[] pairs = splittedMessage[8].Split('|');
+            foreach (string item in pairs)
             {
                 if (!string.IsNullOrEmpty(item))
                 {
@@ -76,8 +76,8 @@ public class RoundResult
 
         if (!string.IsNullOrEmpty(splittedMessage[9]))
         {
-            string[] bchangedArray = splittedMessage[9].Split('|');
-            foreach (string item in bchangedArray)
+            string[] pairs = splittedMessage[9].Split('|');
+            foreach (string item in pairs)
             {
                 if (!string.IsNullOrEmpty(item))
                 {

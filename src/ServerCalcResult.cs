@@ -15,11 +15,11 @@ public class ServerCalcResult
 	{
 		// Text layout is "first@server@client"; a RoundResult whose text contained '@' would shift
 		// the fields read here.
-		var vecPData = data.Split('@');
-		ServerIsFirst = bool.Parse(vecPData[0]);
+		var fields = data.Split('@');
+		ServerIsFirst = bool.Parse(fields[0]);
 
-		ServerPlayerResult = new RoundResult(vecPData[1]);
-		ClientPlayerResult = new RoundResult(vecPData[2]);
+		ServerPlayerResult = new RoundResult(fields[1]);
+		ClientPlayerResult = new RoundResult(fields[2]);
 	}
 
 	/// <summary>
