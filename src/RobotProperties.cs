@@ -25,7 +25,6 @@ public class RobotProperties : ICloneable
 	public float Weight;
 	public object Clone()
 	{
-		RobotProperties clone = (RobotProperties)MemberwiseClone();
-		return clone;
+		return MemberwiseClone();
 	}
 }

@@ -37,8 +37,7 @@ public class RobotShadowManager : MonoBehaviour {
 
     void SetMyShadowPosition()
     {
-        var spawnPos = new Vector3(bottonTransform.position.x, FloorManager.YPosition, 0);
-        myShadow.transform.position = spawnPos;
+        myShadow.transform.position = new Vector3(bottonTransform.position.x, FloorManager.YPosition, 0);
     }
 
     void SetMyShadowXDirection()
