@@ -71,7 +71,7 @@ public class ServerEmulator : MonoBehaviour
 	{
 		ServerManager server = new ServerManager ();
 		yield return StartCoroutine(server.RegisterMovement(message));
-		if (server.ServerOk && server.Result.ErrorCode == 0)
+		if (server.ServerOk && server.Result.ErrorCode == ServerErrorCode.NoError)
 		{
 			if (!string.IsNullOrEmpty(server.Result.Value.ToString()))
 			{
