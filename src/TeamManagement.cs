@@ -104,15 +104,15 @@ public class TeamManagement : MonoBehaviour
     {
         bool hasChange = true;
 
-        Team existentTeamName = otherTeams.Find(u => u.Name == name);
+        Team existentTeam = otherTeams.Find(u => u.Name == name);
 
         // A name clash counts only when it is a different entry; keeping the same name on the
         // selected team falls through to the plain rename.
-        if(existentTeamName != null && otherTeams.FindIndex(u => u.Name == name) != selectedTeamIndex)
+        if(existentTeam != null && otherTeams.FindIndex(u => u.Name == name) != selectedTeamIndex)
         {
-            existentTeamName.Robot1 = otherTeams[selectedTeamIndex].Robot1;
-            existentTeamName.Robot2 = otherTeams[selectedTeamIndex].Robot2;
-            existentTeamName.Robot3 = otherTeams[selectedTeamIndex].Robot3;
+            existentTeam.Robot1 = otherTeams[selectedTeamIndex].Robot1;
+            existentTeam.Robot2 = otherTeams[selectedTeamIndex].Robot2;
+            existentTeam.Robot3 = otherTeams[selectedTeamIndex].Robot3;
             hasChange = false;
         }
         else if(currentTeam != null && currentTeam.Name == name)
@@ -195,7 +195,7 @@ public class TeamManagement : MonoBehaviour
     {
         lstGroups.Clear();
 
-        List<Team> groups = null;
+        List<Team> group = null;
         int count = 0;
 
         if(otherTeams != null)
@@ -204,17 +204,17 @@ public class TeamManagement : MonoBehaviour
             {
                 if(count == 0)
                 {
-                    groups = new List<Team>();
+                    group = new List<Team>();
                 }
 
-                groups.Add(team);
+                group.Add(team);
 
                 // Each page holds ScreenTeams.Length teams; a full page is closed and a new one
                 // started.
                 if(++count >= ScreenTeams.Length)
                 {
-                    lstGroups.Add(groups);
-                    groups = new List<Team>();
+                    lstGroups.Add(group);
+                    group = new List<Team>();
                     count = 0;
                 }
             }
@@ -223,7 +223,7 @@ public class TeamManagement : MonoBehaviour
             // matches the paging only when ScreenTeams has 5 slots.
             if(otherTeams.Count % 5 != 0)
             {
-                lstGroups.Add(groups);
+                lstGroups.Add(group);
             }
         }
         
@@ -284,8 +284,8 @@ public class TeamManagement : MonoBehaviour
     {
         if(selectedTeamIndex >= 0 && goSelectedTeam != null)
         {
-            string text = goSelectedTeam.transform.FindChild("Name").FindChild("Input").GetComponent<UIInput>().value;
-            ValidateTeamName(text);
+            string newName = goSelectedTeam.transform.FindChild("Name").FindChild("Input").GetComponent<UIInput>().value;
+            ValidateTeamName(newName);
         }
     }
 
@@ -432,7 +432,7 @@ public class TeamManagement : MonoBehaviour
     public void OnMedalHoverOver(GameObject medal)
     {
         // Here the digit is kept 1-based because the switch below uses cases 1 to 3.
-        int teamPosition = int.Parse(medal.name.Substring(medal.name.Length-1, 1));        
+        int medalPosition = int.Parse(medal.name.Substring(medal.name.Length-1, 1));        
         GameObject goTeam = medal.transform.parent.gameObject;
         Team t = null;
         
@@ -443,12 +443,12 @@ public class TeamManagement : MonoBehaviour
         }
         else
         {
-            int selectedIndex = int.Parse(goTeam.name.Substring(goTeam.name.Length-1, 1)) - 1;
-            int teamIndex = selectedIndex + (selectedGroupIndex * ScreenTeams.Length);
+            int teamPosition = int.Parse(goTeam.name.Substring(goTeam.name.Length-1, 1)) - 1;
+            int teamIndex = teamPosition + (selectedGroupIndex * ScreenTeams.Length);
             t = otherTeams[teamIndex];
         }
         
-        switch (teamPosition)
+        switch (medalPosition)
         {
             case 1:
                 Tooltip.text = ((RobotNames)t.Robot1).ToString();
