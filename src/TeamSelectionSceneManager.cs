@@ -170,12 +170,12 @@ public class TeamSelectionSceneManager : MonoBehaviour
 		
 		lastToAngle = toAngGO.z;
 		
-		int nextIndex = IndexDifference( currentMedalInScouter.myDiscSlotIndex, selectedMedal.myDiscSlotIndex, fromDownSide );
+		int slotsPassed = IndexDifference( currentMedalInScouter.myDiscSlotIndex, selectedMedal.myDiscSlotIndex, fromDownSide );
 		float tweenDuration = 0.1f;
 		
 		// The length scales with the number of slots passed, at 0.1 s each, so passing 4 slots
 		// takes 0.4 s.
-		TweenRotation tween = UITweener.Begin<TweenRotation>( selectionDisc.gameObject, nextIndex * tweenDuration );
+		TweenRotation tween = UITweener.Begin<TweenRotation>( selectionDisc.gameObject, slotsPassed * tweenDuration );
 		tween.from = FromAngGO;
 		tween.to = toAngGO;
 		

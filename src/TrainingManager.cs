@@ -52,8 +52,8 @@ public class TrainingManager : MonoBehaviour {
 		// discarded in this scene.
 		UserProfile.RobotsConfiguration = new Dictionary<int, RobotConfiguration>();
 
-        foreach (GameObject obj in Robots) {
-            Robot rob = obj.GetComponent<Robot>();
+        foreach (GameObject robotObject in Robots) {
+            Robot rob = robotObject.GetComponent<Robot>();
 			rob.Properties = DatabaseList.Instance.robotsDatabase.GetRobotByName(rob.Name);
 			RobotConfiguration robotconf = new RobotConfiguration(rob.Properties.RobotId, false);
 			// Robots sharing a RobotId keep only the last configuration.
@@ -64,7 +64,7 @@ public class TrainingManager : MonoBehaviour {
 
             rob.Init(false);
             rob.shadowManager.SetMyShadowActive(false);
-            obj.SetActive(false);
+            robotObject.SetActive(false);
         }
         // All robots are deactivated first, then only the one at _activeRobot is shown.
         SetCurrentRobotActive(true);

@@ -13,11 +13,11 @@ public class TutorialMessage : MonoBehaviour
 
     public GameObject pointer;
 
-    private TypewriterEffect typWrScr;
+    private TypewriterEffect typewriter;
 
     void Awake()
     {
-        typWrScr = messageLabel.GetComponent<TypewriterEffect>();
+        typewriter = messageLabel.GetComponent<TypewriterEffect>();
         // The arrow starts hidden. ShowArrow reveals it.
         arrow.gameObject.SetActive(false);
     }
@@ -83,10 +83,10 @@ public class TutorialMessage : MonoBehaviour
     {
         messageLabel.text = message;
 
-        if (typWrScr != null)
+        if (typewriter != null)
         {
             // Restarts typing for the new text.
-            typWrScr.ResetToBeginning();
+            typewriter.ResetToBeginning();
         }
 
         // Chooses the sound by whether the arrow is shown (ShowArrow toggles its object).

@@ -74,12 +74,12 @@ public static class UserProfile {
 			c.PartProperties = new Dictionary<string, int> ();
 
 			// PartProperties is a comma list of key:value pairs, e.g. "atk:5,def:3" gives atk=5,
-			// def=3. A pair without a colon throws on value[1]; a repeated key throws on Add.
+			// def=3. A pair without a colon throws on keyValue[1]; a repeated key throws on Add.
 			if (card ["PartProperties"] != null && card ["PartProperties"].ToString() != String.Empty) {
 				string[] addParameters = card ["PartProperties"].ToString().Trim().Split(new char[]{','});
 				foreach (string p in addParameters) {
-					string[] value = p.Split (new char[] { ':' });
-					c.PartProperties.Add (value [0], Convert.ToInt32 (value [1]));
+					string[] keyValue = p.Split (new char[] { ':' });
+					c.PartProperties.Add (keyValue [0], Convert.ToInt32 (keyValue [1]));
 				}
 			}
 
