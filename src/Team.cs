@@ -58,8 +58,7 @@ public class Team: IComparable<Team>
 	public float GetVictoriesPercentage() {
 		if (Victories > 0) {
 			int totalBattles = Victories + Defeats; 
-			float percentage = (((float)Victories) / ((float)totalBattles)) * 100;
-			return percentage;
+			return (((float)Victories) / ((float)totalBattles)) * 100;
 		}
 
 		return 0;

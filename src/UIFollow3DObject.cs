@@ -22,8 +22,6 @@ public class UIFollow3dObject : MonoBehaviour
 
 	public void SetPosition (Transform p_transform)
 	{
-		Vector3 pos = Utilities.GetProportionalWorldToScreenPoint(p_transform.position);
-		
-		transform.localPosition = pos;
+		transform.localPosition = Utilities.GetProportionalWorldToScreenPoint(p_transform.position);
 	}
 }

@@ -16,8 +16,7 @@ public class btnCallVictoryDefeat : MonoBehaviour {
 		
 		// Each click spawns another instance at the origin.
 		if(GUI.Button(new Rect(10,10,50,50),btnCallScreen)){
-		Vector3 mypos = new Vector3(0,0,0);
-		Instantiate(prefab, mypos, Quaternion.identity);
+		Instantiate(prefab, new Vector3(0,0,0), Quaternion.identity);
 		}
      
     }
