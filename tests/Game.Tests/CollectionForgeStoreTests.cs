@@ -10,7 +10,7 @@ using Xunit;
 using static CollectionForgeStoreTests;
 
 /// <summary>
-/// Jobs 15-20 (collection, forge, inventory, open pack, deck store, robot store) with the seeded account
+/// Collection, forge, inventory, open pack, deck store and robot store with the seeded account
 /// tester against the game server stand-in, then the rules they rest on.
 /// </summary>
 public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture>
@@ -170,7 +170,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
 
 }
 
-/// <summary>The rules that the collection, forge and inventory jobs rest on, on a server of their own.</summary>
+/// <summary>The rules that the collection, forge and inventory rest on, on a server of their own.</summary>
 public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFixture>
 {
     static bool InSlot(string show, string card) => Regex.IsMatch(show, @"Robot_Tab - \w+/slots\d/Item - [^/]*\[" + card + @"\]");

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2-7 and 21-23: login, login screen, character choice, hub, tutorial, stores hub, settings, credits,
+/// Login, login screen, character choice, hub, tutorial, stores hub, settings, credits,
 /// network fail and session timeout, run through the host's commands against the server stand-in.
 /// </summary>
 public class LoginHubTests : IClassFixture<ServerTests.ServerFixture>
