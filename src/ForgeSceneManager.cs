@@ -489,9 +489,9 @@ public class ForgeSceneManager : MonoBehaviour
 			else if (server.Result.ErrorCode == ServerErrorCode.NotEnoughFragments)
 			{
 				Utilities.CreateLCDPopup("Fragmentos Insuficientes",
-														   PopupMessage.Type.MESSAGE_OK_BUTTON,
-														   PopupMessage.InfoType.FAIL,
-														   PopupMessage.IconType.EXCLAMATION);
+										 PopupMessage.Type.MESSAGE_OK_BUTTON,
+										 PopupMessage.InfoType.FAIL,
+										 PopupMessage.IconType.EXCLAMATION);
 			}
 		}
 		else
@@ -672,9 +672,9 @@ public class ForgeSceneManager : MonoBehaviour
 		if (UserProfile.Fragments < cost)
 		{
 			Utilities.CreateLCDPopup("Fragmentos Insuficientes",
-														   PopupMessage.Type.MESSAGE_OK_BUTTON,
-														   PopupMessage.InfoType.FAIL,
-														   PopupMessage.IconType.EXCLAMATION);
+									 PopupMessage.Type.MESSAGE_OK_BUTTON,
+									 PopupMessage.InfoType.FAIL,
+									 PopupMessage.IconType.EXCLAMATION);
 		}
 		else
 		{

@@ -126,9 +126,9 @@ public class Medal : MonoBehaviour
 		// The rectangle is centred on the widget's local position, so the widget is assumed to use
 		// a centre pivot in the same space as the mouse position.
 		return new Rect(widget.transform.localPosition.x - widget.width / 2,
-							   		widget.transform.localPosition.y - widget.height / 2,
-							   		widget.width,
-							   		widget.height);
+						widget.transform.localPosition.y - widget.height / 2,
+						widget.width,
+						widget.height);
 	}
 
 	public void SetVisualRobotActive(bool value)
