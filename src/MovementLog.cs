@@ -47,7 +47,7 @@ public class MovementLog : MonoBehaviour
 	{
         SetDescriptionActive(isOver);
         UIFocusState.States state = (isOver)? UIFocusState.States.OVER : UIFocusState.States.NORMAL; 
-        myFocusStater.SetState(state);;
+        myFocusStater.SetState(state);
 	}
 	
     void OnClick()

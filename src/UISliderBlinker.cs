@@ -19,7 +19,7 @@ public class UISliderBlinker : MonoBehaviour {
 
 			return _audio;
 		}
-		set //sรณ para manter a compatibilidade com o nome antigo
+		set //só para manter a compatibilidade com o nome antigo
 		{
 			_audio = value;
 		}

@@ -35,7 +35,7 @@ public static class UserProfile {
 		ActiveCastleMissionNormal = Convert.ToInt16(serverData ["ActiveCastleMissionNormal"]);
 		ActiveCastleMissionHard = Convert.ToInt16(serverData ["ActiveCastleMissionHard"]);
 
-		// Packs - must use maybe-game-breaking casts
+		// Packs - must use explicit casts
 		Packs = new List<Pack> ();
 		System.Collections.IEnumerable serverDataPacks = (System.Collections.IEnumerable)serverData ["Packs"];
 		foreach (Dictionary<string, object> pack in serverDataPacks) {
@@ -46,7 +46,7 @@ public static class UserProfile {
 			Packs.Add (p);
 		}
 
-		// Teams - must use maybe-game-breaking casts
+		// Teams - must use explicit casts
 		Teams = new List<Team> ();
 		System.Collections.IEnumerable serverDataTeams = (System.Collections.IEnumerable)serverData ["Teams"];
 		foreach (Dictionary<string, object> team in serverDataTeams) {
@@ -62,7 +62,7 @@ public static class UserProfile {
 			Teams.Add (t);
 		}
 
-		// Cards - I must use maybe-game-breaking casts because I have maybe-game-breaking property types
+		// Cards - I must use explicit casts because the server data holds untyped values
 		Cards = new Dictionary<string, InventoryCard>();
 		System.Collections.IEnumerable serverDataCards = (System.Collections.IEnumerable)serverData ["Cards"];
 		foreach (Dictionary<string, object> card in serverDataCards) {
@@ -109,7 +109,7 @@ public static class UserProfile {
 			Backpack[5] = serverData ["BackPackItem6"].ToString ();
 		}
 
-		// RobotsConfiguration - I must use maybe-game-breaking casts because I have maybe-game-breaking property types
+		// RobotsConfiguration - I must use explicit casts because the server data holds untyped values
 		RobotsConfiguration = new Dictionary<int, RobotConfiguration> ();
 		System.Collections.IEnumerable serverDataRobotsConfiguration = (System.Collections.IEnumerable)serverData ["Robots"];
 		// Robot ring slots come from the "Hand" keys and weapon slots from the "Shoulder" keys.
