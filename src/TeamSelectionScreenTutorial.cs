@@ -128,7 +128,7 @@ public class TeamSelectionScreenTutorial : MonoBehaviour {
 
         // This popup is local, so checkOpenPopup cannot close it; it closes itself and then moves
         // the step to 5.
-        TutorialMessage popup = Utilities.CreateTutorialPopup(ScriptLocalization.Get("Tutorial_StepText_12\n") + ScriptLocalization.Get("Tutorial_StepText_13"), new Vector3(-260, -55, 1));
+        TutorialMessage popup = Utilities.CreateTutorialPopup(ScriptLocalization.Get("Tutorial_StepText_12") + "\n" + ScriptLocalization.Get("Tutorial_StepText_13"), new Vector3(-260, -55, 1));
         popup.Flip();
         popup.ShowArrow = true;
 
