@@ -170,7 +170,7 @@ public class CollectionForgeStoreTests : IClassFixture<ServerTests.ServerFixture
 
 }
 
-/// <summary>The rules that the collection, forge and inventory rest on, on a server of their own.</summary>
+/// <summary>The rules that the collection, forge and inventory screens rest on, on a server of their own.</summary>
 public class CollectionForgeStoreRuleTests : IClassFixture<ServerTests.ServerFixture>
 {
     static bool InSlot(string show, string card) => Regex.IsMatch(show, @"Robot_Tab - \w+/slots\d/Item - [^/]*\[" + card + @"\]");
